@@ -1,18 +1,8 @@
 using Microsoft.Win32;
 using Net.Pelsanex.NRtfTree.Core;
-using Net.Pelsanex.NRtfTree.Util;
-using NPOI.HPSF;
-using NPOI.HSSF.UserModel;
-using NPOI.SS.UserModel;
-using NPOI.Util;
-using NPOI.XSSF.UserModel;
-using SevenZip;
 using MyGraphics;
 using PageSetup;
-using SP_Editor.CsUtils;
 using SP_Editor.Properties;
-using SP_Elements;
-using static SP_Editor.SPDraw;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlTypes;
@@ -120,5 +110,21 @@ namespace SP_Editor
         /// </summary>
         LAN_EN = 0,
         LAN_CHS,
+        /// <summary>
+        /// Korean: no resource or menu selects it.
+        /// </summary>
+        LAN_KOR,
+        LAN_ENG = LAN_EN,
+        LAN_ENG_GB = LAN_EN,
+        English = LAN_EN,
+        english = LAN_EN,
+        en_US = LAN_EN,
+        en_GB = LAN_EN,
+        enUS = LAN_EN,
+        Chinese = LAN_CHS,
+        chinese = LAN_CHS,
+        zh_CN = LAN_CHS,
+        zh_CHN = LAN_CHS,
+        zhCN = LAN_CHS,
     }
 }

@@ -1,0 +1,6 @@
+namespace MyGraphics
+{
+	public static partial class WndAPI
+	{
+	}
+}
