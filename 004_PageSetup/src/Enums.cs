@@ -24,7 +24,23 @@ namespace PageSetup
         /// <summary>
         /// 标牌(每个元素需勾选).
         /// </summary>
-        MarkerBar
+        MarkerBar,
+
+        // Names the other files give the same four materials. The print dialog and PrintInfo
+        // match them by the widths each offers: 6/9/12 mm, 5/7/9 mm, the one fixed width, and
+        // 4/4.6/9 mm.
+        TP = ContinuumLabel,
+        Mat6mm = ContinuumLabel,
+        MaterialType_Label = ContinuumLabel,
+        BMN_PAPER_PI_RBN = ContinuumLabel,
+        Ink_M = Tube,
+        Mat9mm = Tube,
+        MaterialType_Ribbon = Tube,
+        BMN_PAPER_NI_RBN = Tube,
+        Lecurit = HotTube,
+        Mat24mm = HotTube,
+        MaterialType_Tube = HotTube,
+        Ink_S = MarkerBar
     }
 
     /// <summary>

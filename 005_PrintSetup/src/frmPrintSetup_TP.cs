@@ -736,7 +736,7 @@ namespace PrintSetup
                 {
                     this._aErrorMsgList.Add("　　贴纸用完\r\n");
                 }
-                else if (this._ssState.MatIn)//未载入介质
+                else if (!this._ssState.MatIn)//未载入介质
                 {
                     this._aErrorMsgList.Add("　　测不到打印材料\r\n");
                 }
@@ -767,7 +767,7 @@ namespace PrintSetup
                 {
                     this._aErrorMsgList.Add("    Label use up\r\n");
                 }
-                else if (this._ssState.MatIn)//未载入介质
+                else if (!this._ssState.MatIn)//未载入介质
                 {
                     this._aErrorMsgList.Add("    Please load media\r\n");
                 }

@@ -11,7 +11,6 @@ using PrintSetup;
 using ElnoRa;
 using System.Security.Cryptography;
 
-using SevenZip;
 
 
 
@@ -163,7 +162,7 @@ namespace SP_Editor
 
 		private void tsbDbCaptionCmb_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-			if (_dbConnection == null)
+			if (_dtTmpTable == null)
 				return;
 			bool bEmbedd = false;
 			if (tsbDbCaptionCmb.SelectedIndex == 0)

@@ -12,21 +12,12 @@ using System;
 
 using MyGraphics;
 using ElnoRa;
-using SPData;
 using System.Collections.Generic;
-using SevenZip;
 using PageSetup;
-using Lanrira.SP_Editor;
 using FileTypeRegist;
 using PrintSetup;
 
-using NPOI.HPSF;
-using NPOI.HSSF.UserModel;
-using NPOI.POIFS.FileSystem;
-using NPOI.SS.UserModel;
-using NPOI.XSSF.UserModel;
 using System.Windows.Forms.VisualStyles;
-using SP_Editor.PC;
 
 namespace SP_Editor
 {

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 using System.Collections;
 
-using SevenZip;
 
 using MyGraphics;
 using PageSetup;
@@ -767,7 +766,7 @@ namespace SP_Editor
         {
             if (_selectedItems.Count != 1) return;
             GBase item = (GBase)_selectedItems[0];
-            if (item.ObjectID != ObjectIDs.Picture && item.ObjectID != ObjectIDs.Image)
+            if (item.ObjectID != ObjectIDs.Picture && item.ObjectID != ObjectIDs.Barbola)
             {
                 return;
             }
@@ -775,7 +774,7 @@ namespace SP_Editor
             // selected image. Every image then gets the same ratio applied to its own pixel size,
             // so a 200-pixel image shown 100 wide (0.5) makes a 400-pixel image 200 wide.
             SizeF ratio = new SizeF();
-            if (item.ObjectID == ObjectIDs.Image)
+            if (item.ObjectID == ObjectIDs.Barbola)
             {
                 GBarbola _gb = (GBarbola)item;
                 // A zero-sized source image would give an infinite or NaN ratio.
@@ -797,7 +796,7 @@ namespace SP_Editor
                 for (int i = pageItems.Count - 1; i >= 0; i--)
                 {
                     item = (GBase)pageItems[i];
-                    if (item.ObjectID == ObjectIDs.Image)
+                    if (item.ObjectID == ObjectIDs.Barbola)
                     {
                         GBarbola _gb = (GBarbola)item;
                         _gb.Size = new SizeF(_gb.Image.Width * ratio.Width, _gb.Image.Height * ratio.Height);
@@ -825,12 +824,12 @@ namespace SP_Editor
         {
             if (_selectedItems.Count != 1) return;
             GBase item = (GBase)_selectedItems[0];
-            if (item.ObjectID != ObjectIDs.Picture && item.ObjectID != ObjectIDs.Image)
+            if (item.ObjectID != ObjectIDs.Picture && item.ObjectID != ObjectIDs.Barbola)
             {
                 return;
             }
             SizeF ratio = new SizeF();
-            if (item.ObjectID == ObjectIDs.Image)
+            if (item.ObjectID == ObjectIDs.Barbola)
             {
                 GBarbola _gb = (GBarbola)item;
                 ratio.Width = _gb.Size.Width / _gb.Image.Width;
@@ -845,7 +844,7 @@ namespace SP_Editor
             for (int i = _gItems.Count - 1; i >= 0; i--)
             {
                 item = (GBase)_gItems[i];
-                if (item.ObjectID == ObjectIDs.Image)
+                if (item.ObjectID == ObjectIDs.Barbola)
                 {
                     GBarbola _gb = (GBarbola)item;
                     _gb.Size = new SizeF(_gb.Image.Width * ratio.Width, _gb.Image.Height * ratio.Height);
@@ -869,12 +868,12 @@ namespace SP_Editor
         {
             if (_selectedItems.Count != 1) return;
             GBase item = (GBase)_selectedItems[0];
-            if (item.ObjectID != ObjectIDs.Picture && item.ObjectID != ObjectIDs.Image)
+            if (item.ObjectID != ObjectIDs.Picture && item.ObjectID != ObjectIDs.Barbola)
             {
                 return;
             }
             SizeF ratio = new SizeF();
-            if (item.ObjectID == ObjectIDs.Image)
+            if (item.ObjectID == ObjectIDs.Barbola)
             {
                 GBarbola _gb = (GBarbola)item;
                 ratio.Width = _gb.Size.Width / _gb.Image.Width;
@@ -894,7 +893,7 @@ namespace SP_Editor
                 for (int i = pageItems.Count - 1; i >= 0; i--)
                 {
                     item = (GBase)pageItems[i];
-                    if (item.ObjectID == ObjectIDs.Image)
+                    if (item.ObjectID == ObjectIDs.Barbola)
                     {
                         GBarbola _gb = (GBarbola)item;
                         _gb.Size = new SizeF(_gb.Image.Width * ratio.Width, _gb.Image.Height * ratio.Height);

@@ -7,8 +7,6 @@ using System.Drawing;
 using ElnoRa;
 using FileTypeRegist;
 using System.Drawing.Imaging;
-using NPOI.HSSF.UserModel;
-using NPOI.XSSF.UserModel;
 using System.Drawing.Printing;
 using System.Text.RegularExpressions;
 
@@ -24,7 +22,7 @@ namespace SP_Editor
         public delegate void ShowDelegate(int len);
         public delegate void ShowCurrentDelegate(int len);
         #region  解码传值
-        private delegate bool ChangeVertical();       
+        private delegate void ChangeVertical(bool ret, int index);       
         #endregion
 
         private void SystemEvents_TimeChanged(object sender, System.EventArgs e)
@@ -490,7 +488,7 @@ namespace SP_Editor
         /// Accepts only strings of Unicode numeric characters that also convert to an Int32. Signs,
         /// decimal points, empty or null input and overflowing values return false.
         /// </summary>
-        public static bool IsFloat(string str)//判断是否是整数
+        public bool IsFloat(string str)//判断是否是整数
         {
             if (str == "" || str == null)
                 return false;

@@ -6,16 +6,10 @@ using Microsoft.Win32;
 using FileTypeRegist;
 using MyGraphics;
 using PageSetup;
-using PrinterControl;
 using PrintSetup;
-using ReportLanguage;
-using SevenZip;
-using Settings;
-using SPCalculate;
 using ElnoRa;
 using SPDATA;
 using System.Drawing.Text;
-using PrivilegeSetting;
 using System.Resources;
 
 

@@ -6,9 +6,7 @@ using MyGraphics;
 using PageSetup;
 using PrintSetup;
 using FileTypeRegist;
-using Excel = Microsoft.Office.Interop.Excel;
 using ElnoRa;
-using NPOI.HSSF.UserModel;
 
 namespace SP_Editor
 {

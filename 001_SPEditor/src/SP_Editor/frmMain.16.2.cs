@@ -9,8 +9,6 @@ using MyGraphics;
 using ElnoRa;
 using SPDATA;
 using PrintSetup;
-using SevenZip;
-using NPOI.SS.Formula.Functions;
 
 
 

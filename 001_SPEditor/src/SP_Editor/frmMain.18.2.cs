@@ -10,21 +10,15 @@ using System.Windows.Forms;
 
 using FileTypeRegist;
 
-using NPOI.HSSF.UserModel;
-using NPOI.HSSF.Util;
-using NPOI.SS.UserModel;
 
 using PageSetup;
 
 using PrintSetup;
 
-using SevenZip;
 
 using ElnoRa;
 
-using SPData;
 
-using Excel = Microsoft.Office.Interop.Excel;
 
 namespace SP_Editor {
     public partial class frmMain : Form {

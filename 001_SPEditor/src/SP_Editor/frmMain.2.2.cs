@@ -828,18 +828,6 @@ namespace SP_Editor
                 return;
             }
             
-            if (this.winWordControl1 != null && this.winWordControl1.Visible)
-            {
-                try
-                {
-                    this.winWordControl1.ColseAndSave();
-                }
-                catch
-                {
-
-                }
-            }
-
             bool bChanged = this.ChangeFile();
             if (bChanged)
             {

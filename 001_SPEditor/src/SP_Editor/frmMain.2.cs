@@ -11,16 +11,9 @@ using System.Collections;
 using System.Resources;
 using FileTypeRegist;
 
-using SevenZip;
 
 using System.Data.OleDb;
-using Excel = Microsoft.Office.Interop.Excel;
 
-using NPOI.HSSF.UserModel;
-using NPOI.POIFS;
-using NPOI.HPSF;
-using NPOI.HSSF;
-using NPOI.Util;
 
 using SPDATA;
 
@@ -1117,12 +1110,14 @@ namespace SP_Editor
             // always allowed.
             if (_curGText != null)
             {
+                // Mono gives null for an empty clipboard where Windows gives an empty object.
+                IDataObject dataObject = Clipboard.GetDataObject() ?? new DataObject();
                 System.Collections.ArrayList al = (System.Collections.ArrayList)
-                    Clipboard.GetDataObject().GetData(typeof(System.Collections.ArrayList));
+                    dataObject.GetData(typeof(System.Collections.ArrayList));
 
                 List<CharItem> cil = null;
 
-                string strTemp = (string)Clipboard.GetDataObject().GetData(DataFormats.StringFormat);
+                string strTemp = (string)dataObject.GetData(DataFormats.StringFormat);
                 // Trimming strips only line breaks. A string of spaces still counts as pasteable.
                 char[] rq = new char[] { '\n', '\r' };
                 if (al != null && al.Count > 0)

@@ -6,7 +6,6 @@ using System.Drawing.Printing;
 using System.Drawing.Drawing2D;
 
 using MyGraphics;
-using SPData;
 namespace SP_Editor
 {
     public partial class frmMain : Form

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Drawing.Printing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
-using JalveVan;
 
 using MyGraphics;
 
@@ -642,7 +641,7 @@ namespace SP_Editor
                     string fileEx = openDataBase.FileName.Substring(openDataBase.FileName.LastIndexOf(".")).ToLower();
                     // Text-like files have only one table, so the table list is hidden and the
                     // grid is loaded directly.
-                    if (fileEx == ".scv" || fileEx == ".txt")
+                    if (fileEx == ".csv" || fileEx == ".txt")
                     {
                         splDataBase.Panel1Collapsed = true;
 
@@ -743,7 +742,7 @@ namespace SP_Editor
                     splView.Panel2Collapsed = false;
 
                     string fileEx = openDataBase.FileName.Substring(openDataBase.FileName.LastIndexOf(".")).ToLower();
-                    if (fileEx == ".scv" || fileEx == ".txt")
+                    if (fileEx == ".csv" || fileEx == ".txt")
                     {
                         splDataBase.Panel1Collapsed = true;
 

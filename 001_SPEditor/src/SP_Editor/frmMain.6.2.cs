@@ -5,14 +5,12 @@ using System.Drawing.Printing;
 using System.Windows.Forms;
 using PrintSetup;
 
-using Excel = Microsoft.Office.Interop.Excel;
 
 using MyGraphics;
 using ElnoRa;
 using PageSetup;
 
 using FileTypeRegist;
-using SevenZip;
 using SPDATA;
 
 namespace SP_Editor

@@ -4,13 +4,8 @@ using System.Drawing;
 using System.Collections;
 using System.Drawing.Drawing2D;
 using System.Drawing.Printing;
-using INI;
-using SP80_PDATA;
 using MyGraphics;
 using MessageBox = System.Windows.Forms.MessageBox;
-using SP_Editor.PageSetup;
-using SP_Editor.PrintSetup;
-using SP_Editor.AdjtControl;
 
 namespace SP_Editor
 {
@@ -746,11 +741,11 @@ namespace SP_Editor
 					}
 
 					GPageItem	curPage=(GPageItem)_pageItems[_nCurrentPage];
-					// For LEFT alignment the text is moved to the page centre, with target X =
+					// Centred text is moved to the page centre, with target X =
 					// offset + AppendWidth + (page width - text width) / 2. With offset 10,
 					// AppendWidth 0, width 200 and text width 60, the target is 80, so a text at
 					// 50 moves by 30. X is truncated and Y is rounded.
-					if( _curGText.textalign == MyGraphics.TextAlign.LEFT )
+					if( _curGText.textalign == MyGraphics.TextAlign.Center )
 					{
 						if( _curGText.isDline == true )
 						{ 
@@ -762,9 +757,9 @@ namespace SP_Editor
 						((GBase)_curGText).EndDrag( (int)(curPage.Offset.X + curPage.AppendWidth + (curPage.PageSize.Width-_curGText.Width) / 2 - _curGText.Position.X)
 							,(int)( curPage.Offset.Y + (curPage.PageSize.Height-_curGText.Height) / 2 - _curGText.Position.Y + 0.5f ));
 					}
-					else if( _curGText.textalign == MyGraphics.TextAlign.RIGHT)
+					else if( _curGText.textalign == MyGraphics.TextAlign.Left)
 					{
-						// RIGHT alignment only recentres vertically and clears the double-line
+						// Left alignment only recentres vertically and clears the double-line
 						// offsets. Other alignments are not moved.
 						if( _curGText.isDline == true )
 						{ 

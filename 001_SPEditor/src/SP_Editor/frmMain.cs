@@ -10,7 +10,6 @@ namespace SP_Editor
 	using System.Windows.Forms;
 	using System.IO;
 	using SP_Editor.Properties;
-	using ExcelClass;
 
 
 	public partial class frmMain : System.Windows.Forms.Form
@@ -613,17 +612,18 @@ namespace SP_Editor
 			if (Language == LanguageDef.LAN_ENG) 
 			{ 
 				// 设置为默认值
-				int nIndex = tsbTextFontNameCmb.Items.IndexOf("Arial");
-				// IndexOf gives -1 when the font is not in the list, and -1 leaves the combo with
-				// no font selected.
-				tsbTextFontNameCmb.SelectedIndex = System.Math.Max((int)nIndex,-1);
+				int nIndex = tsbTextFontNameCmb.Items.IndexOf(new Font("Arial", 9f).Name);
+				// A system without the face gives the family it stands in with. IndexOf gives -1
+				// when that is not in the list either; the first font is taken then, since
+				// CurrentFont needs a selected font.
+				tsbTextFontNameCmb.SelectedIndex = System.Math.Max((int)nIndex,0);
 
 			}
 			else if (Language == LanguageDef.LAN_CHS) { 
 				
 				// 默认中文字体的设置
-				int nIndex = tsbTextFontNameCmb.Items.IndexOf("黑体");
-				tsbTextFontNameCmb.SelectedIndex = System.Math.Max((int)nIndex,-1);
+				int nIndex = tsbTextFontNameCmb.Items.IndexOf(new Font("黑体", 9f).Name);
+				tsbTextFontNameCmb.SelectedIndex = System.Math.Max((int)nIndex,0);
 			
 			}
 

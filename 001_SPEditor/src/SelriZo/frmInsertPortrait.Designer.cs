@@ -1,4 +1,4 @@
-namespace SelriZo
+namespace SP_Editor
 {
 	partial class frmInsertPortrait
 	{

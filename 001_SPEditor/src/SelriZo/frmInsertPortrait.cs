@@ -8,7 +8,7 @@ using System.IO;
 
 using MyGraphics;
 
-namespace SelriZo
+namespace SP_Editor
 {
 	/// <summary>
 	/// 用于让使用者合成肖像。

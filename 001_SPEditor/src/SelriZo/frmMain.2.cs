@@ -11,7 +11,7 @@ using System.Collections.Generic;
 
 
 
-namespace SelriZo
+namespace SP_Editor
 {
     /// <summary>
     /// frmMain 的摘要说明。

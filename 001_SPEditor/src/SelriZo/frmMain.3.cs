@@ -10,15 +10,11 @@ using System.IO;
 using System.Data.OleDb;
 using Microsoft.Win32;
 using MyGraphics;
-using NPOI.SS.UserModel;
-using NPOI.HSSF.UserModel;
-using NPOI.SS.Util;
-using NPOI.HSSF.Util;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Collections.Generic;
 using BarCodeSet;
 
-namespace SelriZo
+namespace SP_Editor
 {
     public partial class frmMain : Form
     {

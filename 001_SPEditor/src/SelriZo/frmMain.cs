@@ -16,9 +16,8 @@ using PrintSetup;
 using SPDATA;
 using ElnoRa;
 
-using Excel = Microsoft.Office.Interop.Excel;
 
-namespace SelriZo
+namespace SP_Editor
 {
 	public partial class frmMain : Form
 	{
@@ -431,14 +430,14 @@ namespace SelriZo
 			ActiveControl = pnlView;
 		}
 
-		public static bool IsKeyDown( int key )
+		public bool IsKeyDown( int key )
 		{
             // GetKeyState sets the high bit while the key is held. The low bit only reports toggle
             // state.
             return (WndAPI.GetKeyState(key) & 0x8000) != 0;
 		}
 
-		public static bool IsKeyDown( Keys key )
+		public bool IsKeyDown( Keys key )
 		{
 			return (WndAPI.GetKeyState((int)key) & 0x8000) != 0;
 		}

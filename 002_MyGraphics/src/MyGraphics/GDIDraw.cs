@@ -31,8 +31,8 @@ namespace MyGraphics
         /// 文本对齐模式
         /// </summary>
         private uint _nTextAlign =
-            TextAPI.TA_BASELINE
-            | TextAPI.TA_LEFT;
+            TextAPI.TextAlignOptions.TA_BASELINE
+            | TextAPI.TextAlignOptions.TA_LEFT;
 
         private int _nTextJustification = 0;//文本两端对齐参数
 

@@ -5,8 +5,6 @@ using System.Drawing.Drawing2D;
 using SPDATA;
 using System.Windows.Forms;
 using PrintSetup;
-using SPDATA.TP80e;
-using TP80E_Editor;
 
 namespace MyGraphics
 {

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 
-using MyGeometry;
-using TextAPI;
-using WndAPI;
-using GraphAPI;
+using static MyGraphics.TextAPI;
+using BkMode = MyGraphics.WndAPI.BkMode;
 
 namespace MyGraphics
 {
@@ -783,40 +781,40 @@ namespace MyGraphics
             // Pen style 2 is a dotted GDI pen. The NOTXOR raster op means that drawing the same
             // outline twice restores the pixels underneath, which is how the previous outline gets
             // erased.
-            IntPtr hPen = WndAPI.WndAPI.CreatePen(2, 1, WndAPI.WndAPI.RGB(0, 0, 0));
+            IntPtr hPen = WndAPI.CreatePen(2, 1, WndAPI.RGB(0, 0, 0));
             IntPtr hOldPen = (IntPtr)0;
-            int nOldROP = WndAPI.WndAPI.SetROP2(dc, (int)WndAPI.R2_XORPEN.R2_NOTXORPEN);
-            int nOldBkMode = WndAPI.WndAPI.SetBkMode(dc, (int)BkMode.Transparent);
-            hOldPen = WndAPI.WndAPI.SelectObject(dc, hPen);
-            WndAPI.WndAPI.MoveToEx(dc, (int)nodes[0].X, (int)nodes[0].Y, 0);
-            WndAPI.WndAPI.LineTo(dc, (int)nodes[1].X, (int)nodes[1].Y);
-            WndAPI.WndAPI.MoveToEx(dc, (int)nodes[1].X, (int)nodes[1].Y, 0);
-            WndAPI.WndAPI.LineTo(dc, (int)nodes[2].X, (int)nodes[2].Y);
-            WndAPI.WndAPI.MoveToEx(dc, (int)nodes[2].X, (int)nodes[2].Y, 0);
-            WndAPI.WndAPI.LineTo(dc, (int)nodes[3].X, (int)nodes[3].Y);
-            WndAPI.WndAPI.MoveToEx(dc, (int)nodes[3].X, (int)nodes[3].Y, 0);
-            WndAPI.WndAPI.LineTo(dc, (int)nodes[0].X, (int)nodes[0].Y);
+            int nOldROP = WndAPI.SetROP2(dc, (int)WndAPI.R2_XORPEN.R2_NOTXORPEN);
+            int nOldBkMode = WndAPI.SetBkMode(dc, (int)BkMode.Transparent);
+            hOldPen = WndAPI.SelectObject(dc, hPen);
+            WndAPI.MoveToEx(dc, (int)nodes[0].X, (int)nodes[0].Y, 0);
+            WndAPI.LineTo(dc, (int)nodes[1].X, (int)nodes[1].Y);
+            WndAPI.MoveToEx(dc, (int)nodes[1].X, (int)nodes[1].Y, 0);
+            WndAPI.LineTo(dc, (int)nodes[2].X, (int)nodes[2].Y);
+            WndAPI.MoveToEx(dc, (int)nodes[2].X, (int)nodes[2].Y, 0);
+            WndAPI.LineTo(dc, (int)nodes[3].X, (int)nodes[3].Y);
+            WndAPI.MoveToEx(dc, (int)nodes[3].X, (int)nodes[3].Y, 0);
+            WndAPI.LineTo(dc, (int)nodes[0].X, (int)nodes[0].Y);
             // With an XOR pen the second pass cancels the first, so the first call after a resize
             // leaves the screen as it was.
             if (_bFirstMove) //很诡异，手都只动了一下，两个缺口怎么出来呢？所以第一次的时候多画一次
             {
-                WndAPI.WndAPI.MoveToEx(dc, (int)nodes[0].X, (int)nodes[0].Y, 0);
-                WndAPI.WndAPI.LineTo(dc, (int)nodes[1].X, (int)nodes[1].Y);
-                WndAPI.WndAPI.MoveToEx(dc, (int)nodes[1].X, (int)nodes[1].Y, 0);
-                WndAPI.WndAPI.LineTo(dc, (int)nodes[2].X, (int)nodes[2].Y);
-                WndAPI.WndAPI.MoveToEx(dc, (int)nodes[2].X, (int)nodes[2].Y, 0);
-                WndAPI.WndAPI.LineTo(dc, (int)nodes[3].X, (int)nodes[3].Y);
-                WndAPI.WndAPI.MoveToEx(dc, (int)nodes[3].X, (int)nodes[3].Y, 0);
-                WndAPI.WndAPI.LineTo(dc, (int)nodes[0].X, (int)nodes[0].Y);
+                WndAPI.MoveToEx(dc, (int)nodes[0].X, (int)nodes[0].Y, 0);
+                WndAPI.LineTo(dc, (int)nodes[1].X, (int)nodes[1].Y);
+                WndAPI.MoveToEx(dc, (int)nodes[1].X, (int)nodes[1].Y, 0);
+                WndAPI.LineTo(dc, (int)nodes[2].X, (int)nodes[2].Y);
+                WndAPI.MoveToEx(dc, (int)nodes[2].X, (int)nodes[2].Y, 0);
+                WndAPI.LineTo(dc, (int)nodes[3].X, (int)nodes[3].Y);
+                WndAPI.MoveToEx(dc, (int)nodes[3].X, (int)nodes[3].Y, 0);
+                WndAPI.LineTo(dc, (int)nodes[0].X, (int)nodes[0].Y);
                 _bFirstMove = false;
             }
             // The old pen has to be selected back before the DC is released. Otherwise the new pen
             // is still selected and cannot be deleted.
-            WndAPI.WndAPI.SetROP2(dc, nOldROP);
-            WndAPI.WndAPI.SetBkMode(dc, nOldBkMode);
-            WndAPI.WndAPI.SelectObject(dc, hOldPen);
+            WndAPI.SetROP2(dc, nOldROP);
+            WndAPI.SetBkMode(dc, nOldBkMode);
+            WndAPI.SelectObject(dc, hOldPen);
             g.ReleaseHdc(dc);
-            WndAPI.WndAPI.DeleteObject(hPen);
+            WndAPI.DeleteObject(hPen);
             GC.Collect();
         }
         public override void EndSize(int cx, int cy, int nHitTest, Keys key)

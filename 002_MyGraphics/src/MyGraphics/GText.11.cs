@@ -614,10 +614,11 @@ namespace MyGraphics
             foreach (UpdateRange urre in _lsSNRange)
             {
                 CharItem[] vs = paragraphitem[urre.EndParagraphIndex].GetRowCharItems(urre.EndRowIndex);
-                // A range with EndSubIndex -1 marks nothing.
-                if (vs.Length >= urre.EndSubIndex && urre.EndSubIndex != -1)
+                // The marks run from the character after StartSubIndex through EndSubIndex. A
+                // range with EndSubIndex -1 marks nothing.
+                if (vs.Length > urre.EndSubIndex && urre.EndSubIndex != -1)
                 {
-                    for (int j = urre.StartSubIndex; j <= urre.EndSubIndex; j++)
+                    for (int j = urre.StartSubIndex + 1; j <= urre.EndSubIndex; j++)
                     {
                         vs[j].hassn = true;
                     }

@@ -329,6 +329,25 @@ namespace MyGraphics
         }
 
         /// <summary>
+        /// The panel reports the start and end of an IME composition. While it lasts AddChar hides
+        /// the caret and moves the composition window to the insertion point; at its end the caret
+        /// comes back.
+        /// </summary>
+        public void OnImeStartComposition()
+        {
+            _bCompositing = true;
+        }
+
+        public void OnImeEndComposition()
+        {
+            _bCompositing = false;
+            if (_bFocused && _urSelectedRange.IsEmpty())
+            {
+                ShowCaret(_ciCurrent);
+            }
+        }
+
+        /// <summary>
         /// Pastes without repainting or moving the caret and returns the range of the inserted
         /// text. A string without line breaks goes into the current row. '\r' alone starts new rows
         /// in this paragraph, and any '\n' starts new paragraphs.

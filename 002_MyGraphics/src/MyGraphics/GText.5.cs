@@ -4,7 +4,6 @@ using System.Text;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Collections;
-using TelneLio.Commands;
 using System.Windows;
 namespace MyGraphics
 {

@@ -981,6 +981,42 @@ namespace MyGraphics
 			}
 		}		
 		#endregion
+		#region 删除操作
+		/// <summary>
+		/// 删除范围内的字符
+		/// Inside one paragraph the paragraph deletes the range itself. Across paragraphs the last
+		/// paragraph loses its part first and then the first one, the paragraphs between are removed
+		/// and what is left of the last is joined onto the first. Each paragraph takes its part of the
+		/// range as GetSelectedCharItems reads it, so undo puts back exactly what was deleted.
+		/// </summary>
+		private void DeleteRange(UpdateRange range)
+		{
+			lock (this)
+			{
+				UpdateRange ur = range.Sorted();
+				if (ur.IsEmpty())
+				{
+					return;
+				}
+				if (ur.StartParagraphIndex == ur.EndParagraphIndex)
+				{
+					_paragraphItems[ur.StartParagraphIndex].DeleteRange(ur);
+					return;
+				}
+				_paragraphItems[ur.EndParagraphIndex].DeleteRange(ur);
+				_paragraphItems[ur.StartParagraphIndex].DeleteRange(ur);
+				_paragraphItems.RemoveRange(ur.StartParagraphIndex + 1, ur.EndParagraphIndex - ur.StartParagraphIndex - 1);
+				UnionParagraphs(ur.StartParagraphIndex, 2);
+			}
+		}
+		/// <summary>
+		/// 删除一个字符: the character at index.SubIndex, the one left of a caret at index.
+		/// </summary>
+		private void DeleteChar(CharIndex index)
+		{
+			_paragraphItems[index.ParagraphIndex].DelecteChar(index);
+		}
+		#endregion
 	}
 	
 }

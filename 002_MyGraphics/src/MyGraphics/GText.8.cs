@@ -288,7 +288,6 @@ namespace MyGraphics
 		{
 			JobRecord jrUndo = new JobRecord();
 			jrUndo.JobType = JobRecordTypes.BackSpace;
-			jrUndo.Data = GetCharItem(_ciCurrent);
 
 			Region rgnInvalidate = new Region(Rectangle.Empty);
 			
@@ -301,6 +300,8 @@ namespace MyGraphics
 			}
 
 			_ciCurrent = jrRedo.Index.Copy();
+			// The character is taken at the recorded index, where it is deleted, not at the caret.
+			jrUndo.Data = GetCharItem(_ciCurrent);
 			UpdateSN(_ciCurrent, false, true);
 
 			if (_urInvalidateRange.IsEmpty())

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Imaging;
-using ATL;
 using System.Linq;
 using SPDATA;
 namespace MyGraphics
@@ -105,11 +104,11 @@ namespace MyGraphics
         /// <summary>
         /// This field is non-serialized, so it is not restored with the object. Because binary
         /// deserialization does not run field initializers, it is left at the enum's default rather
-        /// than re-read from SP_Editor.Language.
+        /// than re-read from SP_Editor.frmMain.Language.
         /// </summary>
         [NonSerialized]
         //当前语言类别
-        private SP_Editor.LanguageDef _ldLanguage=SP_Editor.Language;
+        private SP_Editor.LanguageDef _ldLanguage=SP_Editor.frmMain.Language;
 
         private bool _isInportDobline = false;
         private bool isDoubleLine = false;

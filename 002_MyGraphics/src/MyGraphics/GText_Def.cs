@@ -588,7 +588,17 @@ namespace MyGraphics
         }
         public static bool IsKeyDown(Keys key)
         {
-            // The high bit (32768) of GetKeyState is set while the key is held down.
+            // Shift, Ctrl and Alt are read from WinForms, which knows them on every platform;
+            // for other keys the high bit (32768) of GetKeyState is set while the key is down.
+            switch (key)
+            {
+                case Keys.ShiftKey:
+                    return (Control.ModifierKeys & Keys.Shift) != 0;
+                case Keys.ControlKey:
+                    return (Control.ModifierKeys & Keys.Control) != 0;
+                case Keys.Menu:
+                    return (Control.ModifierKeys & Keys.Alt) != 0;
+            }
             return (WndAPI.GetKeyState((int)key) & 32768) != 0;
         }
         public static bool IsKeyDown(int key)

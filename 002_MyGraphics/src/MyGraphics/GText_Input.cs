@@ -5,7 +5,6 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using SP_Editor;
-using SelriZo;
 
 namespace MyGraphics {
    public partial class GText : GBase {
@@ -870,6 +869,104 @@ namespace MyGraphics {
          // The host gets the stack sizes after every path that does not return early.
          if (_undoRedoCallBack != null) {
             _undoRedoCallBack(_lsJobRecordUndo.Count, _lsJobRecordRedo.Count);
+         }
+      }
+
+      /// <summary>
+      /// Handles a key that is not a character. Delete removes the selection as Backspace does,
+      /// or else the character after the caret as one Delete undo step; like Backspace it joins
+      /// no paragraphs. The arrow keys, Home and End move the caret: Left and Right by one
+      /// position, Up and Down to the same place in the row before or after, Home and End to the
+      /// ends of the row. With Shift held they extend the selection from the caret instead.
+      /// </summary>
+      public void OnCmdKeyDown(uint nChar, uint nRepCnt, uint nFlags) {
+         lock (this) {
+            Keys key = (Keys)nChar;
+            if (key == Keys.Delete) {
+               if (!_urSelectedRange.IsEmpty()) {
+                  OnChar(0x08, null, null);
+                  return;
+               }
+               if (IsEndOfParagraph(_ciCurrent)) {
+                  return;
+               }
+               _lsJobRecordRedo.Clear();
+               JobRecord jr = new JobRecord();
+               jr.Index = _ciCurrent;
+               // RedoDelete removes what follows the caret and records the Delete undo step.
+               RedoDelete(jr);
+               if (_ntextalign == TextAlign.Center) {
+                  CenterCenter();
+               } else if (_ntextalign == TextAlign.Left) {
+                  if (isDline) {
+                     doublelineOffsetWidth[0] = 0;
+                     doublelineOffsetWidth[1] = 0;
+                  }
+                  EndDrag(0, (int)(_pfPageOffset.Y + _sfPageMargin.Height + ((_sfPageValidSize.Height - Height) / 2f) - _ptTopLeft.Y + 0.5f));
+               }
+               InvalidatePage();
+               if (_undoRedoCallBack != null) {
+                  _undoRedoCallBack(_lsJobRecordUndo.Count, _lsJobRecordRedo.Count);
+               }
+               return;
+            }
+
+            CharIndex ci = _ciCurrent.Copy();
+            int nRowCount = _paragraphItems[ci.ParagraphIndex].RowCount;
+            switch (key) {
+               case Keys.Left:
+                  ci = GetPreviousCharIndex(_ciCurrent);
+                  break;
+               case Keys.Right:
+                  ci = GetNextCharIndex(_ciCurrent);
+                  break;
+               case Keys.Home:
+                  ci.SubIndex = -1;
+                  break;
+               case Keys.End:
+                  ci.SubIndex = _paragraphItems[ci.ParagraphIndex].GetRowLength(ci.RowIndex) - 1;
+                  break;
+               case Keys.Up:
+                  if (ci.RowIndex > 0) {
+                     ci.RowIndex--;
+                  } else if (ci.ParagraphIndex > 0) {
+                     ci.ParagraphIndex--;
+                     ci.RowIndex = _paragraphItems[ci.ParagraphIndex].RowCount - 1;
+                  }
+                  ci.SubIndex = Math.Min(ci.SubIndex, _paragraphItems[ci.ParagraphIndex].GetRowLength(ci.RowIndex) - 1);
+                  break;
+               case Keys.Down:
+                  if (ci.RowIndex < nRowCount - 1) {
+                     ci.RowIndex++;
+                  } else if (ci.ParagraphIndex < _paragraphItems.Count - 1) {
+                     ci.ParagraphIndex++;
+                     ci.RowIndex = 0;
+                  }
+                  ci.SubIndex = Math.Min(ci.SubIndex, _paragraphItems[ci.ParagraphIndex].GetRowLength(ci.RowIndex) - 1);
+                  break;
+               default:
+                  return;
+            }
+
+            if (IsKeyDown(Keys.ShiftKey)) {
+               if (_urSelectedRange.IsEmpty()) {
+                  _urSelectedRange.StartIndex = _ciCurrent;
+               }
+               _urSelectedRange.EndIndex = ci;
+            } else {
+               _urSelectedRange.Clear();
+            }
+            _ciCurrent = ci;
+            if (_urSelectedRange.IsEmpty()) {
+               ShowCaret(_ciCurrent);
+            } else {
+               HideCaret();
+            }
+            _updatingMode = UpdatingMode.Range;
+            InvalidatePage();
+            if (_selectionChangedCallBack != null) {
+               _selectionChangedCallBack(GetFontsInSelection());
+            }
          }
       }
    }

@@ -805,6 +805,56 @@ namespace MyGraphics {
         }
 
         /// <summary>
+        /// The panel's mouse events, as frmMain passes them on with the point already in page
+        /// coordinates.
+        /// </summary>
+        public void OnMouseDown(object sender, MouseEventArgs e) {
+            OnMouseDown(e);
+        }
+
+        public void OnMouseMove(object sender, MouseEventArgs e) {
+            OnMouseMove(e);
+        }
+
+        public void OnMouseUp(object sender, MouseEventArgs e) {
+            OnMouseUp(e);
+        }
+
+        /// <summary>
+        /// A left double-click selects the run of characters of one kind (letters, digits,
+        /// Chinese...) under the pointer, as GetSimilarChars finds it.
+        /// </summary>
+        public void OnMouseDoubleClick(object sender, MouseEventArgs e) {
+            if (e.Button != MouseButtons.Left || Length == 0) {
+                return;
+            }
+            UpdateRange urWord = GetSimilarChars(PointToIndex(new Point(e.X, e.Y)));
+            if (urWord.IsEmpty()) {
+                return;
+            }
+            _urSelectedRange = urWord.Copy();
+            _ciCurrent = _urSelectedRange.EndIndex.Copy();
+            _bActivity = false;
+            HideCaret();
+            _updatingMode = UpdatingMode.Range;
+            InvalidatePage();
+            if (_selectionChangedCallBack != null) {
+                _selectionChangedCallBack(GetFontsInSelection());
+            }
+        }
+
+        /// <summary>
+        /// Inverts the drop mark _rtDestMark (client coordinates) on the screen. Calls come in
+        /// pairs, so the second call with the same rectangle erases the mark.
+        /// </summary>
+        private void DrawDestMmark() {
+            if (_pnlParent == null || _rtDestMark.IsEmpty) {
+                return;
+            }
+            ControlPaint.FillReversibleRectangle(_pnlParent.RectangleToScreen(_rtDestMark), Color.Black);
+        }
+
+        /// <summary>
         /// 确定当前显示对象应有的对象
         /// </summary>
         /// <param name="pt"></param>

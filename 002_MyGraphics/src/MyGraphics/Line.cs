@@ -497,7 +497,7 @@ namespace MyGraphics
 				gpPoints.SetValue(ptTmp,3);
 			}
 			GraphicsPath gp=new GraphicsPath();
-			gp.AddLines(gpPoints);
+			gp.AddPolygon(gpPoints);
 			return new Region(gp);
 		}
 		Region GetSelectedPointRegion()

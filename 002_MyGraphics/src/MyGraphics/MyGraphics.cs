@@ -189,8 +189,10 @@ namespace MyGraphics
 		}
 
 		public UpdateRange Sorted()
-		{			
-			return Copy();
+		{
+			UpdateRange ur = Copy();
+			ur.Sort();
+			return ur;
 		}
 
 		//检查 是否是空范围

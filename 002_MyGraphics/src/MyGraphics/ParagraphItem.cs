@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using SP_Editor;
 using SPDATA;
 using Microsoft.Win32;
-using WndAPI;
+using HatchStyles = MyGraphics.WndAPI.HatchStyles;
 
 namespace MyGraphics
 {

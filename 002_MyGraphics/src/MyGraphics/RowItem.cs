@@ -5,8 +5,8 @@ using System.Drawing.Drawing2D;
 using System.Text;
 
 using SP_Editor;
-using WndAPI;
-using TextAPI;
+using HatchStyles = MyGraphics.WndAPI.HatchStyles;
+using static MyGraphics.TextAPI;
 using System.Windows.Forms;
 
 namespace MyGraphics
@@ -611,6 +611,8 @@ namespace MyGraphics
 					item.X = _ptTopLeft.Y + Width;
 				} else if (VerticalType == VerticalTextType.Escapement0_Orientation0 || VerticalType == VerticalTextType.Escapement900_0rientation2700) {
 					int h = fc.GetCharHeight ();
+					// Y holds the row's baseline, which the height check and the caret below use.
+					item.Y = BaseLine.Y;
 					// In Escapement0_Orientation0 and Escapement900_0rientation2700 rows the
 					// advance is the character height. So the same length rules run on Width + h.
 					if (PageValidSize.Width <= Width + h)
@@ -682,7 +684,7 @@ namespace MyGraphics
 					// current page is bold or italic. The style index is 0 for italic, 1 for bold
 					// and 2 for both. The value GetCharExternABCWidth gives for the font size and
 					// that index, plus item.Y measured from the text's Position.Y, must not exceed
-					// PageValidSize.Height. item.Y must be set before the character is added.
+					// PageValidSize.Height. item.Y is the row's baseline, set above.
 					if (GText.RecordFont[currentpage].Bold || GText.RecordFont[currentpage].Italic)
 					{
 						if (VerticalType == VerticalTextType.Escapement900_0rientation2700)
@@ -943,6 +945,8 @@ namespace MyGraphics
                     }
 				} else if (VerticalType == VerticalTextType.Escapement0_Orientation0 || VerticalType == VerticalTextType.Escapement900_0rientation2700) {
 					int h = fc.GetCharHeight ();
+					// Y holds the row's baseline, which the height check and the caret below use.
+					item.Y = BaseLine.Y;
 					if (PageValidSize.Width <= Width + h)
                     {
                         if (selectauto[currentpage] == 1)

@@ -313,7 +313,9 @@ namespace ElnoRa
 				}
 			}
 			
-			graphics.DrawImage(bmp,new Rectangle(0,0,sz.Width, nHeight),new Rectangle(0,0,sz.Width, nHeight),graphics.PageUnit);
+			// The source rectangle is in the bitmap's pixels; a screen Graphics' PageUnit is Display,
+			// which libgdiplus refuses as a source unit.
+			graphics.DrawImage(bmp,new Rectangle(0,0,sz.Width, nHeight),new Rectangle(0,0,sz.Width, nHeight),GraphicsUnit.Pixel);
 			bmp.Dispose();
 		}
 
@@ -407,7 +409,7 @@ namespace ElnoRa
 					}
 				}
 			}
-			graphics.DrawImage(bmp,new Rectangle(0,0,nWidth, sz.Height), new Rectangle(0,0,nWidth, sz.Height), graphics.PageUnit);
+			graphics.DrawImage(bmp,new Rectangle(0,0,nWidth, sz.Height), new Rectangle(0,0,nWidth, sz.Height), GraphicsUnit.Pixel);
 			bmp.Dispose();
 		}
 		
