@@ -10,6 +10,7 @@ using MyGraphics;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using Xunit;
+using static SP_Editor.Tests.FrmMainDriver;
 
 namespace SP_Editor.Tests
 {
@@ -20,7 +21,6 @@ namespace SP_Editor.Tests
 	[Collection("frmMain")]
 	public class DatabaseTests : IDisposable
 	{
-		const BindingFlags BF = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
 		// The folder stays: Mono's file dialog starts the next time, in any test, in the last
 		// folder used, and falls back to a missing Desktop with a message box.
 		readonly string _dir = Path.Combine(Path.GetTempPath(), "sp_db_tests");
@@ -63,100 +63,6 @@ namespace SP_Editor.Tests
 			return path;
 		}
 
-		static object Get(object o, string name)
-		{
-			FieldInfo fi = typeof(frmMain).GetField(name, BF);
-			if (fi != null) return fi.GetValue(o);
-			return typeof(frmMain).GetProperty(name, BF).GetValue(o);
-		}
-
-		static T Ctl<T>(Form f, string name) where T : class
-		{
-			return f.GetType().GetField(name, BF).GetValue(f) as T;
-		}
-
-		static void Click(object o, string handler)
-		{
-			typeof(frmMain).GetMethod(handler, BF, null, new[] { typeof(object), typeof(EventArgs) }, null)
-				.Invoke(o, new object[] { null, EventArgs.Empty });
-		}
-
-		static frmMain NewMain()
-		{
-			frmMain main = new frmMain(new string[0]);
-			main.Show();
-			Application.DoEvents();
-			return main;
-		}
-
-		static IEnumerable<Control> All(Control c)
-		{
-			foreach (Control k in c.Controls)
-			{
-				yield return k;
-				foreach (Control x in All(k)) yield return x;
-			}
-		}
-
-		/// <summary>Types the path into the (Mono) file dialog and presses Open.</summary>
-		static Action<Form> PickFile(string path)
-		{
-			return f =>
-			{
-				foreach (Control c in All(f))
-					if (c is ComboBox cb && cb.DropDownStyle == ComboBoxStyle.DropDown && cb.Visible)
-						cb.Text = path;
-				All(f).OfType<Button>().First(b => b.DialogResult == DialogResult.OK || b.Text.Contains("Open")).PerformClick();
-			};
-		}
-
-		/// <summary>
-		/// Hands each modal form that opens to the next step; any form beyond the steps (a message
-		/// box) is closed and its text kept in Unexpected.
-		/// </summary>
-		sealed class DialogDriver : IDisposable
-		{
-			readonly Queue<Action<Form>> _steps;
-			readonly HashSet<Form> _seen = new HashSet<Form>();
-			readonly Timer _timer = new Timer();
-			public readonly List<string> Unexpected = new List<string>();
-
-			public DialogDriver(params Action<Form>[] steps)
-			{
-				_steps = new Queue<Action<Form>>(steps);
-				foreach (Form f in Application.OpenForms) _seen.Add(f);
-				_timer.Interval = 100;
-				_timer.Tick += OnTick;
-				_timer.Start();
-			}
-
-			void OnTick(object sender, EventArgs e)
-			{
-				foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-				{
-					if (_seen.Contains(f) || !f.Visible) continue;
-					_seen.Add(f);
-					if (_steps.Count > 0)
-					{
-						try { _steps.Dequeue()(f); }
-						catch (Exception ex) { Unexpected.Add(f.Text + ": " + ex.Message); f.Close(); }
-					}
-					else
-					{
-						Unexpected.Add(f.Text + ": " + string.Join(" ", All(f).Select(c => c.Text)));
-						f.Close();
-					}
-					return;
-				}
-			}
-
-			public void Dispose()
-			{
-				_timer.Stop();
-				_timer.Dispose();
-			}
-		}
-
 		/// <summary>
 		/// Opens the file dialog in the file's folder: Mono's dialog otherwise starts in the last
 		/// folder used, which an earlier test has deleted.
@@ -169,11 +75,7 @@ namespace SP_Editor.Tests
 		void Connect(frmMain main, string path, params Action<Form>[] more)
 		{
 			InFolderOf(main, "openDataBase", path);
-			using (DialogDriver d = new DialogDriver(new[] { PickFile(path) }.Concat(more).ToArray()))
-			{
-				Click(main, "mniFileDbConnect_Click");
-				Assert.Empty(d.Unexpected);
-			}
+			Assert.Empty(Run(main, "mniFileDbConnect_Click", new[] { PickFile(path) }.Concat(more).ToArray()));
 		}
 
 		[Fact]
@@ -232,17 +134,13 @@ namespace SP_Editor.Tests
 				DataGridView dgv = (DataGridView)Get(main, "dgvData");
 
 				// A value with a quote is matched literally.
-				using (DialogDriver d = new DialogDriver(f =>
+				Assert.Empty(Run(main, "tsbDbFilter_Click", f =>
 				{
 					Ctl<ComboBox>(f, "cmbField").SelectedItem = "Name";
 					Ctl<ComboBox>(f, "cmbOperator").SelectedIndex = 0;
 					Ctl<TextBox>(f, "txtValue").Text = "O'Neil";
 					Ctl<Button>(f, "btnOK").PerformClick();
-				}))
-				{
-					Click(main, "tsbDbFilter_Click");
-					Assert.Empty(d.Unexpected);
-				}
+				}));
 				Assert.Equal(new[] { "B2" }, dgv.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[1].Value.ToString()));
 				Assert.True(((ToolStripButton)Get(main, "tsbDbFilter")).Checked);
 
@@ -250,16 +148,13 @@ namespace SP_Editor.Tests
 				Click(main, "tsbDbFilter_Click");
 				Assert.Equal(3, dgv.Rows.Count);
 
-				using (DialogDriver d = new DialogDriver(f =>
+				Assert.Empty(Run(main, "tsbDbFilter_Click", f =>
 				{
 					Ctl<ComboBox>(f, "cmbField").SelectedItem = "Code";
 					Ctl<ComboBox>(f, "cmbOperator").SelectedIndex = 7;
 					Ctl<TextBox>(f, "txtValue").Text = "B";
 					Ctl<Button>(f, "btnOK").PerformClick();
-				}))
-				{
-					Click(main, "tsbDbFilter_Click");
-				}
+				}));
 				Assert.Equal(new[] { "O'Neil", "Lee" }, dgv.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value.ToString()));
 			}
 			finally
@@ -302,14 +197,9 @@ namespace SP_Editor.Tests
 			try
 			{
 				InFolderOf(main, "openExcelFile", xls);
-				using (DialogDriver d = new DialogDriver(PickFile(xls), f => Ctl<Button>(f, "btnOK").PerformClick()))
-				{
-					Click(main, "mniFileImport_Click");
-					Assert.Empty(d.Unexpected);
-				}
+				Assert.Empty(Run(main, "mniFileImport_Click", PickFile(xls), f => Ctl<Button>(f, "btnOK").PerformClick()));
 
-				ArrayList pages = (ArrayList)Get(main, "_pageItems");
-				string[] texts = pages.Cast<GPageItem>().Take(3)
+				string[] texts = Pages(main).Cast<GPageItem>().Take(3)
 					.Select(p => p.GraphicsItems.OfType<GText>().Single().paragraphitem[0].ToString()).ToArray();
 				Assert.Equal(new[] { "A-1", "B-2", "C-3" }, texts);
 			}

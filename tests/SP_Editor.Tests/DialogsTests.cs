@@ -8,6 +8,7 @@ using System.Text;
 using System.Windows.Forms;
 using MyGraphics;
 using Xunit;
+using static SP_Editor.Tests.FrmMainDriver;
 
 namespace SP_Editor.Tests
 {
@@ -18,97 +19,6 @@ namespace SP_Editor.Tests
 	[Collection("frmMain")]
 	public class DialogsTests
 	{
-		const BindingFlags BF = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-
-		static object Get(object o, string name)
-		{
-			FieldInfo fi = o.GetType().GetField(name, BF);
-			if (fi != null) return fi.GetValue(o);
-			return o.GetType().GetProperty(name, BF).GetValue(o);
-		}
-
-		static T Ctl<T>(Form f, string name) where T : class
-		{
-			return (T)Get(f, name);
-		}
-
-		static void Click(frmMain main, string handler)
-		{
-			typeof(frmMain).GetMethod(handler, BF, null, new[] { typeof(object), typeof(EventArgs) }, null)
-				.Invoke(main, new object[] { null, EventArgs.Empty });
-		}
-
-		static frmMain NewMain()
-		{
-			frmMain main = new frmMain(new string[0]);
-			main.Show();
-			Application.DoEvents();
-			return main;
-		}
-
-		/// <summary>
-		/// A new text box on the current page, as the text tool makes it, with the characters
-		/// typed into it through the view.
-		/// </summary>
-		static GText NewText(frmMain main, string text)
-		{
-			typeof(frmMain).GetMethod("CreateText", BF, null, new[] { typeof(bool), typeof(VerticalTextType) }, null)
-				.Invoke(main, new object[] { false, VerticalTextType.Default });
-			MethodInfo onChar = typeof(frmMain).GetMethod("pnlView_OnChar", BF);
-			foreach (char c in text)
-				onChar.Invoke(main, new object[] { (uint)c, 1u, 0u });
-			return (GText)Get(main, "_curGText");
-		}
-
-		/// <summary>
-		/// Runs the handler while a timer hands each new modal form to the next step; a form
-		/// beyond the steps (a message box) is closed and its text returned.
-		/// </summary>
-		static List<string> Run(frmMain main, string handler, params Action<Form>[] steps)
-		{
-			Queue<Action<Form>> queue = new Queue<Action<Form>>(steps);
-			HashSet<Form> seen = new HashSet<Form>(Application.OpenForms.Cast<Form>());
-			List<string> unexpected = new List<string>();
-			List<Form> handled = new List<Form>();
-			using (Timer timer = new Timer())
-			{
-				timer.Interval = 100;
-				timer.Tick += delegate
-				{
-					foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-					{
-						if (seen.Contains(f) || !f.Visible) continue;
-						seen.Add(f);
-						// Run after the tick returns, so that a message box the step raises is
-						// seen by the next tick.
-						if (queue.Count > 0)
-						{
-							handled.Add(f);
-							f.BeginInvoke(queue.Dequeue(), f);
-						}
-						else
-						{
-							// The dialogs are closed too, so a step that went wrong fails the test
-							// instead of leaving it waiting.
-							unexpected.Add(f.Text + ": " + string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text)));
-							f.Close();
-							foreach (Form h in handled) h.Close();
-						}
-						return;
-					}
-				};
-				timer.Start();
-				Click(main, handler);
-			}
-			Assert.Empty(queue);
-			return unexpected;
-		}
-
-		static GPageItem Page(frmMain main, int i)
-		{
-			return (GPageItem)((ArrayList)Get(main, "_pageItems"))[i];
-		}
-
 		[Fact]
 		public void BarCodeFromTheDialogIsPlacedAfterTheText()
 		{
@@ -327,15 +237,6 @@ namespace SP_Editor.Tests
 			{
 				main.Dispose();
 				File.Delete(path);
-			}
-		}
-
-		static IEnumerable<Control> All(Control c)
-		{
-			foreach (Control k in c.Controls)
-			{
-				yield return k;
-				foreach (Control x in All(k)) yield return x;
 			}
 		}
 	}

@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using MyGraphics;
 using PageSetup;
 using Xunit;
+using static SP_Editor.Tests.FrmMainDriver;
 
 namespace SP_Editor.Tests
 {
@@ -19,44 +20,6 @@ namespace SP_Editor.Tests
 	[Collection("frmMain")]
 	public class MainFormTests
 	{
-		const BindingFlags BF = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-
-		static object Get(object o, string name)
-		{
-			FieldInfo fi = o.GetType().GetField(name, BF);
-			if (fi != null) return fi.GetValue(o);
-			return o.GetType().GetProperty(name, BF).GetValue(o);
-		}
-
-		static object Call(object o, string name, params object[] args)
-		{
-			return o.GetType().GetMethods(BF).First(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(o, args);
-		}
-
-		static frmMain NewMain(params string[] args)
-		{
-			frmMain main = new frmMain(args);
-			main.Show();
-			Application.DoEvents();
-			return main;
-		}
-
-		static ArrayList Pages(frmMain main)
-		{
-			return (ArrayList)Get(main, "_pageItems");
-		}
-
-		static string PageText(frmMain main, int i)
-		{
-			GText gt = ((GPageItem)Pages(main)[i]).GraphicsItems.OfType<GText>().FirstOrDefault();
-			return gt == null ? "" : string.Join("\n", gt.paragraphitem.Cast<ParagraphItem>().Select(p => p.ToString()));
-		}
-
-		static void Type(frmMain main, string s)
-		{
-			foreach (char c in s) Call(main, "pnlView_OnChar", (uint)c, 1u, 0u);
-		}
-
 		[Fact]
 		public void NewDocumentHoldsEmptySegmentsAndCountsAsUnchanged()
 		{
