@@ -125,6 +125,37 @@ namespace SP_Editor.Tests
 			};
 		}
 
+		/// <summary>Presses the button of a message box (Yes, No, Cancel, OK).</summary>
+		public static Action<Form> Answer(string button)
+		{
+			return f => All(f).OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick();
+		}
+
+		/// <summary>
+		/// Runs the action (a toolbar click, closing the form) while a timer answers the one
+		/// message box it raises.
+		/// </summary>
+		public static void Answering(string button, Action act)
+		{
+			HashSet<Form> seen = new HashSet<Form>(Application.OpenForms.Cast<Form>());
+			bool answered = false;
+			using (Timer timer = new Timer())
+			{
+				timer.Interval = 100;
+				timer.Tick += delegate
+				{
+					Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => !seen.Contains(x) && x.Visible);
+					if (f == null) return;
+					seen.Add(f);
+					answered = true;
+					f.BeginInvoke(Answer(button), f);
+				};
+				timer.Start();
+				act();
+			}
+			Assert.True(answered);
+		}
+
 		/// <summary>
 		/// Runs the handler while a timer hands each new modal form to the next step; a form
 		/// beyond the steps (a message box) is closed, with the dialogs before it, and its text

@@ -146,6 +146,11 @@ namespace SP_Editor.Tests
 			frmMain main = NewMain();
 			try
 			{
+				// a fixed-length segment keeps its length
+				float fixedLength = ((GPageItem)Pages(main)[1]).PageSetup.PageSize.Length;
+				Assert.True((bool)Call(main, "AutoAddPaste", new int[] { 1, 13 }));
+				Assert.Equal(fixedLength, ((GPageItem)Pages(main)[1]).PageSetup.PageSize.Length);
+				Ctl<CheckBox>(main, "chkAutoLength").Checked = true;
 				// 6 mm take 13 points of text; every 4 points more add 1 mm, rounded up by half
 				Assert.True((bool)Call(main, "AutoAddPaste", new int[] { 1, 13 }));
 				Assert.Equal(6f, ((GPageItem)Pages(main)[1]).PageSetup.PageSize.Length);

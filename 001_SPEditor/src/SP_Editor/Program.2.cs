@@ -50,11 +50,13 @@ namespace SP_Editor
 			List<RectangleF> validRegion = new List<RectangleF>();
 			SizeF subPageSize = _pgSetup.GetSubPageValidSize();
 			PointF subLoc;
+			// Sub-page locations are taken from the current page's corner, past its number column.
+			RectangleF pageRect = ((GPageItem)_pageItems[_nCurrentPage]).PageRect;
 			for (int i = 0; i < _pgSetup.SubPageCount; i++)
 			{
 				subLoc = _pgSetup.GetSubPageLocation(i);
-				subLoc.X += _ptMargin.X;
-				subLoc.Y += _ptMargin.Y;
+				subLoc.X += pageRect.X;
+				subLoc.Y += pageRect.Y;
 				validRegion.Add(new RectangleF(subLoc, subPageSize));
 			}
 			Region result = new Region();
@@ -478,7 +480,8 @@ namespace SP_Editor
 					// 由于下面需要调用DeleteSelectedItems方法删除原对象，所以此处复制一份
 					gItems.Add(gb.Copy());
 				}
-				System.Windows.Forms.Clipboard.SetDataObject(gItems);
+				// In a DataObject, as Windows wraps it; Mono's clipboard drops a bare list.
+				System.Windows.Forms.Clipboard.SetDataObject(new DataObject(gItems));
 				DeleteSelectedItems();
 				// Paste is first enabled and then overwritten with the result of CanPaste, so the
 				// final state depends only on CanPaste.
@@ -516,7 +519,7 @@ namespace SP_Editor
 				{
 					gItem.Add(gb.Copy());
 				}
-				System.Windows.Forms.Clipboard.SetDataObject(gItem);
+				System.Windows.Forms.Clipboard.SetDataObject(new DataObject(gItem));
 				mniEditPaste.Enabled=true;
 				tsbComPaste.Enabled=true;
 			}

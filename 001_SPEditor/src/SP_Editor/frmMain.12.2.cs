@@ -159,7 +159,7 @@ namespace SP_Editor
                             text.PageValidSize = sizePage;
                             continue;
                         }
-                        if (rcObj.ObjectID == ObjectIDs.Barbola)
+                        if (rcObj.ObjectID == ObjectIDs.Barbolas)
                         {
                             GBarbolas bar = (GBarbolas)rcObj;
                             SizeF szBar = new SizeF();

@@ -573,7 +573,8 @@ namespace SP_Editor
                     if (gItem.ObjectID == ObjectIDs.GTEXT && gItem.HitTest(PtToView(ptPos)) == 0)
                     {
                         // A text item leaves the loop, so the common menu below is shown for it,
-                        // with the text position stored in _ptOrg.
+                        // with its character spacing and direction entries, and with the text
+                        // position stored in _ptOrg.
                         _ptOrg = ((GText)gItem).Position;
                         if (!gItem.IsSelected)
                         {
@@ -581,6 +582,8 @@ namespace SP_Editor
                         }
                         SetSelectedItems(gItem, Keys.None);
                         pnlView.Invalidate(RegionToClient(gItem.GetRgn()));
+                        popComTJ.Visible = true;
+                        popComTD.Visible = true;
                         break;
                     }
                     if (gItem.ObjectID == ObjectIDs.GPAGEFRAME && gItem.HitTest(PtToView(ptPos)) == 0)

@@ -45,6 +45,11 @@ namespace SP_Editor
                 gt.UndoRedoCallBack = new UndoRedoCallBackHandler(GText_UndoRedoCallBack);
                 gt.ScrollCallBack = new ScrollHandler(GText_ScrollCallBack);
                 gt.Zoom(_fZoom);
+                // The text is measured against the current page, as CreateText sets it up.
+                GPageItem page = (GPageItem)_pageItems[_nCurrentPage];
+                gt.PageOffset = new PointF(page.Offset.X + page.AppendWidth, page.Offset.Y);
+                gt.PageValidSize = (SizeF)page.PageSetup.GetRealPageSeizeInPoint();
+                gt.PageMargin = (SizeF)page.PageMargin;
                 //设置符号到标示窗体
                 frmInsertSymbolAll.CurrentTextItem = gt;
             }

@@ -325,13 +325,13 @@ namespace SP_Editor
                 {
                     // The title becomes the file name without folder and extension. For example,
                     // "C:\labels\a.tps" gives Substring(10, 1) = "a".
-                    this.Text = _strFullDocPath.Substring(_strFullDocPath.LastIndexOf('\\') + 1,
-                    _strFullDocPath.LastIndexOf('.') - _strFullDocPath.LastIndexOf('\\') - 1) + " - TP Editor";
+                    this.Text = _strFullDocPath.Substring(_strFullDocPath.LastIndexOf(Path.DirectorySeparatorChar) + 1,
+                    _strFullDocPath.LastIndexOf('.') - _strFullDocPath.LastIndexOf(Path.DirectorySeparatorChar) - 1) + " - TP Editor";
                 }
                 else
                 {
-                    this.Text = _strFullDocPath.Substring(_strFullDocPath.LastIndexOf('\\') + 1,
-                    _strFullDocPath.LastIndexOf('.') - _strFullDocPath.LastIndexOf('\\') - 1) + " - TP-E Editor";
+                    this.Text = _strFullDocPath.Substring(_strFullDocPath.LastIndexOf(Path.DirectorySeparatorChar) + 1,
+                    _strFullDocPath.LastIndexOf('.') - _strFullDocPath.LastIndexOf(Path.DirectorySeparatorChar) - 1) + " - TP-E Editor";
                 }
                 if (_fsCurrentFile != null)
                 {

@@ -248,10 +248,10 @@ namespace SP_Editor //编辑模块
 
                 if (bIsExist == false)
                 {
-                    // A page with no text gets a new horizontal text box. pageitemgraphicsitems
-                    // was read before this call, so the assignment loop below only reaches texts
-                    // that were already there.
+                    // A page with no text gets a new horizontal text box, which the assignment
+                    // loop below gives the sequence.
                     CreateText(false, MyGraphics.VerticalTextType.VTT_SCANLINE_4);
+                    pageitemgraphicsitems = gpageitem.GraphicsItems;
                 }
 
                 //序列号计数对象初始化
@@ -779,9 +779,9 @@ namespace SP_Editor //编辑模块
             string path = Application.ExecutablePath;
             // The help file has to sit in the executable's folder. If it is missing, a message is
             // shown and nothing is started.
-            int i = path.LastIndexOf("\\");
+            int i = path.LastIndexOf(Path.DirectorySeparatorChar);
             path = path.Substring(0, i);
-            string chmFile = path + "\\help.chm";
+            string chmFile = path + Path.DirectorySeparatorChar + "help.chm";
             if (!File.Exists(chmFile))
             {
                 if (Language == LanguageDef.LAN_CHS)

@@ -54,7 +54,7 @@ namespace SP_Editor
 						pFrame.Zoom(this._fZoom);
 						this.pnlView.Invalidate(this.RegionToClient(pFrame.GetRgn()));
 					}
-					else if(newItem.ObjectID==ObjectIDs.Barbola)
+					else if(newItem.ObjectID==ObjectIDs.Barbolas)
 					{
 						GBarbolas barobj=(GBarbolas)newItem;
 						SizeF size=barobj.Size;
@@ -194,7 +194,8 @@ namespace SP_Editor
 			}			
 			// GetData returns null when the clipboard holds no ArrayList, for example when it
 			// holds only plain text. That case and an empty list end the command here.
-			ArrayList gList=(ArrayList)Clipboard.GetDataObject().GetData(typeof(ArrayList));
+			// Mono gives null for an empty clipboard where Windows gives an empty object.
+			ArrayList gList=(ArrayList)(Clipboard.GetDataObject() ?? new DataObject()).GetData(typeof(ArrayList));
 			if(gList==null) { this._bWorkComplete=true; return;}
 			if(gList.Count==0) { this._bWorkComplete=true; return;}
 			try
@@ -271,7 +272,7 @@ namespace SP_Editor
                             this._gItems.Add(gItem);
 							this.pnlView.Invalidate(this.RegionToClient(pFrame.GetRgn()));
 						}
-						else if(gItem.ObjectID==ObjectIDs.Barbola)
+						else if(gItem.ObjectID==ObjectIDs.Barbolas)
 						{
 							GBarbolas barobj=(GBarbolas)gItem;
 							GPageItem tarItem=(GPageItem)this._pageItems[this._nCurrentPage];

@@ -48,9 +48,10 @@ namespace SP_Editor
 		/// </summary>
 		public static LanguageDef Language = LanguageDef.LAN_EN;
 		/// <summary>
-		/// Space between the view's edge and the pages, in view units.
+		/// Space between the view's edge and the pages, in view units. Y is also the gap between
+		/// two pages: DeleteSegement's page steps (58 for 12 mm tape, 4 units a mm) take it as 10.
 		/// </summary>
-		private Point _ptMargin = new Point(20, 20);
+		private Point _ptMargin = new Point(20, 10);
 		/// <summary>
 		/// The print offset of the current page setup in points (its left and top margin).
 		/// </summary>
@@ -434,15 +435,17 @@ namespace SP_Editor
 
 		#region automatic page length
 		/// <summary>
-		/// Fits the length of page arry[0] to a text arry[1] points wide (from autolen up, 1 mm
-		/// for each 4 points past autoreallen). False, with nothing changed, when that length is
-		/// past nudLength's maximum.
+		/// Fits the length of an automatic-length page arry[0] (RowItem.selectauto) to a text
+		/// arry[1] points wide (from autolen up, 1 mm for each 4 points past autoreallen); other
+		/// pages keep their length. False, with nothing changed, when that length is past
+		/// nudLength's maximum.
 		/// </summary>
 		private bool AutoAddPaste(int[] arry)
 		{
 			int nPage = arry[0];
 			int nWidth = arry[1];
 			if (nPage < 0 || nPage >= _pageItems.Count) return false;
+			if (RowItem.selectauto == null || nPage >= RowItem.selectauto.Length || RowItem.selectauto[nPage] != 1) return true;
 
 			float fLength = nWidth > autoreallen ? autolen + (nWidth - autoreallen) / 4f + 0.5f : autolen;
 			if (fLength > (float)nudLength.Maximum) return false;
@@ -476,13 +479,11 @@ namespace SP_Editor
 		}
 
 		/// <summary>
-		/// Fits an automatic-length page (RowItem.selectauto) to its widest text; other pages
-		/// keep their length.
+		/// Fits an automatic-length page (RowItem.selectauto) to its widest text.
 		/// </summary>
 		private bool AutoPage(int nIndex)
 		{
 			if (nIndex < 0 || nIndex >= _pageItems.Count) return false;
-			if (RowItem.selectauto == null || nIndex >= RowItem.selectauto.Length || RowItem.selectauto[nIndex] != 1) return true;
 			int nWidth = 0;
 			foreach (GBase gb in ((GPageItem)_pageItems[nIndex]).GraphicsItems)
 			{

@@ -569,6 +569,13 @@ namespace SP_Editor
 			tsbDbCaptionCmb.SelectedIndex = 0;
 
 			LoadDefult(); // 加载参数缺省值，以便之后使用 Db 参数设置
+			// The scopes a new document starts with (as NewFileInit sets them): the font buttons
+			// record for every page, alignment and effects act on the current page.
+			cb_font.SelectedIndex = 0;
+			cb_decorate.SelectedIndex = 1;
+			// The segment length and the repeat count apply to every segment, as after File New.
+			cb_select.SelectedIndex = 0;
+			cb_repeat.SelectedIndex = 0;
 
 			InitToolBars();
 

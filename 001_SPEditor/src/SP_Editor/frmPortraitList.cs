@@ -101,6 +101,9 @@ namespace SP_Editor
 			// again, so its value is the one left in place.
 			LoadData_Single();
 			_bNeedReflect = true;
+			// Index reports the loaded selection as a pick in the list reports it: head shapes
+			// one above the list position, as frmInsertPortrait counts them.
+			imageListBox1_SelectedIndexChanged(null, null);
 			// The designer leaves this box unchecked, so setting it here raises CheckedChanged.
 			// That hands imageListBox1 the composite list; until then its Images is null.
 			chkShowOthers.Checked = true;

@@ -184,12 +184,12 @@ namespace SP_Editor
                 tslProgressBar.Visible = false;//隐藏
                 if (Language == LanguageDef.LAN_CHS)
                 {
-                    Text = strFillPath.Substring(strFillPath.LastIndexOf('\\') + 1, strFillPath.LastIndexOf('.') - strFillPath.LastIndexOf('\\') - 1)
+                    Text = strFillPath.Substring(strFillPath.LastIndexOf(Path.DirectorySeparatorChar) + 1, strFillPath.LastIndexOf('.') - strFillPath.LastIndexOf(Path.DirectorySeparatorChar) - 1)
                         + " - TP Editor";
                 }
                 else
                 {
-                    Text = strFillPath.Substring(strFillPath.LastIndexOf('\\') + 1, strFillPath.LastIndexOf('.') - strFillPath.LastIndexOf('\\') - 1)
+                    Text = strFillPath.Substring(strFillPath.LastIndexOf(Path.DirectorySeparatorChar) + 1, strFillPath.LastIndexOf('.') - strFillPath.LastIndexOf(Path.DirectorySeparatorChar) - 1)
                         + " - TP-E Editor";
                 }
                 _nMaxPageCnt = _pageItems.Count;
@@ -792,7 +792,7 @@ namespace SP_Editor
 
             if (_strFullDocPath != "")
             {
-                saveFileDialog.FileName = _strFullDocPath.Substring(_strFullDocPath.LastIndexOf("\\") + 1);
+                saveFileDialog.FileName = _strFullDocPath.Substring(_strFullDocPath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
             }
 
             if (saveFileDialog.ShowDialog(this) != DialogResult.OK) return;
@@ -841,12 +841,12 @@ namespace SP_Editor
 
                 if (Language == LanguageDef.LAN_CHS)
                 {
-                    Text = _strFullDocPath.Substring(_strFullDocPath.LastIndexOf('\\') + 1, _strFullDocPath.LastIndexOf('.') - _strFullDocPath.LastIndexOf('\\') - 1)
+                    Text = _strFullDocPath.Substring(_strFullDocPath.LastIndexOf(Path.DirectorySeparatorChar) + 1, _strFullDocPath.LastIndexOf('.') - _strFullDocPath.LastIndexOf(Path.DirectorySeparatorChar) - 1)
                         + " - TP Editor";
                 }
                 else
                 {
-                    Text = _strFullDocPath.Substring(_strFullDocPath.LastIndexOf('\\') + 1, _strFullDocPath.LastIndexOf('.') - _strFullDocPath.LastIndexOf('\\') - 1)
+                    Text = _strFullDocPath.Substring(_strFullDocPath.LastIndexOf(Path.DirectorySeparatorChar) + 1, _strFullDocPath.LastIndexOf('.') - _strFullDocPath.LastIndexOf(Path.DirectorySeparatorChar) - 1)
                         + " - TP-E Editor";
                 }
                 if (_fsCurrentFile != null)

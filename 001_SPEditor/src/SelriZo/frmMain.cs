@@ -282,7 +282,7 @@ namespace SP_Editor
 				if ( regKey != null )
 				{
 					_nMaxPageCnt = Convert.ToInt32(regKey.GetValue( "MaxPageCnt" ) );
-					Convert.ToBoolean(regKey.GetValue("AutoTruncation"));
+					chkAutoTruncation.Checked = Convert.ToBoolean(regKey.GetValue("AutoTruncation"));
 				}
 			}
 			catch

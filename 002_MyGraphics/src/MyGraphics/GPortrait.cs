@@ -862,7 +862,7 @@ namespace MyGraphics
                         cBackground = (char)0x90;
                     }
                     sz = gb.MeasureString(cBackground.ToString(), f).ToSize();
-                    bmpTmp = new Bitmap(sz.Width, sz.Height);
+                    bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                     gTmp = Graphics.FromImage(bmpTmp);
                     gTmp.Clear(Color.Transparent);
                     gTmp.SmoothingMode = SmoothingMode.None;
@@ -880,7 +880,7 @@ namespace MyGraphics
                 case "头发":
                     f = new Font("SP Face 3", fRatio);
                     sz = gb.MeasureString(cBackground.ToString(), f).ToSize();
-                    bmpTmp = new Bitmap(sz.Width, sz.Height);
+                    bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                     gTmp = Graphics.FromImage(bmpTmp);
                     gTmp.Clear(Color.Transparent);
                     gTmp.SmoothingMode = SmoothingMode.None;
@@ -901,7 +901,7 @@ namespace MyGraphics
                     {
                         f = new Font("SP Face 1", fRatio * 0.88f);
                         sz = gb.MeasureString(_cNeck.ToString(), f).ToSize();
-                        bmpTmp = new Bitmap(sz.Width, sz.Height);
+                        bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                         gTmp = Graphics.FromImage(bmpTmp);
                         gTmp.Clear(Color.Transparent);
                         gTmp.SmoothingMode = SmoothingMode.None;
@@ -911,7 +911,7 @@ namespace MyGraphics
                         //字母-前脖子
                         cBackground = (char)(0x80);
                         sz = gb.MeasureString(cBackground.ToString(), f).ToSize();
-                        bmpTmp = new Bitmap(sz.Width, sz.Height);
+                        bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                         gTmp = Graphics.FromImage(bmpTmp);
                         gTmp.Clear(Color.Transparent);
                         gTmp.SmoothingMode = SmoothingMode.None;
@@ -931,7 +931,7 @@ namespace MyGraphics
                 case "前刘海":
                     f = new Font("SP Face 3", fRatio * 0.43f);
                     sz = gb.MeasureString(cPartData.ToString(), f).ToSize();
-                    bmpTmp = new Bitmap(sz.Width, sz.Height);
+                    bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                     gTmp = Graphics.FromImage(bmpTmp);
                     gTmp.Clear(Color.Transparent);
                     gTmp.SmoothingMode = SmoothingMode.None;
@@ -945,7 +945,7 @@ namespace MyGraphics
                 case "眉毛":
                     f = new Font("SP Face 2", fRatio * 0.2f);
                     sz = gb.MeasureString(cPartData.ToString(), f).ToSize();
-                    bmpTmp = new Bitmap(sz.Width, sz.Height);
+                    bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                     gTmp = Graphics.FromImage(bmpTmp);
                     gTmp.Clear(Color.Transparent);
                     gTmp.SmoothingMode = SmoothingMode.None;
@@ -967,7 +967,7 @@ namespace MyGraphics
                     if (cPartData == (char)0x84)
                     {
                         sz = gb.MeasureString(((char)0x80).ToString(), f).ToSize();
-                        bmpTmp = new Bitmap(sz.Width, sz.Height);
+                        bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                         gTmp = Graphics.FromImage(bmpTmp);
                         gTmp.Clear(Color.Transparent);
                         gTmp.SmoothingMode = SmoothingMode.None;
@@ -976,7 +976,7 @@ namespace MyGraphics
                     else
                     {
                         sz = gb.MeasureString(cPartData.ToString(), f).ToSize();
-                        bmpTmp = new Bitmap(sz.Width, sz.Height);
+                        bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                         gTmp = Graphics.FromImage(bmpTmp);
                         gTmp.Clear(Color.Transparent);
                         gTmp.SmoothingMode = SmoothingMode.None;
@@ -1010,7 +1010,7 @@ namespace MyGraphics
                     if (cPartData == (char)0x84)
                     {
                         sz = gb.MeasureString(((char)0x80).ToString(), f).ToSize();
-                        bmpTmp = new Bitmap(sz.Width, sz.Height);
+                        bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                         gTmp = Graphics.FromImage(bmpTmp);
                         gTmp.Clear(Color.Transparent);
                         gTmp.SmoothingMode = SmoothingMode.None;
@@ -1020,7 +1020,7 @@ namespace MyGraphics
                     else
                     {
                         sz = gb.MeasureString(cPartData.ToString(), f).ToSize();
-                        bmpTmp = new Bitmap(sz.Width, sz.Height);
+                        bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                         gTmp = Graphics.FromImage(bmpTmp);
                         gTmp.Clear(Color.Transparent);
                         gTmp.SmoothingMode = SmoothingMode.None;
@@ -1053,7 +1053,7 @@ namespace MyGraphics
                     // below uses Far alignment at sz.Width to anchor its right edge.
                     sf.Alignment = StringAlignment.Near;
                     sz = gb.MeasureString(cBackground.ToString(), f).ToSize();
-                    bmpTmp = new Bitmap(sz.Width, sz.Height);
+                    bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                     gTmp = Graphics.FromImage(bmpTmp);
                     gTmp.SmoothingMode = SmoothingMode.None;
                     gTmp.Clear(Color.Transparent);
@@ -1082,7 +1082,7 @@ namespace MyGraphics
                     f = new Font("SP Face 4", fRatio / 3);
                     sf.Alignment = StringAlignment.Far;
                     sz = gb.MeasureString(cBackground.ToString(), f).ToSize();
-                    bmpTmp = new Bitmap(sz.Width, sz.Height);
+                    bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                     gTmp = Graphics.FromImage(bmpTmp);
                     gTmp.Clear(Color.Transparent);
                     gTmp.SmoothingMode = SmoothingMode.None;
@@ -1106,7 +1106,7 @@ namespace MyGraphics
                 case "鼻":
                     f = new Font("SP Face 1", fRatio * 0.88f);
                     sz = gb.MeasureString(cPartData.ToString(), f).ToSize();
-                    bmpTmp = new Bitmap(sz.Width, sz.Height);
+                    bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                     gTmp = Graphics.FromImage(bmpTmp);
                     gTmp.Clear(Color.Transparent);
                     gTmp.SmoothingMode = SmoothingMode.None;
@@ -1120,7 +1120,7 @@ namespace MyGraphics
                 case "嘴":
                     f = new Font("SP Face 4", fRatio * 0.12f);
                     sz = gb.MeasureString(cPartData.ToString(), f).ToSize();
-                    bmpTmp = new Bitmap(sz.Width, sz.Height);
+                    bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                     gTmp = Graphics.FromImage(bmpTmp);
                     gTmp.Clear(Color.Transparent);
                     gTmp.SmoothingMode = SmoothingMode.None;
@@ -1133,7 +1133,7 @@ namespace MyGraphics
                 case "胡须":
                     f = new Font("SP Face 1", fRatio * 0.88f);
                     sz = gb.MeasureString(cPartData.ToString(), f).ToSize();
-                    bmpTmp = new Bitmap(sz.Width, sz.Height);
+                    bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                     gTmp = Graphics.FromImage(bmpTmp);
                     gTmp.Clear(Color.Transparent);
                     gTmp.SmoothingMode = SmoothingMode.None;
@@ -1147,7 +1147,7 @@ namespace MyGraphics
                 case "眼镜":
                     f = new Font("SP Face 2", fRatio * 0.2f);
                     sz = gb.MeasureString(cPartData.ToString(), f).ToSize();
-                    bmpTmp = new Bitmap(sz.Width, sz.Height);
+                    bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                     gTmp = Graphics.FromImage(bmpTmp);
                     gTmp.Clear(Color.Transparent);
                     gTmp.DrawString(cPartData.ToString(), f, Brushes.Black, sz.Width * 0.5f, sz.Height * 0.5f, sf);
@@ -1159,7 +1159,7 @@ namespace MyGraphics
                 case "其他":
                     f = new Font("SP Face 4", fRatio * 0.12f);
                     sz = gb.MeasureString(cPartData.ToString(), f).ToSize();
-                    bmpTmp = new Bitmap(sz.Width, sz.Height);
+                    bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                     gTmp = Graphics.FromImage(bmpTmp);
                     gTmp.Clear(Color.Transparent);
                     gTmp.SmoothingMode = SmoothingMode.None;
@@ -1770,6 +1770,9 @@ namespace MyGraphics
         /// <param name="gb">由绘制的目的对象创建的</param>
         private void CreateImage(SizeF sfSize, Graphics gb)
         {
+            // Each part is drawn on a bitmap the size of its glyph. Where the SP Face fonts are
+            // absent, a fallback font measures a code such as 0xAD (soft hyphen) 0 wide, so those
+            // bitmaps are at least 1 pixel wide.
             // _sbForeColor is not serialized. After loading it is null until it is rebuilt here
             // from _foreColor.
             if (_sbForeColor == null)
@@ -1831,7 +1834,7 @@ namespace MyGraphics
                 // forehead lines decides what covers what.
                 Size sz = gb.MeasureString(_cHair.ToString(), f).ToSize();
 
-                Bitmap bmpTmp = new Bitmap(sz.Width, sz.Height);
+                Bitmap bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 Graphics gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -1856,7 +1859,7 @@ namespace MyGraphics
                 f = new Font("SP Face 2", fRatio / 3);
                 sf.Alignment = StringAlignment.Near;
                 sz = gb.MeasureString(_cRightEarBackground.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.SmoothingMode = SmoothingMode.None;
                 gTmp.Clear(Color.Transparent);
@@ -1886,7 +1889,7 @@ namespace MyGraphics
                 sf.Alignment = StringAlignment.Center;
                 f = new Font("SP Face 1", fRatio * 0.88f);
                 sz = gb.MeasureString(_cNeck.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -1906,7 +1909,7 @@ namespace MyGraphics
                 {
                     sz = gb.MeasureString(_cHeadBackground.ToString(), f).ToSize();
                 }
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -1934,7 +1937,7 @@ namespace MyGraphics
                 // mustache are measured and rendered at that large size and then shrunk by
                 // DrawImage: the nose to 22 % and the mustache to 40 % of the glyph.
                 sz = gb.MeasureString(_cNose.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -1945,7 +1948,7 @@ namespace MyGraphics
                     new RectangleF(0, 0, sz.Width, sz.Height), GraphicsUnit.Pixel);
 
                 sz = gb.MeasureString(_cMustache.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -1957,7 +1960,7 @@ namespace MyGraphics
 
                 f = new Font("SP Face 3", fRatio * 0.43f);
                 sz = gb.MeasureString(_cBang.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -1967,7 +1970,7 @@ namespace MyGraphics
 
                 f = new Font("SP Face 2", fRatio * 0.2f);
                 sz = gb.MeasureString(_cBrow.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -1991,7 +1994,7 @@ namespace MyGraphics
                 if (_cRightEye == (char)0x84)
                 {
                     sz = gb.MeasureString(((char)0x80).ToString(), f).ToSize();
-                    bmpTmp = new Bitmap(sz.Width, sz.Height);
+                    bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                     gTmp = Graphics.FromImage(bmpTmp);
                     gTmp.Clear(Color.Transparent);
                     gTmp.SmoothingMode = SmoothingMode.None;
@@ -2000,7 +2003,7 @@ namespace MyGraphics
                 else
                 {
                     sz = gb.MeasureString(_cRightEye.ToString(), f).ToSize();
-                    bmpTmp = new Bitmap(sz.Width, sz.Height);
+                    bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                     gTmp = Graphics.FromImage(bmpTmp);
                     gTmp.Clear(Color.Transparent);
                     gTmp.SmoothingMode = SmoothingMode.None;
@@ -2033,7 +2036,7 @@ namespace MyGraphics
 
                 f = new Font("SP Face 4", fRatio * 0.12f);
                 sz = gb.MeasureString(_cMouth.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2044,7 +2047,7 @@ namespace MyGraphics
 
                 f = new Font("SP Face 2", fRatio * 0.20f);
                 sz = gb.MeasureString(_cGlasses.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2055,7 +2058,7 @@ namespace MyGraphics
 
                 f = new Font("SP Face 4", fRatio * 0.12f);
                 sz = gb.MeasureString(_cOther.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2067,7 +2070,7 @@ namespace MyGraphics
                 //额纹
                 f = new Font("SP Face 1", fRatio);
                 sz = gb.MeasureString(_cRugae.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2098,7 +2101,7 @@ namespace MyGraphics
                 Font f = new Font("SP Face 3", fRatio);
                 Size sz = gb.MeasureString(_cHair.ToString(), f).ToSize();
 
-                Bitmap bmpTmp = new Bitmap(sz.Width, sz.Height);
+                Bitmap bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 Graphics gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2119,7 +2122,7 @@ namespace MyGraphics
                 f = new Font("SP Face 2", fRatio / 3);
                 sf.Alignment = StringAlignment.Near;
                 sz = gb.MeasureString(_cRightEarBackground.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.SmoothingMode = SmoothingMode.None;
                 gTmp.Clear(Color.Transparent);
@@ -2140,7 +2143,7 @@ namespace MyGraphics
                 sf.Alignment = StringAlignment.Center;
                 f = new Font("SP Face 1", fRatio * 0.88f);
                 sz = gb.MeasureString(_cNeck.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2157,7 +2160,7 @@ namespace MyGraphics
                 {
                     sz = gb.MeasureString(_cHeadBackground.ToString(), f).ToSize();
                 }
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2177,7 +2180,7 @@ namespace MyGraphics
                 gb.DrawImage(bmpTmp, new RectangleF((sfSize.Width - sz.Width * fNeckRatio) * 0.5f, sfSize.Height - sz.Height * 0.9f, sz.Width * fNeckRatio, sz.Height), new RectangleF(0, 0, sz.Width, sz.Height), GraphicsUnit.Pixel);
 
                 sz = gb.MeasureString(_cNose.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2186,7 +2189,7 @@ namespace MyGraphics
                     new RectangleF(0, 0, sz.Width, sz.Height), GraphicsUnit.Pixel);
 
                 sz = gb.MeasureString(_cMustache.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2196,7 +2199,7 @@ namespace MyGraphics
 
                 f = new Font("SP Face 3", fRatio * 0.43f);
                 sz = gb.MeasureString(_cBang.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2205,7 +2208,7 @@ namespace MyGraphics
 
                 f = new Font("SP Face 2", fRatio * 0.2f);
                 sz = gb.MeasureString(_cBrow.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2220,7 +2223,7 @@ namespace MyGraphics
                 if (_cRightEye == (char)0x84)
                 {
                     sz = gb.MeasureString(((char)0x80).ToString(), f).ToSize();
-                    bmpTmp = new Bitmap(sz.Width, sz.Height);
+                    bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                     gTmp = Graphics.FromImage(bmpTmp);
                     gTmp.Clear(Color.Transparent);
                     gTmp.SmoothingMode = SmoothingMode.None;
@@ -2229,7 +2232,7 @@ namespace MyGraphics
                 else
                 {
                     sz = gb.MeasureString(_cRightEye.ToString(), f).ToSize();
-                    bmpTmp = new Bitmap(sz.Width, sz.Height);
+                    bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                     gTmp = Graphics.FromImage(bmpTmp);
                     gTmp.Clear(Color.Transparent);
                     gTmp.SmoothingMode = SmoothingMode.None;
@@ -2252,7 +2255,7 @@ namespace MyGraphics
 
                 f = new Font("SP Face 4", fRatio * 0.12f);
                 sz = gb.MeasureString(_cMouth.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2261,7 +2264,7 @@ namespace MyGraphics
 
                 f = new Font("SP Face 2", fRatio * 0.20f);
                 sz = gb.MeasureString(_cGlasses.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2270,7 +2273,7 @@ namespace MyGraphics
 
                 f = new Font("SP Face 4", fRatio * 0.12f);
                 sz = gb.MeasureString(_cOther.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2280,7 +2283,7 @@ namespace MyGraphics
                 //额纹
                 f = new Font("SP Face 1", fRatio);
                 sz = gb.MeasureString(_cRugae.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2306,7 +2309,7 @@ namespace MyGraphics
                 Font f = new Font("SP Face 3", fRatio);
                 Size sz = gb.MeasureString(_cHair.ToString(), f).ToSize();
 
-                Bitmap bmpTmp = new Bitmap(sz.Width, sz.Height);
+                Bitmap bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 Graphics gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2329,7 +2332,7 @@ namespace MyGraphics
                 f = new Font("SP Face 2", fRatio / 3);
                 sf.Alignment = StringAlignment.Near;
                 sz = gb.MeasureString(_cRightEarBackground.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.SmoothingMode = SmoothingMode.None;
                 gTmp.Clear(Color.Transparent);
@@ -2350,7 +2353,7 @@ namespace MyGraphics
                 sf.Alignment = StringAlignment.Center;
                 f = new Font("SP Face 1", fRatio * 0.88f);
                 sz = gb.MeasureString(_cNeck.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2367,7 +2370,7 @@ namespace MyGraphics
                 {
                     sz = gb.MeasureString(_cHeadBackground.ToString(), f).ToSize();
                 }
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2390,7 +2393,7 @@ namespace MyGraphics
                     new RectangleF(0, 0, sz.Width, sz.Height), GraphicsUnit.Pixel);
 
                 sz = gb.MeasureString(_cNose.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2399,7 +2402,7 @@ namespace MyGraphics
                     new RectangleF(0, 0, sz.Width, sz.Height), GraphicsUnit.Pixel);
 
                 sz = gb.MeasureString(_cMustache.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2409,7 +2412,7 @@ namespace MyGraphics
 
                 f = new Font("SP Face 3", fRatio * 0.43f);
                 sz = gb.MeasureString(_cBang.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2418,7 +2421,7 @@ namespace MyGraphics
 
                 f = new Font("SP Face 2", fRatio * 0.2f);
                 sz = gb.MeasureString(_cBrow.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2433,7 +2436,7 @@ namespace MyGraphics
                 if (_cRightEye == (char)0x84)
                 {
                     sz = gb.MeasureString(((char)0x80).ToString(), f).ToSize();
-                    bmpTmp = new Bitmap(sz.Width, sz.Height);
+                    bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                     gTmp = Graphics.FromImage(bmpTmp);
                     gTmp.Clear(Color.Transparent);
                     gTmp.SmoothingMode = SmoothingMode.None;
@@ -2442,7 +2445,7 @@ namespace MyGraphics
                 else
                 {
                     sz = gb.MeasureString(_cRightEye.ToString(), f).ToSize();
-                    bmpTmp = new Bitmap(sz.Width, sz.Height);
+                    bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                     gTmp = Graphics.FromImage(bmpTmp);
                     gTmp.Clear(Color.Transparent);
                     gTmp.SmoothingMode = SmoothingMode.None;
@@ -2465,7 +2468,7 @@ namespace MyGraphics
 
                 f = new Font("SP Face 4", fRatio * 0.12f);
                 sz = gb.MeasureString(_cMouth.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2474,7 +2477,7 @@ namespace MyGraphics
 
                 f = new Font("SP Face 2", fRatio * 0.20f);
                 sz = gb.MeasureString(_cGlasses.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2483,7 +2486,7 @@ namespace MyGraphics
 
                 f = new Font("SP Face 4", fRatio * 0.12f);
                 sz = gb.MeasureString(_cOther.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2493,7 +2496,7 @@ namespace MyGraphics
                 //额纹
                 f = new Font("SP Face 1", fRatio);
                 sz = gb.MeasureString(_cRugae.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2524,7 +2527,7 @@ namespace MyGraphics
                 Font f = new Font("SP Face 3", fRatio);
                 Size sz = gb.MeasureString(_cHair.ToString(), f).ToSize();
 
-                Bitmap bmpTmp = new Bitmap(sz.Width, sz.Height);
+                Bitmap bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 Graphics gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2546,7 +2549,7 @@ namespace MyGraphics
                 f = new Font("SP Face 2", fRatio / 3);
                 sf.Alignment = StringAlignment.Near;
                 sz = gb.MeasureString(_cRightEarBackground.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.SmoothingMode = SmoothingMode.None;
                 gTmp.Clear(Color.Transparent);
@@ -2568,7 +2571,7 @@ namespace MyGraphics
                 sf.Alignment = StringAlignment.Center;
                 f = new Font("SP Face 1", fRatio * 0.88f);
                 sz = gb.MeasureString(_cNeck.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2586,7 +2589,7 @@ namespace MyGraphics
                 {
                     sz = gb.MeasureString(_cHeadBackground.ToString(), f).ToSize();
                 }
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2608,7 +2611,7 @@ namespace MyGraphics
                     new RectangleF(0, 0, sz.Width, sz.Height), GraphicsUnit.Pixel);
 
                 sz = gb.MeasureString(_cNose.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2619,7 +2622,7 @@ namespace MyGraphics
                     new RectangleF(0, 0, sz.Width, sz.Height), GraphicsUnit.Pixel);
 
                 sz = gb.MeasureString(_cMustache.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2629,7 +2632,7 @@ namespace MyGraphics
 
                 f = new Font("SP Face 3", fRatio * 0.43f);
                 sz = gb.MeasureString(_cBang.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2638,7 +2641,7 @@ namespace MyGraphics
 
                 f = new Font("SP Face 2", fRatio * 0.2f);
                 sz = gb.MeasureString(_cBrow.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2653,7 +2656,7 @@ namespace MyGraphics
                 if (_cRightEye == (char)0x84)
                 {
                     sz = gb.MeasureString(((char)0x80).ToString(), f).ToSize();
-                    bmpTmp = new Bitmap(sz.Width, sz.Height);
+                    bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                     gTmp = Graphics.FromImage(bmpTmp);
                     gTmp.Clear(Color.Transparent);
                     gTmp.SmoothingMode = SmoothingMode.None;
@@ -2662,7 +2665,7 @@ namespace MyGraphics
                 else
                 {
                     sz = gb.MeasureString(_cRightEye.ToString(), f).ToSize();
-                    bmpTmp = new Bitmap(sz.Width, sz.Height);
+                    bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                     gTmp = Graphics.FromImage(bmpTmp);
                     gTmp.Clear(Color.Transparent);
                     gTmp.SmoothingMode = SmoothingMode.None;
@@ -2685,7 +2688,7 @@ namespace MyGraphics
 
                 f = new Font("SP Face 4", fRatio * 0.12f);
                 sz = gb.MeasureString(_cMouth.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2694,7 +2697,7 @@ namespace MyGraphics
 
                 f = new Font("SP Face 2", fRatio * 0.20f);
                 sz = gb.MeasureString(_cGlasses.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2703,7 +2706,7 @@ namespace MyGraphics
 
                 f = new Font("SP Face 4", fRatio * 0.12f);
                 sz = gb.MeasureString(_cOther.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2713,7 +2716,7 @@ namespace MyGraphics
                 //额纹
                 f = new Font("SP Face 1", fRatio);
                 sz = gb.MeasureString(_cRugae.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2742,7 +2745,7 @@ namespace MyGraphics
                 Font f = new Font("SP Face 3", fRatio);
                 Size sz = gb.MeasureString(_cHair.ToString(), f).ToSize();
 
-                Bitmap bmpTmp = new Bitmap(sz.Width, sz.Height);
+                Bitmap bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 Graphics gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2763,7 +2766,7 @@ namespace MyGraphics
                 f = new Font("SP Face 2", fRatio / 3);
                 sf.Alignment = StringAlignment.Near;
                 sz = gb.MeasureString(_cRightEarBackground.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.SmoothingMode = SmoothingMode.None;
                 gTmp.Clear(Color.Transparent);
@@ -2784,7 +2787,7 @@ namespace MyGraphics
                 sf.Alignment = StringAlignment.Center;
                 f = new Font("SP Face 1", fRatio * 0.88f);
                 sz = gb.MeasureString(_cNeck.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2801,7 +2804,7 @@ namespace MyGraphics
                 {
                     sz = gb.MeasureString(_cHeadBackground.ToString(), f).ToSize();
                 }
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2822,7 +2825,7 @@ namespace MyGraphics
                     new RectangleF(0, 0, sz.Width, sz.Height), GraphicsUnit.Pixel);
 
                 sz = gb.MeasureString(_cNose.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2831,7 +2834,7 @@ namespace MyGraphics
                     new RectangleF(0, 0, sz.Width, sz.Height), GraphicsUnit.Pixel);
 
                 sz = gb.MeasureString(_cMustache.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2841,7 +2844,7 @@ namespace MyGraphics
 
                 f = new Font("SP Face 3", fRatio * 0.43f);
                 sz = gb.MeasureString(_cBang.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2850,7 +2853,7 @@ namespace MyGraphics
 
                 f = new Font("SP Face 2", fRatio * 0.2f);
                 sz = gb.MeasureString(_cBrow.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2865,7 +2868,7 @@ namespace MyGraphics
                 if (_cRightEye == (char)0x84)
                 {
                     sz = gb.MeasureString(((char)0x80).ToString(), f).ToSize();
-                    bmpTmp = new Bitmap(sz.Width, sz.Height);
+                    bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                     gTmp = Graphics.FromImage(bmpTmp);
                     gTmp.Clear(Color.Transparent);
                     gTmp.SmoothingMode = SmoothingMode.None;
@@ -2874,7 +2877,7 @@ namespace MyGraphics
                 else
                 {
                     sz = gb.MeasureString(_cRightEye.ToString(), f).ToSize();
-                    bmpTmp = new Bitmap(sz.Width, sz.Height);
+                    bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                     gTmp = Graphics.FromImage(bmpTmp);
                     gTmp.Clear(Color.Transparent);
                     gTmp.SmoothingMode = SmoothingMode.None;
@@ -2897,7 +2900,7 @@ namespace MyGraphics
 
                 f = new Font("SP Face 4", fRatio * 0.12f);
                 sz = gb.MeasureString(_cMouth.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2906,7 +2909,7 @@ namespace MyGraphics
 
                 f = new Font("SP Face 2", fRatio * 0.20f);
                 sz = gb.MeasureString(_cGlasses.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2915,7 +2918,7 @@ namespace MyGraphics
 
                 f = new Font("SP Face 4", fRatio * 0.12f);
                 sz = gb.MeasureString(_cOther.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2925,7 +2928,7 @@ namespace MyGraphics
                 //额纹
                 f = new Font("SP Face 1", fRatio);
                 sz = gb.MeasureString(_cRugae.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2952,7 +2955,7 @@ namespace MyGraphics
                 Font f = new Font("SP Face 3", fRatio);
                 Size sz = gb.MeasureString(_cHair.ToString(), f).ToSize();
 
-                Bitmap bmpTmp = new Bitmap(sz.Width, sz.Height);
+                Bitmap bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 Graphics gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -2973,7 +2976,7 @@ namespace MyGraphics
                 f = new Font("SP Face 2", fRatio / 3);
                 sf.Alignment = StringAlignment.Near;
                 sz = gb.MeasureString(_cRightEarBackground.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.SmoothingMode = SmoothingMode.None;
                 gTmp.Clear(Color.Transparent);
@@ -2994,7 +2997,7 @@ namespace MyGraphics
                 sf.Alignment = StringAlignment.Center;
                 f = new Font("SP Face 1", fRatio * 0.88f);
                 sz = gb.MeasureString(_cNeck.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -3011,7 +3014,7 @@ namespace MyGraphics
                 {
                     sz = gb.MeasureString(_cHeadBackground.ToString(), f).ToSize();
                 }
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -3032,7 +3035,7 @@ namespace MyGraphics
                     new RectangleF(0, 0, sz.Width, sz.Height), GraphicsUnit.Pixel);
 
                 sz = gb.MeasureString(_cNose.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -3041,7 +3044,7 @@ namespace MyGraphics
                     new RectangleF(0, 0, sz.Width, sz.Height), GraphicsUnit.Pixel);
 
                 sz = gb.MeasureString(_cMustache.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -3051,7 +3054,7 @@ namespace MyGraphics
 
                 f = new Font("SP Face 3", fRatio * 0.43f);
                 sz = gb.MeasureString(_cBang.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -3060,7 +3063,7 @@ namespace MyGraphics
 
                 f = new Font("SP Face 2", fRatio * 0.2f);
                 sz = gb.MeasureString(_cBrow.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -3075,7 +3078,7 @@ namespace MyGraphics
                 if (_cRightEye == (char)0x84)
                 {
                     sz = gb.MeasureString(((char)0x80).ToString(), f).ToSize();
-                    bmpTmp = new Bitmap(sz.Width, sz.Height);
+                    bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                     gTmp = Graphics.FromImage(bmpTmp);
                     gTmp.Clear(Color.Transparent);
                     gTmp.SmoothingMode = SmoothingMode.None;
@@ -3084,7 +3087,7 @@ namespace MyGraphics
                 else
                 {
                     sz = gb.MeasureString(_cRightEye.ToString(), f).ToSize();
-                    bmpTmp = new Bitmap(sz.Width, sz.Height);
+                    bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                     gTmp = Graphics.FromImage(bmpTmp);
                     gTmp.Clear(Color.Transparent);
                     gTmp.SmoothingMode = SmoothingMode.None;
@@ -3107,7 +3110,7 @@ namespace MyGraphics
 
                 f = new Font("SP Face 4", fRatio * 0.12f);
                 sz = gb.MeasureString(_cMouth.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -3116,7 +3119,7 @@ namespace MyGraphics
 
                 f = new Font("SP Face 2", fRatio * 0.20f);
                 sz = gb.MeasureString(_cGlasses.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -3125,7 +3128,7 @@ namespace MyGraphics
 
                 f = new Font("SP Face 4", fRatio * 0.12f);
                 sz = gb.MeasureString(_cOther.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;
@@ -3135,7 +3138,7 @@ namespace MyGraphics
                 //额纹
                 f = new Font("SP Face 1", fRatio);
                 sz = gb.MeasureString(_cRugae.ToString(), f).ToSize();
-                bmpTmp = new Bitmap(sz.Width, sz.Height);
+                bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                 gTmp = Graphics.FromImage(bmpTmp);
                 gTmp.Clear(Color.Transparent);
                 gTmp.SmoothingMode = SmoothingMode.None;

@@ -676,7 +676,7 @@ namespace MyGraphics
 			int nOldRowCount = RowCount;
 			// The clipboard must be filled before DeleteRange, because the characters are read
 			// from the text that is about to be removed.
-			Clipboard.SetDataObject(GetCopyCharItems(jrUndo.Range));
+			Clipboard.SetDataObject(new DataObject(GetCopyCharItems(jrUndo.Range)));
 			rgnInvalidate.Union(GetUpdateRangeRgn(_urSelectedRange));
 			DeleteRange(_urSelectedRange);
 			_urInvalidateRange.Union(_urSelectedRange);

@@ -306,7 +306,8 @@ namespace MyGraphics {
                if (_urSelectedRange.IsEmpty()) {
                   return;
                }
-               Clipboard.SetDataObject(GetCopyCharItems(_urSelectedRange));
+               // In a DataObject, as Windows wraps it; Mono's clipboard drops a bare list.
+               Clipboard.SetDataObject(new DataObject(GetCopyCharItems(_urSelectedRange)));
             } else if (nChar == 0x16)  // ctrl+v
             {
                ArrayList al = null;
@@ -323,8 +324,10 @@ namespace MyGraphics {
                   str = "string";
                } else {
                   // Either clipboard format may be absent, giving null.
-                  al = (ArrayList)Clipboard.GetDataObject().GetData(typeof(ArrayList));
-                  str = (string)Clipboard.GetDataObject().GetData("System.String");
+                  // Mono gives null for an empty clipboard where Windows gives an empty object.
+                  IDataObject data = Clipboard.GetDataObject() ?? new DataObject();
+                  al = (ArrayList)data.GetData(typeof(ArrayList));
+                  str = (string)data.GetData("System.String");
                }
                List<CharItem> lsItem = null;
                List<TFont> lsTFont = null;
@@ -695,7 +698,7 @@ namespace MyGraphics {
 
                // The clipboard is filled before DeleteRange because GetCopyCharItems reads the
                // live range.
-               Clipboard.SetDataObject(GetCopyCharItems(_urSelectedRange));
+               Clipboard.SetDataObject(new DataObject(GetCopyCharItems(_urSelectedRange)));
 
                Region rgn = GetUpdateRangeRgn(_urSelectedRange);
                DeleteRange(_urSelectedRange);

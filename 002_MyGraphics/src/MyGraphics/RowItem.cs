@@ -3987,6 +3987,7 @@ namespace MyGraphics
 					tf = GetFont (ci.FontIndex);
 					tf.Superscript = bSuperscript;
 					ci.FontIndex = AddFont (tf);
+					ci.subsup = tf.Superscript ? 1 : tf.Subscript ? 2 : 0; //上下标标记
 					fc.Font = tf;
 					abc = fc.GetCharAbcWidths (ci.Data);
 					ncx = (int)(abc.abcA + (long)abc.abcB + abc.abcC);
@@ -4085,6 +4086,7 @@ namespace MyGraphics
 					tf = GetFont (ci.FontIndex);
 					tf.Subscript = bSubscript;
 					ci.FontIndex = AddFont (tf);
+					ci.subsup = tf.Superscript ? 1 : tf.Subscript ? 2 : 0; //上下标标记
 					fc.Font = tf;
 					abc = fc.GetCharAbcWidths (ci.Data);
 					ncx = (int)(abc.abcA + (long)abc.abcB + abc.abcC);

@@ -269,24 +269,12 @@ namespace MyGraphics
             }
         }
         /// <summary>
-        /// Disposes whichever Font _font holds when this object is finalized, including one
-        /// assigned from outside through BaseFont.
+        /// Leaves _font to its own finalizer: one assigned through BaseFont is shared with a
+        /// TFont still in use, and disposing it from the finalizer thread frees it under that one.
         /// </summary>
         ~TFont()
         {
-            //フォント情報の入れ物を破棄する
-            try
-            {
-                this._font.Dispose();
-            }
-            catch (Exception ea)
-            {
-                Console.WriteLine(ea.Message);
-            }
-            finally
-            {
-                _font = null;
-            }
+            _font = null;
         }
         public TFont Copy()
         {

@@ -1,0 +1,239 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using ElnoRa;
+using MyGraphics;
+using Xunit;
+using static SP_Editor.Tests.FrmMainDriver;
+
+namespace SP_Editor.Tests
+{
+	/// <summary>
+	/// The File, View and Help jobs through frmMain's handlers and the dialogs they open: new,
+	/// save as, open, exit and closing with the save prompt, image import, print and print
+	/// preview to the stand-in printer, zoom, scroll and ruler, help file and About.
+	/// </summary>
+	[Collection("frmMain")]
+	public class FileJobsTests
+	{
+		static string Tmp(string ext)
+		{
+			return Path.Combine(Path.GetTempPath(), "sp_file_" + Guid.NewGuid().ToString("N") + ext);
+		}
+
+		[Fact]
+		public void SaveAsNewAndOpenGoThroughTheirDialogs()
+		{
+			string path = Tmp(".tps");
+			string title = Path.GetFileNameWithoutExtension(path) + " - TP-E Editor";
+			frmMain main = NewMain();
+			try
+			{
+				Type(main, "A1");
+				Assert.Empty(Run(main, "mniFileSaveAs_Click", PickFile(path)));
+				Assert.False((bool)Call(main, "ChangeFile"));
+				Assert.Equal(title, main.Text);
+
+				// The toolbar's New asks about the unsaved change; No drops it.
+				Type(main, "B");
+				Answering("No", () => Ctl<ToolStripButton>(main, "tsbComNew").PerformClick());
+				Assert.Equal("", PageText(main, 0));
+				Assert.Equal("", Get(main, "_strFullDocPath"));
+
+				Assert.Empty(Run(main, "mniFileOpen_Click", PickFile(path)));
+				Assert.Equal("A1", PageText(main, 0));
+				Assert.Equal(title, main.Text);
+				// The open document is not opened a second time: a message says so.
+				Assert.StartsWith("Exclamation:", Assert.Single(Run(main, "mniFileOpen_Click", PickFile(path))));
+				Assert.Equal("A1", PageText(main, 0));
+			}
+			finally
+			{
+				main.Dispose();
+				File.Delete(path);
+			}
+		}
+
+		[Fact]
+		public void ExitAndClosingAskToSave()
+		{
+			string path = Tmp(".tps");
+			frmMain main = NewMain();
+			try
+			{
+				Type(main, "Q");
+				// Cancel keeps the window, from the menu and from its close box.
+				Assert.Empty(Run(main, "mniFileExit_Click", Answer("Cancel")));
+				Answering("Cancel", main.Close);
+				Assert.False(main.IsDisposed);
+
+				// Yes asks for a file name, saves and closes.
+				Assert.Empty(Run(main, "mniFileExit_Click", Answer("Yes"), PickFile(path)));
+				Assert.True(main.IsDisposed);
+				main = NewMain(path);
+				Call(main, "frmMain_Activated", null, EventArgs.Empty);
+				Assert.Equal("Q", PageText(main, 0));
+			}
+			finally
+			{
+				main.Dispose();
+				File.Delete(path);
+			}
+		}
+
+		[Fact]
+		public void ImportedImagesFillPagesFromTheCurrentOne()
+		{
+			// Mono's folder dialog reaches folders below its root, the Desktop.
+			string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Desktop, Environment.SpecialFolderOption.DoNotVerify), "sp_img_" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			using (Bitmap b = new Bitmap(30, 20))
+			{
+				b.Save(Path.Combine(dir, "a.png"), ImageFormat.Png);
+				b.Save(Path.Combine(dir, "b.bmp"), ImageFormat.Bmp);
+			}
+			File.WriteAllText(Path.Combine(dir, "c.txt"), "not an image");
+			frmMain main = NewMain();
+			try
+			{
+				// Two images from the last of the ten pages: one page is added.
+				Call(main, "SetCurrentPage", 9);
+				Assert.Empty(Run(main, "mniFileImages_Click", f =>
+				{
+					Control tree = All(f).OfType<TreeView>().First();
+					tree.GetType().GetProperty("SelectedPath", BF).SetValue(tree, dir);
+					All(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "OK").PerformClick();
+				}));
+				Assert.Equal(11, Pages(main).Count);
+				Assert.Empty(Page(main, 8).GraphicsItems.OfType<GImage>());
+				foreach (int i in new[] { 9, 10 })
+				{
+					GImage img = Assert.Single(Page(main, i).GraphicsItems.OfType<GImage>());
+					Assert.Equal(Page(main, i).PageValidRect.Location, img.Location);
+					Assert.Equal(Math.Min(20f, Page(main, i).PageValidSize.Height), img.Size.Height);
+				}
+			}
+			finally
+			{
+				main.Dispose();
+				Directory.Delete(dir, true);
+			}
+		}
+
+		/// <summary>The pages the stand-in printer wrote while the handler ran.</summary>
+		static string[] Printed(frmMain main, string handler, params Action<Form>[] steps)
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "sp_fileprint_" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			Environment.SetEnvironmentVariable("SP_PRINTER_OUT", dir);
+			try
+			{
+				Assert.Empty(Run(main, handler, steps));
+				return Directory.GetFiles(dir);
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("SP_PRINTER_OUT", null);
+				Directory.Delete(dir, true);
+			}
+		}
+
+		[Fact]
+		public void PrintSendsTheSegmentsWithContent()
+		{
+			frmMain main = NewMain();
+			try
+			{
+				Type(main, "P1");
+				Call(main, "SetCurrentPage", 3);
+				Type(main, "P4");
+				// Print setup, then the print control that prints and closes by itself.
+				Assert.Equal(2, Printed(main, "mniFilePrint_Click", f => Ctl<Button>(f, "btnOK").PerformClick(), f => { }).Length);
+				Assert.True(Ctl<ToolStripButton>(main, "tsbComPrint").Enabled);
+			}
+			finally
+			{
+				main.Dispose();
+			}
+		}
+
+		[Fact]
+		public void PreviewShowsEverySegmentAndItsPrintPrintsThem()
+		{
+			frmMain main = NewMain();
+			try
+			{
+				Type(main, "V1");
+				string shown = null;
+				string[] pages = Printed(main, "mniFilePreview_Click", f =>
+				{
+					shown = Ctl<Label>(f, "lblPage").Text;
+					Ctl<Button>(f, "btnPrint").PerformClick();
+				}, f => { });
+				Assert.Equal("1 / 10", shown);
+				Assert.Equal(10, pages.Length);
+			}
+			finally
+			{
+				main.Dispose();
+			}
+		}
+
+		[Fact]
+		public void ZoomScrollAndMouseMoveTheRuler()
+		{
+			frmMain main = NewMain();
+			try
+			{
+				Ruler ruler = (Ruler)Get(main, "_ruler");
+				CustomPanel view = Ctl<CustomPanel>(main, "pnlView");
+				Size range = view.AutoScrollMinSize;
+
+				Ctl<ToolStripComboBox>(main, "tsbComZoom").SelectedIndex = 1;
+				Assert.Equal(2f, Get(main, "_fZoom"));
+				Assert.Equal(2f, Get(ruler, "_fZoom"));
+				Assert.Equal(range.Width * 2, view.AutoScrollMinSize.Width);
+
+				// A wheel notch down: the ruler starts 120 further down; the page is no wider
+				// than the view, so across nothing moves.
+				Ctl<ToolStripComboBox>(main, "tsbComZoom").SelectedIndex = 3;
+				Assert.True(view.AutoScrollMinSize.Width < view.ClientSize.Width);
+				Call(view, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 10, 10, -120));
+				Assert.Equal(new Point(0, 120), ruler.StartPoint);
+				Assert.True(view.AutoScrollPosition.Y < 0);
+
+				Call(main, "pnlView_MouseMove", view, new MouseEventArgs(MouseButtons.None, 0, 100, 80, 0));
+				Assert.Equal(new Point(100, 80), ruler.OrientationLine);
+			}
+			finally
+			{
+				main.Dispose();
+			}
+		}
+
+		[Fact]
+		public void HelpReportsTheMissingFileAndAboutShowsTheVersion()
+		{
+			frmMain main = NewMain();
+			try
+			{
+				// No help file ships: a message says so.
+				Assert.StartsWith("Exclamation:", Assert.Single(Run(main, "mniHelpHelp_Click")));
+				string version = null;
+				Assert.Empty(Run(main, "mniHelpAbout_Click", f =>
+				{
+					version = Ctl<Label>(f, "lblVersion").Text;
+					Ctl<Button>(f, "btnOK").PerformClick();
+				}));
+				Assert.Equal("Version: " + typeof(frmMain).Assembly.GetName().Version, version);
+			}
+			finally
+			{
+				main.Dispose();
+			}
+		}
+	}
+}
