@@ -7,8 +7,6 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using MyGraphics;
-using NPOI.HSSF.UserModel;
-using NPOI.SS.UserModel;
 using Xunit;
 using static SP_Editor.Tests.FrmMainDriver;
 
@@ -45,22 +43,7 @@ namespace SP_Editor.Tests
 
 		string Xls(params string[][] sheets)
 		{
-			string path = Path.Combine(_dir, "book.xls");
-			HSSFWorkbook wb = new HSSFWorkbook();
-			for (int s = 0; s < sheets.Length; s++)
-			{
-				ISheet sheet = wb.CreateSheet("Sheet" + (s + 1));
-				for (int r = 0; r < sheets[s].Length; r++)
-				{
-					string[] cells = sheets[s][r].Split(',');
-					IRow row = sheet.CreateRow(r);
-					for (int c = 0; c < cells.Length; c++)
-						row.CreateCell(c).SetCellValue(cells[c]);
-				}
-			}
-			using (FileStream fs = File.Create(path))
-				wb.Write(fs);
-			return path;
+			return WriteXls(Path.Combine(_dir, "book.xls"), sheets);
 		}
 
 		/// <summary>

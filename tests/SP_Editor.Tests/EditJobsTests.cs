@@ -15,13 +15,6 @@ namespace SP_Editor.Tests
 	[Collection("frmMain")]
 	public class EditJobsTests
 	{
-		/// <summary>Characters nFrom to nTo - 1 of the first row.</summary>
-		static void Select(GText gt, int nFrom, int nTo)
-		{
-			gt._urSelectedRange.StartIndex = new CharIndex(0, 0, nFrom - 1);
-			gt._urSelectedRange.EndIndex = new CharIndex(0, 0, nTo - 1);
-		}
-
 		/// <summary>The first clip art of the dialog's list, on the current segment.</summary>
 		static GBarbolas InsertClipArt(frmMain main)
 		{

@@ -104,6 +104,13 @@ namespace SP_Editor.Tests
 			return (GText)Get(main, "_curGText");
 		}
 
+		/// <summary>Characters nFrom to nTo - 1 of the text's first row.</summary>
+		public static void Select(GText gt, int nFrom, int nTo)
+		{
+			gt._urSelectedRange.StartIndex = new CharIndex(0, 0, nFrom - 1);
+			gt._urSelectedRange.EndIndex = new CharIndex(0, 0, nTo - 1);
+		}
+
 		public static IEnumerable<Control> All(Control c)
 		{
 			foreach (Control k in c.Controls)
@@ -123,6 +130,26 @@ namespace SP_Editor.Tests
 						cb.Text = path;
 				All(f).OfType<Button>().First(b => b.DialogResult == DialogResult.OK || b.Text.Contains("Open") || b.Text.Contains("Save")).PerformClick();
 			};
+		}
+
+		/// <summary>Writes a workbook of one sheet per array, each row's cells split at the commas.</summary>
+		public static string WriteXls(string path, params string[][] sheets)
+		{
+			NPOI.HSSF.UserModel.HSSFWorkbook wb = new NPOI.HSSF.UserModel.HSSFWorkbook();
+			for (int s = 0; s < sheets.Length; s++)
+			{
+				NPOI.SS.UserModel.ISheet sheet = wb.CreateSheet("Sheet" + (s + 1));
+				for (int r = 0; r < sheets[s].Length; r++)
+				{
+					string[] cells = sheets[s][r].Split(',');
+					NPOI.SS.UserModel.IRow row = sheet.CreateRow(r);
+					for (int c = 0; c < cells.Length; c++)
+						row.CreateCell(c).SetCellValue(cells[c]);
+				}
+			}
+			using (FileStream fs = File.Create(path))
+				wb.Write(fs);
+			return path;
 		}
 
 		/// <summary>Presses the button of a message box (Yes, No, Cancel, OK).</summary>

@@ -27,12 +27,6 @@ namespace SP_Editor.Tests
 			return gt.GetFont(Row(gt).charItems[i].FontIndex);
 		}
 
-		static void Select(GText gt, int nFrom, int nTo)
-		{
-			gt._urSelectedRange.StartIndex = new CharIndex(0, 0, nFrom - 1);
-			gt._urSelectedRange.EndIndex = new CharIndex(0, 0, nTo - 1);
-		}
-
 		static GText TextOn(frmMain main, int nPage)
 		{
 			return Page(main, nPage).GraphicsItems.OfType<GText>().Single();

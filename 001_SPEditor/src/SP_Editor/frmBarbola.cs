@@ -31,43 +31,54 @@ namespace SP_Editor
             InitializeComponent();
         }
 
-        private static decimal Clamp(NumericUpDown nud, float f)
+        internal static decimal Clamp(NumericUpDown nud, float f)
         {
             return Math.Max(nud.Minimum, Math.Min(nud.Maximum, (decimal)f));
         }
 
+        /// <summary>
+        /// The captions of the position and size boxes and the buttons, as frmInsPicBarbolas has them too.
+        /// </summary>
+        internal static void SetBoundsTexts(bool bChs, GroupBox grpPos, Label lblX, Label lblY, GroupBox grpSize, Label lblWidth, Label lblHeight, Button btnOK, Button btnCancel)
+        {
+            grpPos.Text = bChs ? "左上位置(单位:mm)" : "Upper left position (Unit: mm)";
+            lblX.Text = bChs ? "水平：" : "Horizontal:";
+            lblY.Text = bChs ? "垂直：" : "Vertical:";
+            grpSize.Text = bChs ? "大小(单位:mm)" : "Size (Unit: mm)";
+            lblWidth.Text = bChs ? "宽度：" : "Width:";
+            lblHeight.Text = bChs ? "高度：" : "Height:";
+            btnOK.Text = bChs ? "确定" : "OK";
+            btnCancel.Text = bChs ? "取消" : "Cancel";
+        }
+
+        /// <summary>
+        /// Shows the shape's position (relative to the page margin) and size in millimetres.
+        /// </summary>
+        internal static void ShowBounds(GSigns g, Point ptPageMargin, NumericUpDown nudX, NumericUpDown nudY, NumericUpDown nudWidth, NumericUpDown nudHeight)
+        {
+            nudX.Value = Clamp(nudX, (g.X - ptPageMargin.X) / 4);
+            nudY.Value = Clamp(nudY, (g.Y - ptPageMargin.Y) / 4);
+            nudWidth.Value = Clamp(nudWidth, g.Width / 4);
+            nudHeight.Value = Clamp(nudHeight, g.Height / 4);
+        }
+
+        /// <summary>
+        /// Sets the shape's position and size from the millimetres shown.
+        /// </summary>
+        internal static void TakeBounds(GSigns g, Point ptPageMargin, NumericUpDown nudX, NumericUpDown nudY, NumericUpDown nudWidth, NumericUpDown nudHeight)
+        {
+            g.Location = new PointF(ptPageMargin.X + (float)nudX.Value * 4, ptPageMargin.Y + (float)nudY.Value * 4);
+            g.Size = new SizeF((float)nudWidth.Value * 4, (float)nudHeight.Value * 4);
+        }
+
         private void frmBarbola_Load(object sender, EventArgs e)
         {
-            if (frmMain.Language == LanguageDef.LAN_CHS)
-            {
-                this.Text = "图片";
-                this.grpPos.Text = "左上位置(单位:mm)";
-                this.lblX.Text = "水平：";
-                this.lblY.Text = "垂直：";
-                this.grpSize.Text = "大小(单位:mm)";
-                this.lblWidth.Text = "宽度：";
-                this.lblHeight.Text = "高度：";
-                this.btnOK.Text = "确定";
-                this.btnCancel.Text = "取消";
-            }
-            else
-            {
-                this.Text = "Picture";
-                this.grpPos.Text = "Upper left position (Unit: mm)";
-                this.lblX.Text = "Horizontal:";
-                this.lblY.Text = "Vertical:";
-                this.grpSize.Text = "Size (Unit: mm)";
-                this.lblWidth.Text = "Width:";
-                this.lblHeight.Text = "Height:";
-                this.btnOK.Text = "OK";
-                this.btnCancel.Text = "Cancel";
-            }
+            bool bChs = frmMain.Language == LanguageDef.LAN_CHS;
+            this.Text = bChs ? "图片" : "Picture";
+            SetBoundsTexts(bChs, this.grpPos, this.lblX, this.lblY, this.grpSize, this.lblWidth, this.lblHeight, this.btnOK, this.btnCancel);
             if (this._gbItem != null)
             {
-                this.nudX.Value = Clamp(this.nudX, (this._gbItem.X - this._ptPageMargin.X) / 4);
-                this.nudY.Value = Clamp(this.nudY, (this._gbItem.Y - this._ptPageMargin.Y) / 4);
-                this.nudWidth.Value = Clamp(this.nudWidth, this._gbItem.Width / 4);
-                this.nudHeight.Value = Clamp(this.nudHeight, this._gbItem.Height / 4);
+                ShowBounds(this._gbItem, this._ptPageMargin, this.nudX, this.nudY, this.nudWidth, this.nudHeight);
             }
         }
 
@@ -76,9 +87,7 @@ namespace SP_Editor
             if (this._gbItem != null)
             {
                 GBarbola item = (GBarbola)this._gbItem.Copy();
-                item.Location = new PointF(this._ptPageMargin.X + (float)this.nudX.Value * 4,
-                    this._ptPageMargin.Y + (float)this.nudY.Value * 4);
-                item.Size = new SizeF((float)this.nudWidth.Value * 4, (float)this.nudHeight.Value * 4);
+                TakeBounds(item, this._ptPageMargin, this.nudX, this.nudY, this.nudWidth, this.nudHeight);
                 this._gbItem = item;
             }
             this.DialogResult = DialogResult.OK;

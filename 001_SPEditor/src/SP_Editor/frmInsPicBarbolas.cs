@@ -44,11 +44,6 @@ namespace SP_Editor
             InitializeComponent();
         }
 
-        private static decimal Clamp(NumericUpDown nud, float f)
-        {
-            return Math.Max(nud.Minimum, Math.Min(nud.Maximum, (decimal)f));
-        }
-
         /// <summary>
         /// The groups of the embedded shapes, in the order their resources are listed.
         /// </summary>
@@ -71,43 +66,17 @@ namespace SP_Editor
 
         private void frmInsPicBarbolas_Load(object sender, EventArgs e)
         {
-            if (this._ldLanguage == LanguageDef.LAN_CHS)
-            {
-                this.Text = "图标";
-                this.lblType.Text = "类型：";
-                this.lblList.Text = "列表：";
-                this.grpPos.Text = "左上位置(单位:mm)";
-                this.lblX.Text = "水平：";
-                this.lblY.Text = "垂直：";
-                this.grpSize.Text = "大小(单位:mm)";
-                this.lblWidth.Text = "宽度：";
-                this.lblHeight.Text = "高度：";
-                this.btnOK.Text = "确定";
-                this.btnCancel.Text = "取消";
-            }
-            else
-            {
-                this.Text = "Clip art";
-                this.lblType.Text = "Type:";
-                this.lblList.Text = "List:";
-                this.grpPos.Text = "Upper left position (Unit: mm)";
-                this.lblX.Text = "Horizontal:";
-                this.lblY.Text = "Vertical:";
-                this.grpSize.Text = "Size (Unit: mm)";
-                this.lblWidth.Text = "Width:";
-                this.lblHeight.Text = "Height:";
-                this.btnOK.Text = "OK";
-                this.btnCancel.Text = "Cancel";
-            }
+            bool bChs = this._ldLanguage == LanguageDef.LAN_CHS;
+            this.Text = bChs ? "图标" : "Clip art";
+            this.lblType.Text = bChs ? "类型：" : "Type:";
+            this.lblList.Text = bChs ? "列表：" : "List:";
+            frmBarbola.SetBoundsTexts(bChs, this.grpPos, this.lblX, this.lblY, this.grpSize, this.lblWidth, this.lblHeight, this.btnOK, this.btnCancel);
             this.cmbType.Items.AddRange(GetGroups().ToArray());
             this.nudWidth.Value = 25;
             this.nudHeight.Value = 25;
             if (this._gbInput != null)
             {
-                this.nudX.Value = Clamp(this.nudX, (this._gbInput.X - this._ptPageMargin.X) / 4);
-                this.nudY.Value = Clamp(this.nudY, (this._gbInput.Y - this._ptPageMargin.Y) / 4);
-                this.nudWidth.Value = Clamp(this.nudWidth, this._gbInput.Width / 4);
-                this.nudHeight.Value = Clamp(this.nudHeight, this._gbInput.Height / 4);
+                frmBarbola.ShowBounds(this._gbInput, this._ptPageMargin, this.nudX, this.nudY, this.nudWidth, this.nudHeight);
                 this.cmbType.SelectedIndex = this.cmbType.Items.IndexOf(this._gbInput.GroupName);
                 this.lstItems.SelectedIndex = this.lstItems.Items.IndexOf(this._gbInput.ItemName);
             }
@@ -155,9 +124,7 @@ namespace SP_Editor
                 return;
             }
             this._gbOutput = new GBarbolas(strGroup, strItem, mgp.GPath);
-            this._gbOutput.Location = new PointF(this._ptPageMargin.X + (float)this.nudX.Value * 4,
-                this._ptPageMargin.Y + (float)this.nudY.Value * 4);
-            this._gbOutput.Size = new SizeF((float)this.nudWidth.Value * 4, (float)this.nudHeight.Value * 4);
+            frmBarbola.TakeBounds(this._gbOutput, this._ptPageMargin, this.nudX, this.nudY, this.nudWidth, this.nudHeight);
             this.DialogResult = DialogResult.OK;
         }
 

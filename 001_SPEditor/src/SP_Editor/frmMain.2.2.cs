@@ -709,7 +709,11 @@ namespace SP_Editor
             }
             else if (_job == CurrentJobs.Polygon)
             {
-                // An unfinished polygon is closed as if the user had double-clicked.
+                // An unfinished polygon is closed as if the user had double-clicked. The double-click
+                // handler drops the last entry, so the last vertex is doubled first, as the right
+                // click does.
+                if (_lsPointTmp.Count > 0)
+                    _lsPointTmp.Add(_lsPointTmp[_lsPointTmp.Count - 1]);
                 pnlView_MouseDoubleClick(null, null);
             }
 

@@ -38,12 +38,6 @@ namespace SP_Editor
             InitializeComponent();
         }
 
-        private static decimal Clamp(NumericUpDown nud, float f)
-        {
-            decimal d = (decimal)f;
-            return Math.Max(nud.Minimum, Math.Min(nud.Maximum, d));
-        }
-
         private void frmSpacing_Load(object sender, EventArgs e)
         {
             bool bChs = this._nLanguage == (int)LanguageDef.LAN_CHS;
@@ -60,21 +54,21 @@ namespace SP_Editor
                 this.rbValue.Text = bChs ? "间距(&V)" : "Spacing(&V)";
                 this.rbValue.Checked = true;
                 this.nudValue.Minimum = 0;
-                this.nudValue.Value = Clamp(this.nudValue, this._spacing.Value);
+                this.nudValue.Value = frmBarbola.Clamp(this.nudValue, this._spacing.Value);
             }
             else
             {
                 this.rbScale.Text = bChs ? "倍数(&S)" : "Scale(&S)";
                 this.rbValue.Text = bChs ? "固定值(&V)" : "Fixed(&V)";
                 this.nudValue.Minimum = (decimal)Math.Max(0f, this._spacing.MinValue);
-                this.nudValue.Value = Clamp(this.nudValue, this._spacing.Value);
+                this.nudValue.Value = frmBarbola.Clamp(this.nudValue, this._spacing.Value);
                 if (this._spacing.Scale == -1)
                 {
                     this.rbValue.Checked = true;
                 }
                 else
                 {
-                    this.nudScale.Value = Clamp(this.nudScale, this._spacing.Scale);
+                    this.nudScale.Value = frmBarbola.Clamp(this.nudScale, this._spacing.Scale);
                     this.rbScale.Checked = true;
                 }
             }
