@@ -993,17 +993,8 @@ namespace MyGraphics
                     _hFont = IntPtr.Zero;
                 }
 
-                try
-                {
-                    if (_tfFont.BaseFont != null)
-                    {
-                        _tfFont.BaseFont.Dispose();
-                    }
-                }
-                catch
-                {
-                    _tfFont.BaseFont = null;
-                }
+                // _tfFont.BaseFont is left to its own finalizer: SetFont(TFont) shares it with the
+                // caller's TFont, and this also runs on the finalizer thread.
                 GC.Collect();
             }
         }
