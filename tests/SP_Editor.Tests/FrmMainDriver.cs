@@ -164,23 +164,7 @@ namespace SP_Editor.Tests
 		/// </summary>
 		public static void Answering(string button, Action act)
 		{
-			HashSet<Form> seen = new HashSet<Form>(Application.OpenForms.Cast<Form>());
-			bool answered = false;
-			using (Timer timer = new Timer())
-			{
-				timer.Interval = 100;
-				timer.Tick += delegate
-				{
-					Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => !seen.Contains(x) && x.Visible);
-					if (f == null) return;
-					seen.Add(f);
-					answered = true;
-					f.BeginInvoke(Answer(button), f);
-				};
-				timer.Start();
-				act();
-			}
-			Assert.True(answered);
+			Assert.Empty(Run(act, Answer(button)));
 		}
 
 		/// <summary>
@@ -189,6 +173,12 @@ namespace SP_Editor.Tests
 		/// returned.
 		/// </summary>
 		public static List<string> Run(frmMain main, string handler, params Action<Form>[] steps)
+		{
+			return Run(() => Click(main, handler), steps);
+		}
+
+		/// <summary>Runs the action (a click, a value set on a control) as Run runs a handler.</summary>
+		public static List<string> Run(Action job, params Action<Form>[] steps)
 		{
 			Queue<Action<Form>> queue = new Queue<Action<Form>>(steps);
 			HashSet<Form> seen = new HashSet<Form>(Application.OpenForms.Cast<Form>());
@@ -220,7 +210,7 @@ namespace SP_Editor.Tests
 					}
 				};
 				timer.Start();
-				Click(main, handler);
+				job();
 			}
 			Assert.Empty(queue);
 			return unexpected;

@@ -64,47 +64,6 @@ namespace SP_Editor.Tests
 			return Point.Round(new PointF(rc.X + 10, rc.Y + 5));
 		}
 
-		/// <summary>
-		/// Like FrmMainDriver.Run, for jobs raised otherwise than by a (sender, EventArgs)
-		/// handler: each new form goes to the next step; an exception in a step closes that form
-		/// and is returned, as is the text of any form beyond the steps.
-		/// </summary>
-		static List<string> Dialogs(Action job, params Action<Form>[] steps)
-		{
-			Queue<Action<Form>> queue = new Queue<Action<Form>>(steps);
-			HashSet<Form> seen = new HashSet<Form>(Application.OpenForms.Cast<Form>());
-			List<string> unexpected = new List<string>();
-			using (Timer timer = new Timer())
-			{
-				timer.Interval = 100;
-				timer.Tick += delegate
-				{
-					foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-					{
-						if (seen.Contains(f) || !f.Visible) continue;
-						seen.Add(f);
-						if (queue.Count == 0)
-						{
-							unexpected.Add(f.Text + ": " + string.Join(" ", All(f).Select(c => c.Text)));
-							f.Close();
-							return;
-						}
-						Action<Form> step = queue.Dequeue();
-						f.BeginInvoke((MethodInvoker)delegate
-						{
-							try { step(f); }
-							catch (Exception ex) { unexpected.Add(ex.ToString()); f.Close(); }
-						});
-						return;
-					}
-				};
-				timer.Start();
-				job();
-			}
-			Assert.Empty(queue);
-			return unexpected;
-		}
-
 		[Fact]
 		public void ShapeToolsDrawWithTheMouse()
 		{
@@ -254,7 +213,7 @@ namespace SP_Editor.Tests
 				Point c = Point.Round(new PointF(art.Location.X + 5, art.Location.Y + 5));
 				ClickAt(main, c);
 				float x = art.Location.X;
-				Assert.Empty(Dialogs(() => DoubleClickAt(main, c), f =>
+				Assert.Empty(Run(() => DoubleClickAt(main, c), f =>
 				{
 					Assert.IsType<frmInsPicBarbolas>(f);
 					Ctl<NumericUpDown>(f, "nudX").Value += 2;
@@ -289,7 +248,7 @@ namespace SP_Editor.Tests
 				Click(main, "tsbToolsSelect_Click");
 
 				ClickAt(main, new Point(p.X + 10, p.Y));
-				Assert.Empty(Dialogs(() => DoubleClickAt(main, new Point(p.X + 10, p.Y)), f =>
+				Assert.Empty(Run(() => DoubleClickAt(main, new Point(p.X + 10, p.Y)), f =>
 				{
 					Ctl<NumericUpDown>(f, "nudLineWidth").Value = 3;
 					Ctl<Button>(f, "btnOK").PerformClick();
@@ -298,7 +257,7 @@ namespace SP_Editor.Tests
 
 				Point c = new Point(p.X + 70, p.Y + 10);
 				ClickAt(main, c);
-				Assert.Empty(Dialogs(() => DoubleClickAt(main, c), f =>
+				Assert.Empty(Run(() => DoubleClickAt(main, c), f =>
 				{
 					Ctl<NumericUpDown>(f, "nudWidth").Value = 10;
 					Ctl<Button>(f, "btnOK").PerformClick();
@@ -331,7 +290,7 @@ namespace SP_Editor.Tests
 				Point c = Point.Round(new PointF(rc.X + 25, rc.Y + 17));
 				ClickAt(main, c);
 				// the list of head shapes draws every shape; OK there keeps the shape chosen
-				Assert.Empty(Dialogs(() => DoubleClickAt(main, c),
+				Assert.Empty(Run(() => DoubleClickAt(main, c),
 					f =>
 					{
 						Ctl<NumericUpDown>(f, "nudWidth").Value = 10;
@@ -358,7 +317,7 @@ namespace SP_Editor.Tests
 			{
 				Click(main, "tsbToolsSelect_Click");
 				Assert.Empty(Items(main));
-				Assert.Empty(Dialogs(() => Click(main, "mniInsertSymbolAll_Click"), f =>
+				Assert.Empty(Run(main, "mniInsertSymbolAll_Click", f =>
 				{
 					Ctl<TextBox>(f, "txtText").Text = "αβ";
 					Ctl<Button>(f, "btnOK").PerformClick();
@@ -378,7 +337,7 @@ namespace SP_Editor.Tests
 			frmMain main = NewMain();
 			try
 			{
-				Assert.Empty(Dialogs(() => Call(main, "TlsInsertButtons_Click", Tool(main, "tsbInsertPageFrame"), EventArgs.Empty),
+				Assert.Empty(Run(() => Call(main, "TlsInsertButtons_Click", Tool(main, "tsbInsertPageFrame"), EventArgs.Empty),
 					f => Ctl<Button>(f, "btnOK").PerformClick()));
 				Assert.Single(Items(main).OfType<PageFrame>());
 			}
@@ -501,7 +460,7 @@ namespace SP_Editor.Tests
 				Assert.False(Ctl<NumericUpDown>(main, "NupCount_Value").Enabled);
 
 				// with no letter sequence on the segment the end letter is refused and reset
-				Assert.Single(Dialogs(() => Ctl<ComboBox>(main, "cb_letter").SelectedIndex = 3));
+				Assert.Single(Run(() => Ctl<ComboBox>(main, "cb_letter").SelectedIndex = 3));
 				Assert.Equal(0, Ctl<ComboBox>(main, "cb_letter").SelectedIndex);
 				Assert.Equal(0, GText.nupcountvalue[0]);
 

@@ -106,18 +106,8 @@ namespace SP_Editor.Tests
 			frmMain main = NewMain();
 			try
 			{
-				using (Timer timer = new Timer())
-				{
-					// the refusal is a message box: close it
-					timer.Interval = 100;
-					timer.Tick += delegate
-					{
-						foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-							if (f != main && f.Visible) f.Close();
-					};
-					timer.Start();
-					Assert.False((bool)Call(main, "LoadFile", path));
-				}
+				// the refusal is a message box
+				Assert.Single(Run(() => Assert.False((bool)Call(main, "LoadFile", path))));
 				// the open document is left as it was
 				Assert.Equal((int)Get(main, "_nMaxPageCnt"), Pages(main).Count);
 			}
