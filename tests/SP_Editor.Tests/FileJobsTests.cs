@@ -58,6 +58,23 @@ namespace SP_Editor.Tests
 		}
 
 		[Fact]
+		public void NewKeepsTheDefaultFace()
+		{
+			frmMain main = NewMain();
+			try
+			{
+				ToolStripComboBox name = Ctl<ToolStripComboBox>(main, "tsbTextFontNameCmb");
+				object face = name.SelectedItem;
+				Assert.Empty(Run(main, "mniFileNew_Click"));
+				Assert.Equal(face, name.SelectedItem);
+			}
+			finally
+			{
+				main.Dispose();
+			}
+		}
+
+		[Fact]
 		public void ExitAndClosingAskToSave()
 		{
 			string path = Tmp(".tps");
@@ -123,8 +140,8 @@ namespace SP_Editor.Tests
 			}
 		}
 
-		/// <summary>The pages the stand-in printer wrote while the handler ran.</summary>
-		static string[] Printed(frmMain main, string handler, params Action<Form>[] steps)
+		/// <summary>The dots of the pages the stand-in printer wrote while the handler ran.</summary>
+		static byte[][] Printed(frmMain main, string handler, params Action<Form>[] steps)
 		{
 			string dir = Path.Combine(Path.GetTempPath(), "sp_fileprint_" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
@@ -132,7 +149,7 @@ namespace SP_Editor.Tests
 			try
 			{
 				Assert.Empty(Run(main, handler, steps));
-				return Directory.GetFiles(dir);
+				return Directory.GetFiles(dir).OrderBy(f => f).Select(InsertJobsTests.Dots).ToArray();
 			}
 			finally
 			{
@@ -151,8 +168,32 @@ namespace SP_Editor.Tests
 				Call(main, "SetCurrentPage", 3);
 				Type(main, "P4");
 				// Print setup, then the print control that prints and closes by itself.
-				Assert.Equal(2, Printed(main, "mniFilePrint_Click", f => Ctl<Button>(f, "btnOK").PerformClick(), f => { }).Length);
+				Assert.Equal(2, Printed(main, "mniFilePrint_Click", f => Ctl<Button>(f, "btnOK").PerformClick(), ClosesByItself).Length);
 				Assert.True(Ctl<ToolStripButton>(main, "tsbComPrint").Enabled);
+			}
+			finally
+			{
+				main.Dispose();
+			}
+		}
+
+		[Fact]
+		public void PrintRepeatsASegmentItsRepeatCountOfTimes()
+		{
+			frmMain main = NewMain();
+			try
+			{
+				Type(main, "ABC");
+				Call(main, "SetCurrentPage", 1);
+				Type(main, "XYZ");
+				// Repeat 3 on the current segment, set on the tape panel.
+				Ctl<ComboBox>(main, "cb_repeat").SelectedIndex = 1;
+				Ctl<NumericUpDown>(main, "repeatValue").Value = 3;
+				byte[][] pages = Printed(main, "mniFilePrint_Click", f => Ctl<Button>(f, "btnOK").PerformClick(), ClosesByItself);
+				Assert.Equal(4, pages.Length);
+				Assert.NotEqual(pages[0], pages[1]);
+				Assert.Equal(pages[1], pages[2]);
+				Assert.Equal(pages[1], pages[3]);
 			}
 			finally
 			{
@@ -168,11 +209,11 @@ namespace SP_Editor.Tests
 			{
 				Type(main, "V1");
 				string shown = null;
-				string[] pages = Printed(main, "mniFilePreview_Click", f =>
+				byte[][] pages = Printed(main, "mniFilePreview_Click", f =>
 				{
 					shown = Ctl<Label>(f, "lblPage").Text;
 					Ctl<Button>(f, "btnPrint").PerformClick();
-				}, f => { });
+				}, ClosesByItself);
 				Assert.Equal("1 / 10", shown);
 				Assert.Equal(10, pages.Length);
 			}

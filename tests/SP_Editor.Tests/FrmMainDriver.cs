@@ -177,6 +177,9 @@ namespace SP_Editor.Tests
 			return Run(() => Click(main, handler), steps);
 		}
 
+		/// <summary>The step for the print control, which prints and closes by itself, at times before a tick sees it.</summary>
+		public static readonly Action<Form> ClosesByItself = f => { };
+
 		/// <summary>Runs the action (a click, a value set on a control) as Run runs a handler.</summary>
 		public static List<string> Run(Action job, params Action<Form>[] steps)
 		{
@@ -212,7 +215,7 @@ namespace SP_Editor.Tests
 				timer.Start();
 				job();
 			}
-			Assert.Empty(queue);
+			Assert.DoesNotContain(queue, s => s != ClosesByItself);
 			return unexpected;
 		}
 	}

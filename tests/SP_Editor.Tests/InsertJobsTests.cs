@@ -392,7 +392,7 @@ namespace SP_Editor.Tests
 		}
 
 		// The dots of a page the stand-in printer wrote, without the header.
-		static byte[] Dots(string file)
+		internal static byte[] Dots(string file)
 		{
 			byte[] pbm = File.ReadAllBytes(file);
 			int at = 0;
@@ -430,7 +430,7 @@ namespace SP_Editor.Tests
 				{
 					Ctl<NumericUpDown>(f, "nudCopy").Value = 2;
 					Ctl<Button>(f, "btnOK").PerformClick();
-				}, f => { }));
+				}, ClosesByItself));
 				string[] files = Directory.GetFiles(dir, "page_*.pbm");
 				Array.Sort(files);
 				Assert.Equal(8, files.Length);

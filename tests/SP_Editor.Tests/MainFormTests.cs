@@ -62,6 +62,27 @@ namespace SP_Editor.Tests
 		}
 
 		[Fact]
+		public void MenuLetterTypedIntoTheViewGoesToTheTextAlone()
+		{
+			frmMain main = NewMain();
+			try
+			{
+				((ToolStripButton)Get(main, "tsbToolsText")).PerformClick();
+				Control view = Ctl<Control>(main, "pnlView");
+				// 'e' (the Edit menu's mnemonic) without Alt, as the message loop hands a WM_CHAR
+				// to the view
+				Message m = Message.Create(view.Handle, 0x0102, (IntPtr)'e', (IntPtr)1);
+				view.PreProcessControlMessage(ref m);
+				Assert.Equal("e", PageText(main, 0));
+				Assert.False(Ctl<ToolStripMenuItem>(main, "mnuEdit").DropDown.Visible);
+			}
+			finally
+			{
+				main.Dispose();
+			}
+		}
+
+		[Fact]
 		public void SavedFileOpensWithTheSamePagesAndText()
 		{
 			string path = Path.Combine(Path.GetTempPath(), "sp_main_" + Guid.NewGuid().ToString("N") + ".tps");

@@ -108,6 +108,26 @@ namespace SP_Editor.Tests
 		}
 
 		[Fact]
+		public void FontSizeBoxClickedAsAUserDoesRecordsForAllPages()
+		{
+			frmMain main = NewMain();
+			try
+			{
+				NewText(main, "ab");
+				Ctl<ComboBox>(main, "cb_font").SelectedIndex = 0;
+				// The user clicks the combo box the tool strip item hosts; No. 3 is 16 points.
+				ToolStripComboBox size = Ctl<ToolStripComboBox>(main, "tsbTextFontSizeCmb");
+				Call(size.ComboBox, "OnClick", EventArgs.Empty);
+				size.SelectedIndex = 2;
+				Assert.All(GText.RecordFont, f => Assert.Equal(16f, f.FontSize));
+			}
+			finally
+			{
+				main.Dispose();
+			}
+		}
+
+		[Fact]
 		public void ShadingAndEffectMenusReachTheSelection()
 		{
 			frmMain main = NewMain();

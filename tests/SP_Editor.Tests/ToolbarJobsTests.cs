@@ -122,6 +122,24 @@ namespace SP_Editor.Tests
 		}
 
 		[Fact]
+		public void PrintButtonCoversNoToolbarButton()
+		{
+			frmMain main = NewMain();
+			try
+			{
+				Control print = Ctl<Control>(main, "btnPrint");
+				foreach (ToolStrip ts in Ctl<ToolStripPanel>(main, "tspTop").Controls)
+					foreach (ToolStripItem item in ts.Items)
+						if (item.Visible)
+							Assert.False(print.Bounds.IntersectsWith(main.RectangleToClient(ts.RectangleToScreen(item.Bounds))), item.Name);
+			}
+			finally
+			{
+				main.Dispose();
+			}
+		}
+
+		[Fact]
 		public void FormResizeDeactivateAndMouseLeaveResetTheView()
 		{
 			frmMain main = NewMain();

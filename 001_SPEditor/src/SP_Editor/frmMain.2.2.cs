@@ -488,7 +488,7 @@ namespace SP_Editor
                 int nDefaultIndex = this.tsbTextFontNameCmb.Items.IndexOf("黑体");
                 if (Language == LanguageDef.LAN_EN)
                 {
-                    nDefaultIndex = this.tsbTextFontNameCmb.Items.IndexOf("Arial");
+                    nDefaultIndex = this.tsbTextFontNameCmb.Items.IndexOf(new Font("Arial", 9f).Name);
                 }
                 if (nDefaultIndex >= 0)
                 {

@@ -612,10 +612,18 @@ namespace SP_Editor
 			SetFocus2View();
 			SetCurrentPage(0); //设置为第一页为当前页
 
+			// Mono's tool strip panel leaves the strips' locations aside: its first layout flows them
+			// into one row and sizes the panel to that row. Its layout stays off, so the strips keep
+			// the designer's rows and places.
+			tspTop.SuspendLayout();
+			tspTop.AutoSize = false;
 			tspTop.Dock = DockStyle.Top;
 			// Puts the print button directly to the right of the common toolbar, on the same row
 			// as the top strip.
 			btnPrint.Location =new Point(tlsCommon.Location.X+tlsCommon.Width,tspTop.Location.Y);
+			// Mono raises no Click of a ToolStripComboBox when its box is clicked, only the box's own.
+			tsbTextFontNameCmb.ComboBox.Click += tsbTextFontNameCmb_Click;
+			tsbTextFontSizeCmb.ComboBox.Click += tsbTextFontSizeCmb_Click;
 			if (Language == LanguageDef.LAN_ENG) 
 			{ 
 				// 设置为默认值

@@ -196,7 +196,9 @@ namespace SP_Editor
 
         /// <summary>
         /// Each job is {position in PageItems, serial step}. One by one (collated) prints the
-        /// whole set once per copy; otherwise each page's copies follow each other.
+        /// whole set once per copy; otherwise each page's copies follow each other. A page goes
+        /// out its Repeat count of times: its serial sequence repeated (sequence priority) or each
+        /// step repeated before the next (repeat priority).
         /// </summary>
         private List<int[]> MakeJobs()
         {
@@ -213,12 +215,14 @@ namespace SP_Editor
                     {
                         continue;
                     }
-                    int nSteps = GetSNSteps((GPageItem)_pageItems[nIndex]);
-                    for (int k = 0; k < nSteps; k++)
+                    GPageItem page = (GPageItem)_pageItems[nIndex];
+                    int nSteps = GetSNSteps(page);
+                    int nRepeat = GText.repeat_record != null && page.Index >= 0 && page.Index < GText.repeat_record.Length ? Math.Max(1, GText.repeat_record[page.Index]) : 1;
+                    for (int k = 0; k < nSteps * nRepeat; k++)
                     {
                         for (int c = 0; c < nEach; c++)
                         {
-                            jobs.Add(new int[] { nIndex, k });
+                            jobs.Add(new int[] { nIndex, frmPrintSetup_TP.StaticSequenceRepeat ? k % nSteps : k / nRepeat });
                         }
                     }
                 }

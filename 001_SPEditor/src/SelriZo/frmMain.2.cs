@@ -286,8 +286,7 @@ namespace SP_Editor
             #region 将一些菜单栏、工具栏、预览栏默认为新建时样式
 
             int iIndex;
-            // If Arial is not in the list, IndexOf gives -1 and the selection is cleared.
-            iIndex = tsbTextFontNameCmb.Items.IndexOf("Arial");
+            iIndex = tsbTextFontNameCmb.Items.IndexOf(new Font("Arial", 9f).Name);
             tsbTextFontNameCmb.SelectedIndex = iIndex;
 
             CheckFontSize_Bel = true;

@@ -144,11 +144,13 @@ namespace ElnoRa
                     catch (Exception ex)
                     {
                         // Subscriber exceptions are only written to the console, so the message
-                        // still reaches base.PreProcessMessage.
+                        // still goes on to normal handling.
                         Console.WriteLine("WM_CHAR:" + ex.Message);
                     }
 
-                    break;
+                    // Returning false skips base.PreProcessMessage, where Mono's menu strip would
+                    // take the plain letter as its mnemonic; Alt+letter comes as WM_SYSCHAR.
+                    return false;
                 case WM_KEYDOWN:
                     try
                     {
