@@ -35,6 +35,8 @@ namespace SP_Editor
 
         private static void GetExceptionMsg(Exception ex, string backStr)
         {
+            string msg = ex != null ? ex.ToString() : backStr;
+            MessageBox.Show(msg, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
     }
 }
