@@ -64,10 +64,10 @@ namespace SP_Editor
                    {
                        //对bitmap重新安华
                        int j = 0;
-                       // The loop advances by 4 in total: the i++ plus the i += 3. Each output
-                       // pixel therefore reads B, G and R weighted by 0.114, 0.587 and 0.299. One
-                       // input byte in four is skipped.
-                       for (int i = 0; i < len; i++)
+                       // The loop advances by 3 in total: the i++ plus the i += 2. Each output
+                       // pixel therefore reads B, G and R weighted by 0.114, 0.587 and 0.299. No
+                       // input byte is skipped.
+                       for (int i = 0; i + 2 < len; i++)
                        {
                            //灰度转化
                            byte gray = (byte)(imgbytes[i] * 0.114f + imgbytes[i + 1] * 0.587f + imgbytes[i + 2] * 0.299f);
@@ -84,7 +84,7 @@ namespace SP_Editor
 
                            datas[j] = gray;
 
-                           i += 3;
+                           i += 2;
                            j++;
                        }
                    }
@@ -136,7 +136,7 @@ namespace SP_Editor
                        {
                            //对bitmap重新安华
                            int j = 0;
-                           for (int i = 0; i < len; i++)
+                           for (int i = 0; i + 2 < len; i++)
                            {
                                //灰度转化
                                byte gray = (byte)(imgbytes[i] * 0.114f + imgbytes[i + 1] * 0.587f + imgbytes[i + 2] * 0.299f);
@@ -153,7 +153,7 @@ namespace SP_Editor
 
                                datas[j] = gray;
 
-                               i += 3;
+                               i += 2;
                                j++;
                            }
                        }
