@@ -70,6 +70,7 @@ namespace SP_Editor
 
             // NumericUpDown throws if DigitValue falls outside 0..999, the range set in the
             // designer.
+            NupCount_SValue.Value = DigitSValue;
             NupCount_Value.Value = DigitValue;
             cb_numtype.SelectedItem = DigitType;
             cb_letter.SelectedItem = LetterValue;
@@ -124,10 +125,10 @@ namespace SP_Editor
                 DigitChecked = rb_digit.Checked;
                 DigitSValue = (int)NupCount_SValue.Value;
                 DigitValue = (int)NupCount_Value.Value;
-                DigitType = cb_numtype.SelectedItem.ToString();
+                DigitType = cb_numtype.SelectedItem?.ToString() ?? DigitType;
 
                 LetterChecked = rb_letter.Checked;
-                LetterValue = cb_letter.SelectedItem.ToString();
+                LetterValue = cb_letter.SelectedItem?.ToString() ?? LetterValue;
             }
         }
 
