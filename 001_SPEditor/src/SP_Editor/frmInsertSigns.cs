@@ -288,7 +288,7 @@ namespace SP_Editor {
         private void frmInsertSigns_FormClosing(object sender, FormClosingEventArgs e) {
             // Checked on every close, Cancel included, so the dialog stays open while no path is
             // loaded.
-            if (this._mgp.GPath == null) {
+            if (this._mgp == null || this._mgp.GPath == null) {
                 MessageBox.Show(this, "加载数据出错，请尝试选择其他项！", "错误",
                     MessageBoxButtons.OK, MessageBoxIcon.Error);
                 e.Cancel = true;
