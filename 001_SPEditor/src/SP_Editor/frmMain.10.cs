@@ -209,6 +209,7 @@ namespace SP_Editor
                 if (!hasSn)
                 {
                     CreateText(false, VerticalTextType.NONE);
+                    gItems = pageItemValue.GraphicsItems;
                 }
                 if (GText.SNSectionCounts == null)
                 {
