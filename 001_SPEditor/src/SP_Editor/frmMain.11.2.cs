@@ -47,9 +47,10 @@ namespace SP_Editor
                 return;
 
             GPageItem pageitem = null;
-            // The justification to apply comes from the first selected item, which is cast
-            // straight to GText. If that item is not text, the cast throws before the try block,
-            // and the form is not disabled yet.
+            // The justification to apply comes from the first selected item, which must be
+            // text; otherwise nothing is changed.
+            if (((GBase)_selectedItems[0]).ObjectID != ObjectIDs.Text)
+                return;
             MyGraphics.Spacing justify = ((GText)_selectedItems[0]).GetTextJustification();
             // Number of pages to process. For example, with 10 pages and current page 3, "back"
             // gives pages 4 to 9, so nAllpage is 6.
@@ -379,35 +380,35 @@ namespace SP_Editor
                                     GText.RecordFont[pageidx].Vertical = vertical;
                                     GText.RecordFont[pageidx].VerticalType = type;
                                     GPageItem curpageitem = (GPageItem)_pageItems[_nCurrentPage];
-                                    // Centering is applied through _curGText, the text being
-                                    // edited, not through item1. It must be non-null here, even
-                                    // though the null check comes only after EndDrag.
+                                    // Centering is applied through item1, the text on the page
+                                    // being visited.
+                                    GText gt = (GText)item1;
                                     int x = 0;
-                                    if (_curGText.textalign == TextAlign.Horizon)
+                                    if (gt.textalign == TextAlign.Horizon)
                                     {
-                                        if (_curGText.isDline)
+                                        if (gt.isDline)
                                         {
-                                            _curGText.doublelineOffsetWidth[0] = (int)(curpageitem.Offset.X + curpageitem.AppendWidth + (curpageitem.PageSize.Width - _curGText.paragraphitem[0].Width) / 2.0f + 0.5f - _curGText.Position.X - (_curGText.paragraphitem[0].Location.X - _curGText.Position.X));
-                                            _curGText.doublelineOffsetWidth[1] = (int)(curpageitem.Offset.X + curpageitem.AppendWidth + (curpageitem.PageSize.Width - _curGText.paragraphitem[1].Width) / 2.0f + 0.5f - _curGText.Position.X - (_curGText.paragraphitem[1].Location.X - _curGText.Position.X));
+                                            gt.doublelineOffsetWidth[0] = (int)(curpageitem.Offset.X + curpageitem.AppendWidth + (curpageitem.PageSize.Width - gt.paragraphitem[0].Width) / 2.0f + 0.5f - gt.Position.X - (gt.paragraphitem[0].Location.X - gt.Position.X));
+                                            gt.doublelineOffsetWidth[1] = (int)(curpageitem.Offset.X + curpageitem.AppendWidth + (curpageitem.PageSize.Width - gt.paragraphitem[1].Width) / 2.0f + 0.5f - gt.Position.X - (gt.paragraphitem[1].Location.X - gt.Position.X));
                                         }
-                                        x = (int)(curpageitem.Offset.X + curpageitem.AppendWidth + (curpageitem.PageSize.Width - _curGText.Width) / 2.0f - _curGText.Position.X);
+                                        x = (int)(curpageitem.Offset.X + curpageitem.AppendWidth + (curpageitem.PageSize.Width - gt.Width) / 2.0f - gt.Position.X);
                                     }
-                                    else if (_curGText.textalign == TextAlign.Vertical)
+                                    else if (gt.textalign == TextAlign.Vertical)
                                     {
-                                        if (_curGText.isDline)
+                                        if (gt.isDline)
                                         {
-                                            _curGText.doublelineOffsetWidth[0] = 0;
-                                            _curGText.doublelineOffsetWidth[1] = 0;
+                                            gt.doublelineOffsetWidth[0] = 0;
+                                            gt.doublelineOffsetWidth[1] = 0;
                                         }
                                         // Vertical text is placed 3 points in from the page's left
                                         // edge instead of being centered horizontally.
-                                        x = (int)(curpageitem.Offset.X + curpageitem.AppendWidth + 3.0f - _curGText.Position.X);
+                                        x = (int)(curpageitem.Offset.X + curpageitem.AppendWidth + 3.0f - gt.Position.X);
                                     }
                                     // Vertical centering in both modes. For example, Offset.Y 20,
                                     // page height 300 and text height 100 put the top at 120; the
                                     // +0.5f rounds before truncating.
-                                    int y1 = (int)(curpageitem.Offset.Y + (curpageitem.PageSize.Height - _curGText.Height) / 2.0f - _curGText.Position.Y + 0.5f);
-                                    _curGText.EndDrag(x, y1);
+                                    int y1 = (int)(curpageitem.Offset.Y + (curpageitem.PageSize.Height - gt.Height) / 2.0f - gt.Position.Y + 0.5f);
+                                    gt.EndDrag(x, y1);
                                     if (_curGText != null) _curGText.ReFocus();
                                     SetFocus2View();
                                     itemrgn.Union(item1.GetRgn());
