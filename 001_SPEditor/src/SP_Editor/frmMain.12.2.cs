@@ -69,6 +69,7 @@ namespace SP_Editor
                     // Any width other than exactly 6 or 9 selects the third entry (12 mm), so an
                     // unmatched width left by another material lands on 12 mm in the list.
                     this.cmbWidth.SelectedIndex = (fw == 6.0f) ? 0 : ((fw == 9.0f) ? 1 : 2);
+                    InitSomecmbFormatMsg(ref fw, ref fMargin);
                 }
                 else if (cmbFormat.SelectedIndex == 1)
                 {
@@ -84,6 +85,7 @@ namespace SP_Editor
                     tsbToolsDLText.Enabled = true;
 
                     fMargin = pgtopbutton;
+                    InitSomecmbFormatMsg(ref fw, ref fMargin);
                 }
                 else if (cmbFormat.SelectedIndex == 2)
                 {
