@@ -360,8 +360,10 @@ namespace SP_Editor
                 {
                     GText gText = (GText)gTmp;
                     strarray = new string[gText._lsSNRange.Count];
+                    int nRange = -1;
                     foreach (UpdateRange item in gText._lsSNRange)
                     {
+                        nRange++;
                         // 编辑行时所在的列
                         CharItem[] charItems = gText.paragraphitem[item.EndParagraphIndex].GetRowCharItems(item.EndRowIndex);
                         // A range is used only if its end row still holds a character at
@@ -372,12 +374,11 @@ namespace SP_Editor
                             for (int j = Math.Min(item.StartSubIndex + 1, item.EndSubIndex); j <= item.EndSubIndex; j++)
                             {
                                 // With exactly two ranges, as in double-line text, each range's
-                                // characters go to the slot of its paragraph index. Otherwise
-                                // everything is appended to slot 0. Paragraph indices must then
-                                // stay below 2.
+                                // characters go to its own slot, in range order. Otherwise
+                                // everything is appended to slot 0.
                                 if (strarray.Length == 2)
                                 {
-                                    strarray[item.EndParagraphIndex] += charItems[j].Data.ToString();
+                                    strarray[nRange] += charItems[j].Data.ToString();
                                 }
                                 else
                                   strarray[0] += charItems[j].Data.ToString();
@@ -388,9 +389,9 @@ namespace SP_Editor
                 if (strarray != null && strarray.Length > 0)
                 {
                     int length = strarray.Length;
-                    // Only the last collected string decides between letter and digit serial
+                    // Only the last filled slot decides between letter and digit serial
                     // numbers.
-                    int total = length - 1;
+                    int total = length == 2 ? length - 1 : 0;
                     //字母及数字序号的运算
                     if (IsLetter(strarray[total]))
                     {
