@@ -326,11 +326,10 @@ namespace SP_Editor
             {
                 GBase g = (GBase)(PageItem.GraphicsItems[i]);
 
-                if (g.ObjectID == ObjectIDs.ID__TEXT)
+                if (g.ObjectID == ObjectIDs.ID__TEXT && ReferenceEquals(g, _curGText))
                 {
                     GText gt = (GText)g;
-                    // One slot per sequence range. str is rebuilt for every text item, so only the
-                    // last text item on the page is kept.
+                    // One slot per sequence range. Only the current text on the page is read.
                     str = new string[gt._lsSNRange.Count];
                     foreach (UpdateRange ur in gt._lsSNRange)
                     {
@@ -367,7 +366,7 @@ namespace SP_Editor
                     Array.Clear(number, 0, number.Length);
                     for (int i = 0; i < str.Length; i++)
                     {
-                        if (str[i] != "")
+                        if (!string.IsNullOrEmpty(str[i]))
                         {
                             if (IsFloat(str[i]))
                             {
@@ -540,9 +539,9 @@ namespace SP_Editor
 
                                                 _curGText._urSelectedRange.EndParagraphIndex = _curGText._ciCurrent.ParagraphIndex;
                                                 _curGText._urSelectedRange.EndRowIndex = _curGText._ciCurrent.RowIndex;
-                                                // Two inserted zeros widen the selection by two from
-                                                // the caret.
-                                                _curGText._urSelectedRange.EndSubIndex = _curGText._ciCurrent.SubIndex + 2;
+                                                // Two inserted zeros widen the selection by one more
+                                                // than the range's original width from the caret.
+                                                _curGText._urSelectedRange.EndSubIndex = _curGText._ciCurrent.SubIndex + 1 + Math.Abs(_curGText._lsSNRange[i].EndSubIndex - _curGText._lsSNRange[i].StartSubIndex);
                                                 _curGText._urSelectedRange.StartSubIndex = _curGText._ciCurrent.SubIndex - 1;
 
                                                 if (i == str.Length - 1)
