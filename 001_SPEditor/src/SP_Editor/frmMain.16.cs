@@ -644,6 +644,7 @@ namespace SP_Editor
 				{
 					// The overflow check measures against the automatic length, so that length is
 					// assigned first.
+					float fPrevLength = _pgSetup.PageSize.Length;
 					_pgSetup.PageSize.Length = autolen;
 					if (Cut_Page_Str(0, _nMaxPageCnt))
 					{
@@ -692,6 +693,10 @@ namespace SP_Editor
 					}
 					else
 					{
+						_pgSetup.PageSize.Length = fPrevLength;
+						_bInitializing = true;
+						chkAutoLength.Checked = false;
+						_bInitializing = false;
 						return;
 					}
 				}
