@@ -49,9 +49,10 @@ namespace SP_Editor
                 for (int i = start - 1; i < end; i++)
                 {
                     GPageItem pageItems = (GPageItem)this._pageItems[i];
+                    int pageStart = m_length;
                     foreach (GBase gb in pageItems.GraphicsItems)
                     {
-                        if (gb.ObjectID == ObjectIDs.OT_TEXT)
+                        if (gb.ObjectID == ObjectIDs.OT_TEXT && m_length == pageStart)
                         {
                             GText gt = (GText)gb;
                             foreach (ParagraphItem pi in gt.paragraphitem)
@@ -98,7 +99,7 @@ namespace SP_Editor
                 file_header.indexsn = 0;
                 file_header.buchanint = 0;
                 file_header.buchandec = 0;
-                // m_length counts text objects that have a non-empty paragraph, capped at 200.
+                // m_length counts pages that have a text object with a non-empty paragraph, capped at 200.
                 // Export stops once that many page entries have been built.
                 file_header.pitchnum = (byte)Math.Min(m_length, 200);
                 file_header.Palie = 0;
@@ -117,8 +118,8 @@ namespace SP_Editor
                         if (gb.ObjectID == ObjectIDs.OT_TEXT)
                         {
 
-                            gt = (GText)gb;
-                            foreach (ParagraphItem pi in gt.paragraphitem)
+                            GText cur = (GText)gb;
+                            foreach (ParagraphItem pi in cur.paragraphitem)
                             {
                                 if (pi.ToString().Trim() != "")
                                 {
@@ -128,9 +129,10 @@ namespace SP_Editor
                                         // Takes the largest font size in the first row of each
                                         // non-empty paragraph on the page. It is reset after each
                                         // exported page so sizes do not carry over.
-                                        after_startposx = Math.Max(gt.GetFont(pi._rowItems[0]._charItems[m].FontIndex).FontSize, after_startposx);
+                                        after_startposx = Math.Max(cur.GetFont(pi._rowItems[0]._charItems[m].FontIndex).FontSize, after_startposx);
                                     }
                                     isvalid = true;
+                                    gt = cur;
                                 }
                             }
                         }
