@@ -331,12 +331,11 @@ namespace SP_Editor
                 for (ii = 0; ii < Max_Index; ii++)
                 {
                     GBase obj = (GBase)item1.GraphicsItems[ii];
-                    if (obj.ObjectID == ObjectIDs.idText)
+                    if (obj.ObjectID == ObjectIDs.idText && ReferenceEquals(obj, _curGText))
                     {
                         GText text = (GText)obj;
 
-                        // tmp2 is rebuilt for each text item, so only the numbering ranges of the
-                        // last text on the page survive this loop.
+                        // Only the numbering ranges of the current text are read.
                         tmp2 = new string[text._lsSNRange.Count];
                         foreach (UpdateRange b in text._lsSNRange)
                         {
@@ -378,7 +377,7 @@ namespace SP_Editor
 
                     for (int kk = 0; kk < tmp2.Length; kk++)
                     {
-                        if (tmp2[kk] != "")
+                        if (!string.IsNullOrEmpty(tmp2[kk]))
                         {
                             if (IsFloat(tmp2[kk]))
                             {
@@ -551,7 +550,8 @@ namespace SP_Editor
 
                                                 _curGText._urSelectedRange.EndParagraphIndex = _curGText._ciCurrent.ParagraphIndex;
                                                 _curGText._urSelectedRange.EndRowIndex = _curGText._ciCurrent.RowIndex;
-                                                _curGText._urSelectedRange.EndSubIndex = _curGText._ciCurrent.SubIndex + 2;
+                                                _curGText._urSelectedRange.EndSubIndex = _curGText._ciCurrent.SubIndex + 1 +
+                                                    Math.Abs(_curGText._lsSNRange[kk].EndSubIndex - _curGText._lsSNRange[kk].StartSubIndex);
                                                 _curGText._urSelectedRange.StartSubIndex = _curGText._ciCurrent.SubIndex - 1;
 
                                                 if (kk == tmp2.Length - 1)
