@@ -875,23 +875,25 @@ namespace SP_Editor
                 try
                 {
                     BufferedGraphicsContext bgc = BufferedGraphicsManager.Current;
-                    // The BufferedGraphics object is never disposed here.
-                    BufferedGraphics bg = bgc.Allocate(e.Graphics, this.pnlView.ClientRectangle);
-                    Graphics graph = bg.Graphics;
-
-                    graph.Clear(this.pnlView.BackColor);
-                    graph.SmoothingMode = SmoothingMode.AntiAlias;
-
-
-                    graph.TranslateTransform(this.pnlView.AutoScrollPosition.X, this.pnlView.AutoScrollPosition.Y);
-                    graph.ScaleTransform(this._fZoom,this._fZoom);
-                    
-                    
-                    foreach (GPageItem pi in this._pageItems)
+                    // The BufferedGraphics object is disposed when the using block ends.
+                    using (BufferedGraphics bg = bgc.Allocate(e.Graphics, this.pnlView.ClientRectangle))
                     {
-                        pi.Draw(graph);
+                        Graphics graph = bg.Graphics;
+
+                        graph.Clear(this.pnlView.BackColor);
+                        graph.SmoothingMode = SmoothingMode.AntiAlias;
+
+
+                        graph.TranslateTransform(this.pnlView.AutoScrollPosition.X, this.pnlView.AutoScrollPosition.Y);
+                        graph.ScaleTransform(this._fZoom,this._fZoom);
+                        
+                        
+                        foreach (GPageItem pi in this._pageItems)
+                        {
+                            pi.Draw(graph);
+                        }
+                        bg.Render();
                     }
-                    bg.Render();
                 }
                 catch (Exception exp)
                 {
