@@ -1199,7 +1199,6 @@ namespace SP_Editor
                     {
                         for (int i = 0; i < al.Count; i++)
                         {
-                            i = i + 1;
                             cil.Add(al[i] as CharItem);
                         }
                     }
