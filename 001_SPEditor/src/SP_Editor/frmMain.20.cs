@@ -1076,7 +1076,6 @@ namespace SP_Editor
                     {
                         for (int i = 0; i < al.Count; ++i)
                         {
-                            i++;
                             hList.Add(al[i] as CharItem);
                         }
                     }
