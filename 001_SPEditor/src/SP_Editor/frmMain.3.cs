@@ -599,7 +599,7 @@ namespace SP_Editor
             if (e.KeyCode == Keys.Capital)
             {
                 // The low bit of the key state's first byte gives the toggle state.
-                if ((Convert.ToInt16(System.BitConverter.GetBytes(WndAPI.GetKeyState(DEFAULT_PAGE_LENGTH))[0]) & 0x1) == 1)
+                if ((Convert.ToInt16(System.BitConverter.GetBytes(WndAPI.GetKeyState((int)Keys.Capital))[0]) & 0x1) == 1)
                 {
                     tslCAP.Enabled = true;
                 }
@@ -756,7 +756,8 @@ namespace SP_Editor
                 try
                 {
                     // Drawing goes to a buffer and is shown with a single Render call.
-                    BufferedGraphics bufferGraphics = BufferedGraphicsManager.Current.Allocate(e.Graphics, pnlView.ClientRectangle);
+                    using (BufferedGraphics bufferGraphics = BufferedGraphicsManager.Current.Allocate(e.Graphics, pnlView.ClientRectangle))
+                    {
                     Graphics graphics = bufferGraphics.Graphics;
                     graphics.Clear(pnlView.BackColor);
                     graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;//抗锯齿
@@ -770,6 +771,7 @@ namespace SP_Editor
                         gpitem.Draw(graphics);
                     }
                     bufferGraphics.Render();
+                    }
                 }
                 catch (Exception ex)
                 {
