@@ -72,8 +72,7 @@ namespace SP_Editor
 					ptDisp = new Point((int)(this.pnlView.AutoScrollPosition.X / _fZoom + 0.5f), (int)(this.pnlView.AutoScrollPosition.Y / _fZoom + 0.5f));
 				}
 
-				Graphics g = this.pnlView.CreateGraphics();
-
+				using (Graphics g = this.pnlView.CreateGraphics())
 				switch (_job)
 				{
 					case CurrentJobs.None:
@@ -481,6 +480,7 @@ namespace SP_Editor
 				}
 				// The mouse point is kept so the next move can remove these lines.
 				_ptOrg = ptRealMouse;
+				gPolygon.Dispose();
 			}
 		}
 	}
