@@ -204,8 +204,8 @@ namespace SP_Editor
 								}
 								else if(object1.ObjectID==ObjectIDs.Line)
 								{
-									((Line)object1).FirstPoint = new Point(((Line)object1).FirstPoint.X,(int)(curPage.PageValidRect.Location.Y+(((Line)object1).FirstPoint.Y - ((GPageItem)this._pageItems[iHit]).PageValidRect.Location.Y)));
-									((Line)object1).SecondPoint = new Point(((Line)object1).SecondPoint.X,(int)(curPage.PageValidRect.Location.Y+(((Line)object1).SecondPoint.Y - ((GPageItem)this._pageItems[iHit]).PageValidRect.Location.Y)));
+									((Line)object1).FirstPoint = new Point(((Line)object1).FirstPoint.X,(int)(curPage.PageValidRect.Location.Y+(((Line)object1).FirstPoint.Y - ((GPageItem)this._pageItems[_nCurrentPage]).PageValidRect.Location.Y)));
+									((Line)object1).SecondPoint = new Point(((Line)object1).SecondPoint.X,(int)(curPage.PageValidRect.Location.Y+(((Line)object1).SecondPoint.Y - ((GPageItem)this._pageItems[_nCurrentPage]).PageValidRect.Location.Y)));
 									((GBase)object1).IsSelected=false;
 									((GBase)object1).Zoom(_fZoom);
 									this.pnlView.Invalidate(RegionToClient(((GBase)object1).GetRgn()));
