@@ -343,10 +343,10 @@ namespace SP_Editor
                             int x = 0;
                             int y = 0;
 
-                            // Only the first graphics item is measured here. That is unlike scopes
-                            // 0 and 2, which scan every item. If it is not a string, w stays 0 and
-                            // the check passes.
-                            GBase _gitem = (GBase)_gp.GraphicsItems[0];
+                            // Every string element on the page is measured, as in scopes 0 and 2.
+                            for (int n = 0; n < _gp.GraphicsItems.Count; n++)
+                            {
+                            GBase _gitem = (GBase)_gp.GraphicsItems[n];
                             if (_gitem.ObjectID == ObjectIDs.Element_String)
                             {
                                 GText _gt = (GText)_gitem;
@@ -378,6 +378,7 @@ namespace SP_Editor
                                         w += _fc.GetCharHeight();
                                     }
                                 }
+                            }
                             }
 
 
