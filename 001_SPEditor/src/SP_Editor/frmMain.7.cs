@@ -299,7 +299,7 @@ namespace SP_Editor
                     _fsCurrentFile = null;
                 }
 
-                _fsCurrentFile = new FileStream(_strFullDocPath, FileMode.OpenOrCreate);
+                _fsCurrentFile = new FileStream(_strFullDocPath, FileMode.Create);
                 BinaryFormatter _binFormatter = new BinaryFormatter();
                 _binFormatter.Binder = new LegacyTpsBinder();
                 // The header order is fixed: GUID, then version number, then the page list.
@@ -459,9 +459,9 @@ namespace SP_Editor
 
                                                 t.IncreaseSN();
                                             }
-                                            temp.Add(srs);
                                         }
                                     }
+                                    temp.Add(srs);
                                 }
                             }
                             else if (GText.DigitTypeRecord[i] == 0)
@@ -477,6 +477,7 @@ namespace SP_Editor
                                         if (it.ObjectID == ObjectIDs.TEXT)
                                         {
                                             temp.Add(srs);
+                                            break;
                                         }
                                     }
                                 }
