@@ -241,12 +241,12 @@ namespace SP_Editor
             string[] strTextEx = new string[row.Cells.Count];
             for (int i = 0; i < row.Cells.Count; ++i)
             {
-                // Every cell value must be non-null here. DBNull converts to an empty string.
-                strText[i] = row.Cells[i].Value.ToString();
+                // A null cell value, like DBNull, converts to an empty string.
+                strText[i] = Convert.ToString(row.Cells[i].Value);
             }
             for (int i = 0; i < row.Cells.Count; ++i)
             {
-                strTextEx[i] = dgvData.Columns[i].Name + @"："+ row.Cells[i].Value.ToString();
+                strTextEx[i] = dgvData.Columns[i].Name + @"："+ Convert.ToString(row.Cells[i].Value);
             }
 
             // Each item's region is taken before and after SetText, so the repaint covers both the
