@@ -169,6 +169,7 @@ namespace SP_Editor
 		{
 			if(this._bWorkComplete==false) return;
 			else this._bWorkComplete=false;
+			bool textPasted=false;
 			//Copy text item
 			if(this._curGText!=null)
 			{
@@ -179,6 +180,7 @@ namespace SP_Editor
 					// stop the graphics paste below.
 					this._curGText.OnChar(22,1,0,null,null);
 					this.RealignText();
+					textPasted=true;
 				}
 				catch(Exception ex)
 				{
@@ -256,7 +258,10 @@ namespace SP_Editor
 						beginoffset=gItem.GetBound().Location.Y- cur_pageItem.PageValidRect.Y;
 						if(gItem.ObjectID==ObjectIDs.Text)
 						{
+							GPageItem tarItem=(GPageItem)this._pageItems[this._nCurrentPage];
 							((GText)gItem).Parent=this.pnlView;
+							gItem.EndDrag(0,(int)(tarItem.PageValidRect.Location.Y+beginoffset-gItem.GetBound().Location.Y));
+							this._gItems.Add(gItem);
 						}
 						else if(gItem.ObjectID==ObjectIDs.PageFrame)
 						{
@@ -382,7 +387,8 @@ namespace SP_Editor
 			catch
 			{
 				// The catch branch runs when the graphics paste throws. It reopens the guard
-				// first, then retries the paste as text into the item being edited.
+				// first, then pastes as text into the item being edited unless that was already
+				// done above.
 				this._bWorkComplete=true;
 
 				if(this._curGText!=null)
@@ -390,8 +396,11 @@ namespace SP_Editor
 					ArrayList glist1;
 					try
 					{
-						this._curGText.OnChar(22,1,0,null,null);
-						this.RealignText();
+						if(!textPasted)
+						{
+							this._curGText.OnChar(22,1,0,null,null);
+							this.RealignText();
+						}
 					}
 					catch(Exception)
 					{
