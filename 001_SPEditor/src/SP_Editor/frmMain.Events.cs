@@ -41,8 +41,11 @@ namespace SP_Editor
             if (_selectedItems.Count == 0)
                 return;
             GPageItem workPage = null;
-            // The first selected item supplies the justification. It is applied to every text on
-            // every page in the range, and nothing is applied when Valid is false.
+            // The first selected item, which must be text, supplies the justification. It is
+            // applied to every text on every page in the range, and nothing is applied when Valid
+            // is false.
+            if (((GBase)_selectedItems[0]).ObjectID != ObjectIDs.OBJ_Text)
+                return;
             MyGraphics.Spacing tj = ((GText)_selectedItems[0]).GetTextJustification();
             int nAllPage = to - from + 1;
             #region 状态状态设置
@@ -369,34 +372,35 @@ namespace SP_Editor
                                 GText.RecordFont[i].VerticalType = type;
 
                                 GPageItem pageItem = (GPageItem)_pageItems[_nCurrentPage];
+                                GText t = (GText)gb;
                                 int xOffset = 0;
-                                if (_curGText.textalign == TextAlign.Justify)
+                                if (t.textalign == TextAlign.Justify)
                                 {
-                                    if (_curGText.isDline)
+                                    if (t.isDline)
                                     {
-                                        _curGText.doublelineOffsetWidth[0] = (int)((pageItem.Offset.X + pageItem.AppendWidth) + (pageItem.PageSize.Width - _curGText.paragraphitem[0].Width) / 2.0f + 0.5f - _curGText.Position.X - (_curGText.paragraphitem[0].Location.X - _curGText.Position.X));
-                                        _curGText.doublelineOffsetWidth[1] = (int)((pageItem.Offset.X + pageItem.AppendWidth) + (pageItem.PageSize.Width - _curGText.paragraphitem[1].Width) / 2.0f + 0.5f - _curGText.Position.X - (_curGText.paragraphitem[1].Location.X - _curGText.Position.X));
+                                        t.doublelineOffsetWidth[0] = (int)((pageItem.Offset.X + pageItem.AppendWidth) + (pageItem.PageSize.Width - t.paragraphitem[0].Width) / 2.0f + 0.5f - t.Position.X - (t.paragraphitem[0].Location.X - t.Position.X));
+                                        t.doublelineOffsetWidth[1] = (int)((pageItem.Offset.X + pageItem.AppendWidth) + (pageItem.PageSize.Width - t.paragraphitem[1].Width) / 2.0f + 0.5f - t.Position.X - (t.paragraphitem[1].Location.X - t.Position.X));
                                     }
-                                    xOffset = (int)((pageItem.Offset.X + pageItem.AppendWidth) + (pageItem.PageSize.Width - _curGText.Width) / 2.0f - _curGText.Position.X);
+                                    xOffset = (int)((pageItem.Offset.X + pageItem.AppendWidth) + (pageItem.PageSize.Width - t.Width) / 2.0f - t.Position.X);
                                 }
-                                else if (_curGText.textalign == TextAlign.Left)
+                                else if (t.textalign == TextAlign.Left)
                                 {
-                                    if (_curGText.isDline)
+                                    if (t.isDline)
                                     {
-                                        _curGText.doublelineOffsetWidth[0] = 0;
-                                        _curGText.doublelineOffsetWidth[1] = 0;
+                                        t.doublelineOffsetWidth[0] = 0;
+                                        t.doublelineOffsetWidth[1] = 0;
                                     }
 
                                     // Left alignment places the text 3 units in from the page's
                                     // left edge.
-                                    xOffset = (int)((pageItem.Offset.X + pageItem.AppendWidth + 3) - _curGText.Position.X);
+                                    xOffset = (int)((pageItem.Offset.X + pageItem.AppendWidth + 3) - t.Position.X);
                                 }
                                 // Centres vertically and rounds by +0.5. With Offset.Y 0, page
                                 // height 800, text height 200 and Position.Y 100: 300 - 100 + 0.5
                                 // = 300.5, stored as 300.
-                                int yOffset = (int)(pageItem.Offset.Y + (pageItem.PageSize.Height - _curGText.Height) / 2.0f - _curGText.Position.Y + 0.5f);
+                                int yOffset = (int)(pageItem.Offset.Y + (pageItem.PageSize.Height - t.Height) / 2.0f - t.Position.Y + 0.5f);
 
-                                ((GBase)_curGText).EndDrag(xOffset, yOffset);
+                                ((GBase)t).EndDrag(xOffset, yOffset);
                                 if (_curGText != null) _curGText.ReFocus();
                                 SetFocus2View();   // 强制控件获得焦点
                                 rgn.Union(gb.GetRgn());
