@@ -451,7 +451,7 @@ namespace SP_Editor
                                             rgn.Union(RectToClient((RectangleF)itemSel.GetBound()));
                                         }
                                     }
-                                    this.pnlView.Invalidate(RegionToClient(rgn));
+                                    this.pnlView.Invalidate(rgn);
                                     this.RefreshPreview(this._nCurrentPage);
                                 }
                             }
