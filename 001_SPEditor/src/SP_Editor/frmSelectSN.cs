@@ -310,6 +310,10 @@ namespace SP_Editor
             {
                 sSnType = combSNType.SelectedItem.ToString();
             }
+            if (e.KeyChar == '\b')
+            {
+                return;
+            }
             if (sSnType == "0-999")
             {
                 int asciiValue = (int)e.KeyChar;
@@ -359,6 +363,10 @@ namespace SP_Editor
             if (combSNType.SelectedItem != null)
             {
                 sSnType = combSNType.SelectedItem.ToString();
+            }
+            if (e.KeyChar == '\b')
+            {
+                return;
             }
             if (sSnType == "0-999")
             {
