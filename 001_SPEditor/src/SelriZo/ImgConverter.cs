@@ -308,10 +308,9 @@ namespace SelriZo
             {
                 for (int j = 0; j < _szBmp.Width; j++)
                 {
-                    // Each pixel is read as 3 consecutive bytes. The weights add up to 1.0, so the
-                    // result stays within 0..255. For example, bytes 200, 100, 50 give 60 + 59 +
-                    // 5.5, which truncates to 124.
-                    nGray = (int)(0.30 * ImageBits[i * _nStride + 3 * j] + 0.59 * ImageBits[i * _nStride + 3 * j + 1] + 0.11 * ImageBits[i * _nStride + 3 * j + 2]);
+                    // Each pixel is read as 3 consecutive bytes, stored blue, green, red. The weights
+                    // add up to 1.0, so the result stays within 0..255.
+                    nGray = (int)(0.11 * ImageBits[i * _nStride + 3 * j] + 0.59 * ImageBits[i * _nStride + 3 * j + 1] + 0.30 * ImageBits[i * _nStride + 3 * j + 2]);
                     // Pixels darker than the threshold become dots. A threshold of 0 sets no dots,
                     // and 256 sets every dot.
                     if (nGray < threshold)
