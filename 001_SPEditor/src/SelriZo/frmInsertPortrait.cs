@@ -116,10 +116,12 @@ namespace SP_Editor
 				return false;
 			try
 			{
-				FileStream fs = new FileStream(GetTemporaryFileName(), FileMode.Open, FileAccess.ReadWrite, FileShare.None);
-				BinaryFormatter bf = new BinaryFormatter();
-				this._gpOutput = (GPortrait)bf.Deserialize(fs);
-				fs.Close();
+				using (FileStream fs = new FileStream(GetTemporaryFileName(), FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+				{
+					BinaryFormatter bf = new BinaryFormatter();
+					this._gpOutput = (GPortrait)bf.Deserialize(fs);
+					fs.Close();
+				}
 			}
 			catch
 			{
@@ -178,6 +180,7 @@ namespace SP_Editor
 			WndAPI.SetROP2(hdc, OldRop2);
 			WndAPI.SetBkMode(hdc, OldBkMode);
 			WndAPI.SelectObject(hdc, hOldPen);
+			WndAPI.DeleteObject(hNewPen);
 			g.ReleaseHdc(hdc);
 		}
 		
