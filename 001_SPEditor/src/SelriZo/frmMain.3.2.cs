@@ -639,7 +639,7 @@ namespace SelriZo
                     {
                         pnt.Y = pnlView.AutoScrollPosition.Y + nPos;
                         pnt.Y = Math.Min(0, pnt.Y);
-                        pnlView.AutoScrollPosition = new Point(0, pnt.Y);
+                        pnlView.AutoScrollPosition = new Point(Math.Abs(pnlView.AutoScrollPosition.X), Math.Abs(pnt.Y));
                         pnt.Y = Math.Abs(pnt.Y);
                     }
                     else if (nPos < 0)
