@@ -52,21 +52,6 @@ namespace SP_Editor
                     _fsCurrentFile = null;
                     GC.Collect();
                 }
-                tslProgressBar.Visible = true;
-                tslProgressBar.Maximum = _pageItems.Count;
-                tslProgressBar.Value = 0;
-                foreach (GPageItem gp in _pageItems)
-                {
-                    foreach (GBase gItem in gp.GraphicsItems)
-                    {
-                        if (gItem.ObjectID == ObjectIDs.TEXT)
-                        {
-                            ((GText)gItem).Dispose();
-                        }
-                    }
-                    tslProgressBar.Value++;
-                }
-                tslProgressBar.Visible = false;
 
 
                 /// Step 2
@@ -137,10 +122,26 @@ namespace SP_Editor
                 _pgSetup_Before = _pgSetup.Clone();
 
                 int width = pnlPreview.Width;
+                ArrayList loadedItems = (ArrayList)binFmt.Deserialize(_fsCurrentFile);//读取序列化文件
+                tslProgressBar.Visible = true;
+                tslProgressBar.Maximum = _pageItems.Count;
+                tslProgressBar.Value = 0;
+                foreach (GPageItem gp in _pageItems)
+                {
+                    foreach (GBase gItem in gp.GraphicsItems)
+                    {
+                        if (gItem.ObjectID == ObjectIDs.TEXT)
+                        {
+                            ((GText)gItem).Dispose();
+                        }
+                    }
+                    tslProgressBar.Value++;
+                }
+                tslProgressBar.Visible = false;
                 _pageItems.Clear();//清除原有的的page
                 _pageItems.TrimToSize();
                 GC.Collect();
-                _pageItems = (ArrayList)binFmt.Deserialize(_fsCurrentFile);//读取序列化文件
+                _pageItems = loadedItems;
 
                 _pageItems_Before.Clear();
                 for (int i = 0; i < _pageItems.Count; i++)
@@ -305,8 +306,7 @@ namespace SP_Editor
 
         private void UpdatePageRow(int count)
         {
-            if (_curGText == null) return;//为空就不执行了
-            if (_curGText.RowCount == 1)//如果单行文本为1
+            if (_curGText == null || _curGText.RowCount == 1)//如果单行文本为1
             {
                 for (int i = 0; i < count; i++)
                 {
@@ -694,6 +694,7 @@ namespace SP_Editor
                     float fSetX = 0f;
                     for (int row = 0; row < rows; row++)
                     {
+                        fSetX = 0f;
                         BarCode bc = new BarCode();
                         GPageItem gpageItemTemp = (GPageItem)_pageItems[_nCurrentPage + row];
 
@@ -742,7 +743,7 @@ namespace SP_Editor
                             ptTemp = _pgSetup.GetSubPageLocation(_nCurrentPage + row);
                             ptTemp.Y += gpageItemTemp.PageRect.Y + 1f;
                             ptTemp.X += gpageItemTemp.PageRect.X;
-                            ptTemp.X = fSetX + 1;
+                            ptTemp.X = Math.Max(ptTemp.X, fSetX + 1);
                             bc.Position = ptTemp;
                             bc.IsSelected = false;
                             bc.Zoom(_fZoom);
@@ -821,7 +822,7 @@ namespace SP_Editor
                     _fsCurrentFile = null;
                 }
 
-                _fsCurrentFile = new FileStream(_strFullDocPath, FileMode.OpenOrCreate);
+                _fsCurrentFile = new FileStream(_strFullDocPath, FileMode.Create);
                 BinaryFormatter binFmt = new BinaryFormatter();
                 binFmt.Binder = new LegacyTpsBinder();
 
