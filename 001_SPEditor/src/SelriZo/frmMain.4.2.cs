@@ -194,7 +194,7 @@ namespace SelriZo
                 }
                 else
                 {
-                    _strFullDocPath = "";
+                    _strFullDocPath = strPath;
                 }
             }
         }
@@ -240,6 +240,8 @@ namespace SelriZo
         {
             bool bSuccess = true;
 
+            FileStream fsNew = null;
+
             try
             {
                 string strExternsion = strFillPath.Substring(strFillPath.Length - 4, 4).ToLower();
@@ -253,6 +255,72 @@ namespace SelriZo
                     else if (Language == LanguageDef.LAN_EN)
                     {
                         MessageBox.Show(this, "Unexpected file type! Unable to open the file!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    }
+
+                    return false;
+                }
+
+                try
+                {
+                    fsNew = new FileStream(strFillPath, FileMode.Open, FileAccess.ReadWrite, FileShare.None);
+                }
+                catch
+                {
+                    if (Language == LanguageDef.LAN_CHS)
+                    {
+                        MessageBox.Show(this, "文件已经被打开！", "提示", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    }
+                    else if (Language == LanguageDef.LAN_EN)
+                    {
+                        MessageBox.Show(this, "File is already open!", "Exclamation", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    }
+
+                    return false;
+                }
+
+                BinaryFormatter binFormat = new BinaryFormatter();
+
+                object objGUID = binFormat.Deserialize(fsNew);
+
+                float flVersion = 0;
+
+                string guid = (string)objGUID;
+
+                if (guid != FILE_GUID)
+                {
+                    if (Language == LanguageDef.LAN_CHS)
+                    {
+                        MessageBox.Show(this, "未能打开文件！文件类型不符！         ", "警告", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    }
+                    else if (Language == LanguageDef.LAN_EN)
+                    {
+                        MessageBox.Show(this, "Unexpected file type! Unable to open the file!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    }
+
+                    if (fsNew != null)
+                    {
+                        fsNew.Close();
+                    }
+
+                    return false;
+                }
+
+                flVersion = (float)binFormat.Deserialize(fsNew);
+
+                if (flVersion != FILE_VERSION_NUMBER)
+                {
+                    if (Language == LanguageDef.LAN_CHS)
+                    {
+                        MessageBox.Show(this, "未能打开文件！文件版本与软件版本不符！", "警告", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    }
+                    else if (Language == LanguageDef.LAN_EN)
+                    {
+                        MessageBox.Show(this, "Unable to open the file! Unexpected file version!", "警告", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    }
+
+                    if (fsNew != null)
+                    {
+                        fsNew.Close();
                     }
 
                     return false;
@@ -293,6 +361,8 @@ namespace SelriZo
 
                 this.tslProgressBar.Visible = false;
 
+                _fsCurrentFile = fsNew;
+
                 if (Language == LanguageDef.LAN_CHS)
                 {
                     this.tslInformation.Text = "加载文件";
@@ -300,73 +370,6 @@ namespace SelriZo
                 else if (Language == LanguageDef.LAN_EN)
                 {
                     this.tslInformation.Text = "Load file";
-                }
-
-                try
-                {
-                    _fsCurrentFile = new FileStream(strFillPath, FileMode.Open, FileAccess.ReadWrite, FileShare.None);
-                }
-                catch
-                {
-                    if (Language == LanguageDef.LAN_CHS)
-                    {
-                        MessageBox.Show(this, "文件已经被打开！", "提示", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-                    }
-                    else if (Language == LanguageDef.LAN_EN)
-                    {
-                        MessageBox.Show(this, "File is already open!", "Exclamation", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-                    }
-
-                    return false;
-                }
-
-                BinaryFormatter binFormat = new BinaryFormatter();
-
-                object objGUID = binFormat.Deserialize(_fsCurrentFile);
-
-                float flVersion = 0;
-
-                string guid = (string)objGUID;
-
-                if (guid != FILE_GUID)
-                {
-                    if (Language == LanguageDef.LAN_CHS)
-                    {
-                        MessageBox.Show(this, "未能打开文件！文件类型不符！         ", "警告", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                    }
-                    else if (Language == LanguageDef.LAN_EN)
-                    {
-                        MessageBox.Show(this, "Unexpected file type! Unable to open the file!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                    }
-
-                    if (_fsCurrentFile != null)
-                    {
-                        _fsCurrentFile.Close();
-                    }
-
-                    return false;
-                }
-
-                flVersion = (float)binFormat.Deserialize(_fsCurrentFile);
-
-                if (flVersion != FILE_VERSION_NUMBER)
-                {
-                    if (Language == LanguageDef.LAN_CHS)
-                    {
-                        MessageBox.Show(this, "未能打开文件！文件版本与软件版本不符！", "警告", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                    }
-                    else if (Language == LanguageDef.LAN_EN)
-                    {
-                        MessageBox.Show(this, "Unable to open the file! Unexpected file version!", "警告", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                    }
-
-                    if (_fsCurrentFile != null)
-                    {
-                        _fsCurrentFile.Close();
-                        _fsCurrentFile = null;
-                    }
-
-                    return false;
                 }
 
                 _pgSetup_Before = _pgSetup.Clone();
@@ -552,10 +555,14 @@ namespace SelriZo
                     }
                 }
 
-                if (_fsCurrentFile != null)
+                if (fsNew != null)
                 {
-                    _fsCurrentFile.Close();
-                    _fsCurrentFile = null;
+                    fsNew.Close();
+
+                    if (_fsCurrentFile == fsNew)
+                    {
+                        _fsCurrentFile = null;
+                    }
                 }
 
                 if (Language == LanguageDef.LAN_CHS)
@@ -575,10 +582,7 @@ namespace SelriZo
 
         private void UpdatePageRow(int count)
         {
-            if (_curGText == null)
-                return;
-
-            if (_curGText.RowCount == 1)
+            if (_curGText == null || _curGText.RowCount == 1)
             {
                 for (int i = 0; i < count; i++)
                 {
