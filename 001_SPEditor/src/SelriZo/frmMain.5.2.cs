@@ -376,9 +376,7 @@ namespace SelriZo
                     _fsCurrentFile = null;
                 }
 
-                // OpenOrCreate does not truncate, so saving a shorter document over a longer file
-                // leaves trailing bytes after the serialized data.
-                _fsCurrentFile = new FileStream(_strFullDocPath, FileMode.OpenOrCreate);
+                _fsCurrentFile = new FileStream(_strFullDocPath, FileMode.Create);
                 BinaryFormatter formater = new BinaryFormatter();
                 // Write order is GUID, version number, then the page list; a reader must read them
                 // back in the same order.
@@ -683,7 +681,7 @@ namespace SelriZo
                     _fsCurrentFile = null;
                 }
 
-                _fsCurrentFile = new FileStream(_strFullDocPath, FileMode.OpenOrCreate);
+                _fsCurrentFile = new FileStream(_strFullDocPath, FileMode.Create);
                 BinaryFormatter formater = new BinaryFormatter();
                 formater.Serialize(_fsCurrentFile, FILE_GUID);
                 formater.Serialize(_fsCurrentFile, FILE_VERSION_NUMBER);
@@ -838,12 +836,11 @@ namespace SelriZo
                                         {
                                             GText gttt = (GText)gggg;
                                             for (int n = 0; n < k; n++) gttt.IncreaseSN();
-                                            // The page copy is added once per text item it holds,
-                                            // so a label with two text items appears twice for the
-                                            // same step.
-                                            AryBack.Add(gutPageCopyFun);
                                         }
                                     }
+                                    // The page copy is added once, after all its text items
+                                    // are stepped.
+                                    AryBack.Add(gutPageCopyFun);
                                 }
                             }
                             else if (GText.DigitTypeRecord[i] == 0)
@@ -859,6 +856,7 @@ namespace SelriZo
                                         if (gggg.ObjectID == ObjectIDs.Text)
                                         {
                                             AryBack.Add(gutPageCopyFun);
+                                            break;
                                         }
                                     }
                                 }
