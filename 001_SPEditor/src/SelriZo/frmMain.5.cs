@@ -360,10 +360,11 @@ namespace SelriZo
                         int height_1 = 0;
                         int height_2 = 0;
 
-                        // In this mode only the first graphics item of the page is measured for
-                        // vertical layout, while the horizontal check below walks all items. The
-                        // page is expected to hold at least one graphics item.
-                        GBase item = (GBase)pageitem_temp.GraphicsItems[0];
+                        // In this mode every graphics item of the page is measured for vertical
+                        // layout, as the horizontal check below also walks all items.
+                        for (int j = 0; j < pageitem_temp.GraphicsItems.Count; j++)
+                        {
+                        GBase item = (GBase)pageitem_temp.GraphicsItems[j];
                         if (item.ObjectID == ObjectIDs.Text)
                         {
                             GText graph = (item as GText);
@@ -407,6 +408,7 @@ namespace SelriZo
                                     height = height + _fc.GetCharHeight();
                                 }
                             }
+                        }
                         }
                         if (RowItem.selectauto[_nCurrentPage] == 0)
                         {
