@@ -247,7 +247,7 @@ namespace SelriZo
             cmbFormat.SelectedIndex = (int)_pgSetup.MaterialType;
             cmbFormat.SelectedIndexChanged += new EventHandler(cmbFormat_SelectedIndexChanged);
 
-            cmbWidth.SelectedIndexChanged += new EventHandler(cmbWidth_SelectedIndexChanged);
+            cmbWidth.SelectedIndexChanged -= new EventHandler(cmbWidth_SelectedIndexChanged);
             cmbWidth.Items.Clear();
 
             // The width list depends on the format index. Index 0 offers 6, 9 and 12 mm; index 1
@@ -422,11 +422,13 @@ namespace SelriZo
                         {
                             GText temptext = (GText)item;
                             // Serial text is gathered per text item. With two entries, each
-                            // paragraph's serial digits go to the entry for its own paragraph;
+                            // range's serial digits go to its own entry, in range order;
                             // otherwise all digits go into the first entry.
                             sntext = new string[temptext._lsSNRange.Count];
+                            int nRange = -1;
                             foreach (UpdateRange ur in temptext._lsSNRange)
                             {
+                                nRange++;
                                 GRow gr = temptext.paragraphitem[ur.EndParagraphIndex];
 
                                 // 取得 CharItem(會員簡碼)
@@ -441,7 +443,7 @@ namespace SelriZo
                                 for (int n = Math.Min(ur.StartSubIndex + 1, ur.EndSubIndex); n <= ur.EndSubIndex; n++)
                                 {
                                     if (sntext.Length == 2)
-                                        sntext[ur.EndParagraphIndex] += chitems[n].Data.ToString();
+                                        sntext[nRange] += chitems[n].Data.ToString();
                                     else
                                         sntext[0] += chitems[n].Data.ToString();
                                 }
@@ -450,9 +452,9 @@ namespace SelriZo
 
                         if (sntext != null && sntext.Length > 0)
                         {
-                            // Only the last collected serial string decides between letter and
+                            // Only the last filled serial string decides between letter and
                             // digit mode.
-                            int lothlot = sntext.Length - 1;
+                            int lothlot = sntext.Length == 2 ? sntext.Length - 1 : 0;
                             if (IsLetter(sntext[lothlot]) == true)
                             {
                                 rb_letter.Checked = true;
