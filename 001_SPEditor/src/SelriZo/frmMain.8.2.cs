@@ -224,9 +224,10 @@ namespace SelriZo
                             }
                             return;
                         }
-                        // IsFloat is the only format check before Convert.ToInt32. A value that
-                        // passes it but is not an integer is not caught here.
-                        if (!(IsFloat(tbfirst.Text.Trim()) && IsFloat(tbend.Text.Trim())))
+                        // IsFloat and int.TryParse are checked before Convert.ToInt32, so a value
+                        // that is not an integer is caught here.
+                        int nParsed;
+                        if (!(IsFloat(tbfirst.Text.Trim()) && IsFloat(tbend.Text.Trim()) && int.TryParse(tbfirst.Text.Trim(), out nParsed) && int.TryParse(tbend.Text.Trim(), out nParsed)))
                         {
                             if (Language == LanguageDef.LAN_CHS)
                             {
@@ -683,7 +684,8 @@ namespace SelriZo
             if (chkAutoLength.Checked)
             {
                 // The length is set to autolen before Cut_Page_Str runs, so the widths are checked
-                // against the auto length. This value stays in place even if the user cancels.
+                // against the auto length. The previous length is restored if the user cancels.
+                float prevLength = _pgSetup.PageSize.Length;
                 _pgSetup.PageSize.Length = autolen;
                 if (Cut_Page_Str(0, _nMaxPageCnt))
                 {//自动截断多余内容
@@ -740,7 +742,11 @@ namespace SelriZo
                 else
                 {
                     // On Cancel the method returns before the focus and page refresh at the end.
-                    // The check box stays checked.
+                    // The length and the check box go back to their previous state.
+                    _pgSetup.PageSize.Length = prevLength;
+                    _bInitializing = true;
+                    chkAutoLength.Checked = false;
+                    _bInitializing = false;
                     return;  //点否不选中   返回到原来状态
                 }
             }
