@@ -172,6 +172,8 @@ namespace SelriZo
 
         private void InsertPage(int index)
         {
+            // 获取页间距
+            float tx = ((GPageItem)_pageItems[1]).Offset.Y - ((GPageItem)_pageItems[0]).Offset.Y;
             // This is incremented first because every per-page array below is resized to the new
             // count. Each array must hold exactly one entry per page before this call. index
             // should equal _nCurrentPage: the arrays are shifted around index, but the page list
@@ -274,8 +276,6 @@ namespace SelriZo
             // 插入当前行的格式
             InsertRecordFont(index, 0);
             #endregion
-            // 获取页间距
-            float tx = ((GPageItem)_pageItems[1]).Offset.Y - ((GPageItem)_pageItems[0]).Offset.Y;
 
             // tx above is the page spacing, taken from the first two pages, so at least two pages
             // must exist. It is used as the vertical step for every page after the inserted one.
@@ -743,7 +743,7 @@ namespace SelriZo
                                                 // 因为是向前插入的fan这样添加表号的范围括号的位置就相对增加了一位 + 2
                                                 _curGText._urSelectedRange.EndParagraphIndex = _curGText._ciCurrent.ParagraphIndex;
                                                 _curGText._urSelectedRange.EndRowIndex = _curGText._ciCurrent.RowIndex;
-                                                _curGText._urSelectedRange.EndSubIndex = _curGText._ciCurrent.SubIndex + 2;
+                                                _curGText._urSelectedRange.EndSubIndex = _curGText._ciCurrent.SubIndex + 1 + Math.Abs(_curGText._lsSNRange[index2].EndSubIndex - _curGText._lsSNRange[index2].StartSubIndex);
                                                 _curGText._urSelectedRange.StartSubIndex = _curGText._ciCurrent.SubIndex - 1;
 
                                                 if (index2 == str.Length - 1) // 最后一次设置完成了
