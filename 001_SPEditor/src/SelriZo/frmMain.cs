@@ -814,10 +814,8 @@ namespace SP_Editor
 
 			lock ( this )
 			{
-				// Unlike SetCurrentPage_setfont, this stores the new index before the old page's
+				// Like SetCurrentPage_setfont, this stores the new index after the old page's
 				// region is collected.
-				_nCurrentPage = nIndex;
-				MyGraphics.RowItem.currentpage = _nCurrentPage;
 				_job = CurrentJobs.None;
 				SetSelectedItems( null, Keys.None );
 
@@ -842,6 +840,7 @@ namespace SP_Editor
 
 				if ( _nCurrentPage < _pageItems.Count )
 				{
+					((GPageItem)_pageItems[_nCurrentPage]).Focused = false;
 					rgn.Union( ((GPageItem)_pageItems[_nCurrentPage]).GetRgn() );
 				}
 
@@ -857,6 +856,9 @@ namespace SP_Editor
 					item.Zoom( _fZoom );
 				}
 				pageItem.Focused = true;
+
+				_nCurrentPage = nIndex;
+				MyGraphics.RowItem.currentpage = _nCurrentPage;
 
 				_pgSetup = pageItem.PageSetup.Clone();
 				SetPageSetup( pageItem.PageSetup );
