@@ -122,10 +122,15 @@ namespace MyGraphics
 				
 				_bcGenerator = GetBarCodeGenerator( _bcSymbology );
 
+				if( _bcSymbology == BarCodeSet.BarCodeSymbology.Codabar )
+				{
+					((BarCodeSet.CodabarGenerator)_bcGenerator).StartStopPair = _startStopPair;
+				}
+
 				// If the new generator rejects the current data, the data and every value derived
 				// from it are reset, so nothing is drawn from a pattern made for another
 				// symbology.
-				if( !_bcGenerator.IsValidText( _strCodeData ) )
+				if( !_bcGenerator.IsValidText( _strCodeData.Replace("#",String.Empty) ) )
 				{
 					_strCodeData = String.Empty;
 
@@ -1844,6 +1849,13 @@ namespace MyGraphics
 		public override void OnReload()
 		{
 			// 第一步
+			bool bTruncateSymbol = _bTruncateSymbol;
+			PDF417CompactionMode cmCompactionMode = _cmCompactionMode;
+			ErrorCorrectionLevel eclErrorCorrectionLevel = _eclErrorCorrectionLevel;
+			int nColumns = _nColumns;
+			int nRows = _nRows;
+			float fYToXRatio = _fYToXRatio;
+
 			_bcGenerator = GetBarCodeGenerator( _bcSymbology );
 
 			
@@ -1855,12 +1867,12 @@ namespace MyGraphics
 			{
 				BarCodeSet.PDF417Generator pdf417Generator = (BarCodeSet.PDF417Generator)_bcGenerator;
 
-				pdf417Generator.TruncateSymbol = _bTruncateSymbol;
-				pdf417Generator.CompactionMode = _cmCompactionMode;
-				pdf417Generator.ErrorCorrectionLevel = _eclErrorCorrectionLevel;
-				pdf417Generator.Columns = _nColumns;
-				pdf417Generator.Rows = _nRows;
-				pdf417Generator.YToXRatio = _fYToXRatio;
+				pdf417Generator.TruncateSymbol = _bTruncateSymbol = bTruncateSymbol;
+				pdf417Generator.CompactionMode = _cmCompactionMode = cmCompactionMode;
+				pdf417Generator.ErrorCorrectionLevel = _eclErrorCorrectionLevel = eclErrorCorrectionLevel;
+				pdf417Generator.Columns = _nColumns = nColumns;
+				pdf417Generator.Rows = _nRows = nRows;
+				pdf417Generator.YToXRatio = _fYToXRatio = fYToXRatio;
 			}
 			
 
