@@ -73,8 +73,12 @@ namespace MyGraphics
 				_bcSymbology = value;
 				// update generator				
 				_bcGenerator = GetBarCodeGenerator(_bcSymbology);
+				if(_bcSymbology == BarCodeSet.BarCodeSymbology.Codabar )
+				{
+					((BarCodeSet.CodabarGenerator)_bcGenerator).StartStopPair = _startStopPair;
+				}
 				//判断新的编码制式下条码数据是否符合规则
-				if( !_bcGenerator.IsValidText(_strCodeData) )
+				if( !_bcGenerator.IsValidText(_strCodeData.Replace("#",String.Empty)) )
 				{
 					_strCodeData = String.Empty;
 					_fWidth = 0f;
@@ -1624,6 +1628,12 @@ namespace MyGraphics
 		{
 			// The generator and StringFormat are not serialized, so both are rebuilt here before
 			// PrepareDatas recomputes width, pattern and caption.
+			bool bTruncateSymbol = _bTruncateSymbol;
+			BarCodeSet.PDF417CompactionMode cmCompactionMode = _cmCompactionMode;
+			BarCodeSet.ErrorCorrectionLevel eclErrorCorrectionLevel = _eclErrorCorrectionLevel;
+			int nColumns = _nColumns;
+			int nRows = _nRows;
+			float fYToXRatio = _fYToXRatio;
 			_bcGenerator = GetBarCodeGenerator(_bcSymbology);
 			if(_bcSymbology == BarCodeSet.BarCodeSymbology.Codabar)
 			{
@@ -1632,12 +1642,12 @@ namespace MyGraphics
 			else if(_bcSymbology == BarCodeSet.BarCodeSymbology.PDF417)
 			{
 				BarCodeSet.PDF417Generator objPDF417 = (BarCodeSet.PDF417Generator)_bcGenerator;
-				objPDF417.TruncateSymbol = _bTruncateSymbol;
-				objPDF417.CompactionMode = _cmCompactionMode;
-				objPDF417.ErrorCorrectionLevel = _eclErrorCorrectionLevel;
-				objPDF417.Columns = _nColumns;
-				objPDF417.Rows = _nRows;
-				objPDF417.YToXRatio = _fYToXRatio;
+				objPDF417.TruncateSymbol = _bTruncateSymbol = bTruncateSymbol;
+				objPDF417.CompactionMode = _cmCompactionMode = cmCompactionMode;
+				objPDF417.ErrorCorrectionLevel = _eclErrorCorrectionLevel = eclErrorCorrectionLevel;
+				objPDF417.Columns = _nColumns = nColumns;
+				objPDF417.Rows = _nRows = nRows;
+				objPDF417.YToXRatio = _fYToXRatio = fYToXRatio;
 			}
 
 			_stringFormat = GetStringFormat(_textAlignment);
