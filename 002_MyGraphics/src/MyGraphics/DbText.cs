@@ -366,6 +366,7 @@ namespace MyGraphics
             IntPtr hDc = WndAPI.GetDC(IntPtr.Zero);
             Graphics g = Graphics.FromHdc(hDc);
             bool bRet = PointInRgn(rgn, point, g);
+            g.Dispose();
             WndAPI.ReleaseDC(IntPtr.Zero, hDc);
             return bRet;
         }
@@ -598,8 +599,12 @@ namespace MyGraphics
             foreach (DbTextItem item in _lsItems)
             {
                 Rectangle itemRc = item.GetBound();
+                int nRight = rc.Right;
+                int nBottom = rc.Bottom;
                 rc.X = Math.Min(rc.Left, itemRc.Left);
                 rc.Y = Math.Min(rc.Top, itemRc.Top);
+                rc.Width = nRight - rc.Left;
+                rc.Height = nBottom - rc.Top;
                 if (rc.Right < itemRc.Right)
                 {
                     rc.Width = itemRc.Right - rc.Left;
