@@ -210,8 +210,11 @@ namespace MyGraphics
             // Spacing and effect are copied on every call.
             if (_tfFont.BaseFont != tf.BaseFont)
             {
-                _tfFont.BaseFont = tf.BaseFont;
+                Font oldFont = _tfFont.BaseFont;
+                _tfFont.BaseFont = (tf.BaseFont == null) ? null : (Font)tf.BaseFont.Clone();
                 SetFont(_tfFont.BaseFont);	
+                if (oldFont != null)
+                    oldFont.Dispose();
                 TextAPI.GetTextMetrics(_hdc,ref this._textMetric);																								
             }
             _fTextJustification = tf.TextJustification;
