@@ -138,16 +138,20 @@ namespace MyGraphics
             {
                 System.Drawing.Imaging.BitmapData bData = img.LockBits(new Rectangle(0, 0, img.Width, img.Height), System.Drawing.Imaging.ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
                 IntPtr bmpData = bData.Scan0;
-                int nBytes = bData.Width * bData.Height * 3;
+                int nRow = bData.Width * 3;
+                int nBytes = nRow * bData.Height;
                 byte[] rgb = new byte[nBytes];
-                System.Runtime.InteropServices.Marshal.Copy(bmpData, rgb, 0, nBytes);
+                for (int y = 0; y < bData.Height; y++)
+                    System.Runtime.InteropServices.Marshal.Copy(new IntPtr(bmpData.ToInt64() + (long)y * bData.Stride), rgb, y * nRow, nRow);
                 img.UnlockBits(bData);
 
                 System.Drawing.Imaging.BitmapData bData_b = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height), System.Drawing.Imaging.ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
                 IntPtr bmpData_b = bData_b.Scan0;
-                int nImg2Bytes = bData_b.Width * bData_b.Height * 3;
+                int nRow_b = bData_b.Width * 3;
+                int nImg2Bytes = nRow_b * bData_b.Height;
                 byte[] rgb_b = new byte[nImg2Bytes];
-                System.Runtime.InteropServices.Marshal.Copy(bmpData_b, rgb_b, 0, nImg2Bytes);
+                for (int y = 0; y < bData_b.Height; y++)
+                    System.Runtime.InteropServices.Marshal.Copy(new IntPtr(bmpData_b.ToInt64() + (long)y * bData_b.Stride), rgb_b, y * nRow_b, nRow_b);
                 bmp.UnlockBits(bData_b);
 
                 if (nBytes != nImg2Bytes)
@@ -187,9 +191,12 @@ namespace MyGraphics
                 Graphics _img = System.Drawing.Graphics.FromImage(img);
                 _img.DrawImage(_bmpImage, new Rectangle(0, 0, 5, 3),
                     new RectangleF(0, 0, 16, 8), System.Drawing.GraphicsUnit.Pixel);
+                _img.Dispose();
                 TextureBrush tBrush = new TextureBrush(img, System.Drawing.Drawing2D.WrapMode.Tile);
 
                 g.FillRectangle(tBrush, new RectangleF(_pfLocation, _sfSize));
+                tBrush.Dispose();
+                img.Dispose();
             }
         }
 
