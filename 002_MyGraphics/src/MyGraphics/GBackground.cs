@@ -159,18 +159,22 @@ namespace MyGraphics
 					ImageLockMode.ReadOnly,
 					PixelFormat.Format24bppRgb);
 				IntPtr scan01 = data1.Scan0;
-				int length1 = data1.Width * data1.Height * 3;
+				int row1 = data1.Width * 3;
+				int length1 = row1 * data1.Height;
 				byte[] buf1 = new byte[length1];
-				Marshal.Copy(scan01,buf1,0,length1);
+				for (int y=0;y<data1.Height;y++)
+					Marshal.Copy(new IntPtr(scan01.ToInt64() + (long)y * data1.Stride),buf1,y * row1,row1);
 				img.UnlockBits(data1);
 
 				BitmapData data2 = bmp.LockBits(new Rectangle(0,0,bmp.Width,bmp.Height),
 					ImageLockMode.ReadOnly,
 					PixelFormat.Format24bppRgb);
 				IntPtr scan02 = data2.Scan0;
-				int length2 = data2.Width * data2.Height * 3;
+				int row2 = data2.Width * 3;
+				int length2 = row2 * data2.Height;
 				byte[] buf2 = new byte[length2];
-				Marshal.Copy(scan02,buf2,0,length2);
+				for (int y=0;y<data2.Height;y++)
+					Marshal.Copy(new IntPtr(scan02.ToInt64() + (long)y * data2.Stride),buf2,y * row2,row2);
 				bmp.UnlockBits(data2);
 
 				if (length1 != length2)
@@ -189,7 +193,7 @@ namespace MyGraphics
 					return false;
 				}			
 			}
-			return false;
+			return true;
 		}
 
 		public void Draw(Graphics g)//绘制背景
@@ -211,8 +215,11 @@ namespace MyGraphics
 				Graphics graphics = Graphics.FromImage(bmp);
 				graphics.DrawImage(_bmpImage,new Rectangle(0,0,5,3),
 					new RectangleF(0,0,16,8),GraphicsUnit.Pixel);
+				graphics.Dispose();
 				TextureBrush br = new TextureBrush(bmp, WrapMode.Tile);//平铺
 				g.FillRectangle(br,new RectangleF(_pfLocation,_sfSize));
+				br.Dispose();
+				bmp.Dispose();
 			}
 		}
 
