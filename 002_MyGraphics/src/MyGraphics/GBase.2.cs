@@ -23,6 +23,7 @@ namespace MyGraphics
 		[NonSerialized] protected float _fZoom = 1.0f;
 		protected bool  _bChanged = false;
 		protected bool  _bFirstMove = true;
+		[NonSerialized] private bool _bInDrawSizing = false;
 
 		public GBase()
 		{
@@ -201,12 +202,18 @@ namespace MyGraphics
 		}
 		public virtual void DrawSizing(Graphics g, Point ptTopLeft,int cx, int cy, int nHitTest)
 		{
-			DrawSizing(g, ptTopLeft, cx, cy, nHitTest, Keys.None);
+			if (_bInDrawSizing) return;
+			_bInDrawSizing = true;
+			try { DrawSizing(g, ptTopLeft, cx, cy, nHitTest, Keys.None); }
+			finally { _bInDrawSizing = false; }
 		}
 		public virtual void DrawSizing(Graphics g, Point ptTopLeft,int cx, int cy, int nHitTest, Keys key)
 		{
 			// key == Keys.shift, Keys.None
-			DrawSizing(g, ptTopLeft, cx, cy, nHitTest);
+			if (_bInDrawSizing) return;
+			_bInDrawSizing = true;
+			try { DrawSizing(g, ptTopLeft, cx, cy, nHitTest); }
+			finally { _bInDrawSizing = false; }
 		}
 		public virtual float GetRotatedAngle(Point ptPre, Point ptOrg)
 		{
@@ -235,6 +242,7 @@ namespace MyGraphics
 			IntPtr desktopHwnd = WndAPI.GetDC(IntPtr.Zero);
 			Graphics desktopGraphics = Graphics.FromHdc(desktopHwnd);
 			bool bResult = PointInRgn(rgn, point, desktopGraphics);
+			desktopGraphics.Dispose();
 			WndAPI.ReleaseDC(IntPtr.Zero, desktopHwnd);
 			return bResult;
 		}
