@@ -219,17 +219,27 @@ namespace MyGraphics
         public virtual void DrawDragging(Graphics g, Point ptTopLeft, int cx, int cy)
         {
         }
+        [NonSerialized]
+        private bool _bSizingForward;
         public virtual void DrawSizing(Graphics g, Point ptTopLeft, int cx, int cy, int nHitTest)
         {
-            DrawSizing(g, ptTopLeft, cx, cy, nHitTest, Keys.None);
+            if (_bSizingForward)
+                return;
+            _bSizingForward = true;
+            try { DrawSizing(g, ptTopLeft, cx, cy, nHitTest, Keys.None); }
+            finally { _bSizingForward = false; }
         }
         /// <summary>
-        /// This overload and the five-argument one only forward to each other. A shape that draws
-        /// while sizing overrides at least one of them.
+        /// This overload and the five-argument one only forward to each other, once. A shape that
+        /// draws while sizing overrides at least one of them.
         /// </summary>
         public virtual void DrawSizing(Graphics g, Point ptTopLeft, int cx, int cy, int nHitTest,Keys key)
         {
-            DrawSizing(g, ptTopLeft, cx, cy, nHitTest);
+            if (_bSizingForward)
+                return;
+            _bSizingForward = true;
+            try { DrawSizing(g, ptTopLeft, cx, cy, nHitTest); }
+            finally { _bSizingForward = false; }
         }
         public virtual float GetRotatedAngle(Point ptPre, Point ptOrg)
         {
@@ -254,7 +264,8 @@ namespace MyGraphics
             IntPtr hDC = WndAPI.GetDC(IntPtr.Zero);
             Graphics g = Graphics.FromHdc(hDC);
             bool b = PointInRgn(rgn, point, g);
-            // The screen DC is released only after the test, because g draws on it.
+            g.Dispose();
+            // The screen DC is released only after the test and g, because g draws on it.
             WndAPI.ReleaseDC(IntPtr.Zero, hDC);
             return b;
         }
