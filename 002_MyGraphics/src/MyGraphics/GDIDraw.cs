@@ -150,7 +150,10 @@ namespace MyGraphics
                 _hOldFont = WndAPI.SelectObject(_hDC, _hFont);
 
                 //选择字体并重新设置字体颜色
-                TextColor = _font.FontColor;
+                if (TextAPI.SetTextColor(_hDC, TextAPI.CreateGDIColor(_font.FontColor.R, _font.FontColor.G, _font.FontColor.B)) == uint.MaxValue)
+                {
+                    throw (new Exception("设置文本颜色失败!"));
+                }
             }
         }
 
@@ -195,7 +198,10 @@ namespace MyGraphics
 
 
                 //选择字体并重新设置字体颜色
-                TextColor = _font.FontColor;
+                if (TextAPI.SetTextColor(_hDC, TextAPI.CreateGDIColor(_font.FontColor.R, _font.FontColor.G, _font.FontColor.B)) == uint.MaxValue)
+                {
+                    throw (new Exception("设置文本颜色失败!"));
+                }
             }
         }
 
@@ -615,6 +621,9 @@ namespace MyGraphics
 
             StrokeAndFillPath();
 
+            SelectObject(hOldObj);
+            SelectObject(hpenOld);
+
             DeleteObject(hbrNew);
             DeleteObject(hpenNew);
 
@@ -932,6 +941,7 @@ namespace MyGraphics
             _lpPathBytes = lpTypes;
 
             Point ptBefore = new Point();
+            Point ptFigure = new Point();
 
             GraphicsPath gp = new GraphicsPath();
             for (int i = 0; i < nPointCount; i++)
@@ -940,15 +950,16 @@ namespace MyGraphics
                 {
                     case WndAPI.PT_MOVETO: //起始坐标
                         ptBefore = lpPoints[i].ToPoint();
+                        ptFigure = ptBefore;
                         break;
 
                     // PT_CLOSEFIGURE is ORed onto the last point of a figure, so closed segments
                     // appear as combined type values.
                     case (WndAPI.PT_LINETO | WndAPI.PT_CLOSEFIGURE): //闭合线段
                         gp.AddLine(ptBefore, lpPoints[i].ToPoint());
-                        if (ptBefore != Point.Empty)
+                        if (ptFigure != Point.Empty)
                         {
-                            gp.AddLine(lpPoints[i].ToPoint(), ptBefore);
+                            gp.AddLine(lpPoints[i].ToPoint(), ptFigure);
                         }
                         ptBefore = Point.Empty;
                         break;
@@ -965,9 +976,9 @@ namespace MyGraphics
                             // and the end point at i+2. The loop skips past them.
                             gp.AddBezier(ptBefore, lpPoints[i].ToPoint(), lpPoints[i + 1].ToPoint(), lpPoints[i + 2].ToPoint());
                             i += 2;
-                            if (ptBefore != Point.Empty)
+                            if (ptFigure != Point.Empty)
                             {
-                                gp.AddLine(lpPoints[i].ToPoint(), ptBefore);
+                                gp.AddLine(lpPoints[i].ToPoint(), ptFigure);
                             }
                             ptBefore = Point.Empty;
                         }
@@ -986,11 +997,10 @@ namespace MyGraphics
                 }
                 if (ptBefore != Point.Empty)
                 {
-                    if (i > 1)
-                        gp.AddLine(lpPoints[i].ToPoint(), ptBefore);
+                    ptBefore = lpPoints[i].ToPoint();
                 }
             }
-            return null;
+            return gp;
         }
 
         /// <summary>
@@ -1010,7 +1020,7 @@ namespace MyGraphics
                         ptStart = _lpPathPoints[i].ToPoint();
                         break;
                     case WndAPI.PT_LINETO:
-                        WndAPI.LineTo(_hDC, ptStart.X, ptStart.Y);
+                        WndAPI.LineTo(_hDC, _lpPathPoints[i].x, _lpPathPoints[i].y);
                         break;
                     case (WndAPI.PT_LINETO | WndAPI.PT_CLOSEFIGURE):
                         WndAPI.LineTo(_hDC, _lpPathPoints[i].x, _lpPathPoints[i].y);
@@ -1085,6 +1095,7 @@ namespace MyGraphics
             IntPtr hOld = WndAPI.SelectObject(_hDC, hPen);
             bool hr = WndAPI.WidenPath(_hDC);
             WndAPI.SelectObject(_hDC, hOld);
+            WndAPI.DeleteObject(hPen);
             return hr;
         }
 
