@@ -237,16 +237,7 @@ namespace MyGraphics
 			foreach (DbTextItem item in this._lsItems)
 			{
 				Rectangle rcCurrent = item.GetBound();
-				rcRet.X      = Math.Min(rcRet.Left,rcCurrent.Left);
-				rcRet.Y      = Math.Min(rcRet.Top,rcCurrent.Top);
-				if (rcRet.Right < rcCurrent.Right)
-				{
-					rcRet.Width = rcCurrent.Right - rcRet.Left;
-				}
-				if (rcRet.Bottom < rcCurrent.Bottom)
-				{
-					rcRet.Height = rcCurrent.Bottom - rcRet.Top;
-				}
+				rcRet = Rectangle.Union(rcRet, rcCurrent);
 			}
 			return rcRet;
 		}
