@@ -958,7 +958,7 @@ namespace MyGraphics
             // For corners this discards the result above and rebuilds the box mirrored around the
             // old centre. Width 20 from X 10, top-left dragged by cx 15: the corners land at 25
             // and 15, so X becomes 15 and width 10.
-            if (key == Keys.ShiftKey)//当有版shift时，等比例放大图形
+            if (key == Keys.ShiftKey && nHitTest >= 1 && nHitTest <= 4)//当有版shift时，等比例放大图形
             {
                 PointF[] pts = new PointF[4];
                 pts[0].X = rectF.Left;
