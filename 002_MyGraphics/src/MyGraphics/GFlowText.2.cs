@@ -615,6 +615,7 @@ namespace MyGraphics
                     GraphicsPath gp = new GraphicsPath();
                     gp.AddArc(_rfArcRectangle, _fAngleStart, _fAngleSweep);
                     _mgpFlowPath = new SPDATA.MyGraphicsPath2(gp);
+                    InitFontSizeScale();
                 }
             }
         }
@@ -748,6 +749,7 @@ namespace MyGraphics
             m._bTextReverse = _bTextReverse;
             m._clrTextFillColor = _clrTextFillColor;
             m._clrTextOutLineColor = _clrTextOutLineColor;
+            m._clrPathColor = _clrPathColor;
             m._fAngleStart = _fAngleStart;
             m._fAngleSweep = _fAngleSweep;
             m._fEndPos = _fEndPos;
@@ -809,6 +811,7 @@ namespace MyGraphics
                 gft.TextFillColor != gft_b.TextFillColor ||
                 gft.TextOutLineColor != gft_b.TextOutLineColor ||
                 gft.PathColor != gft_b.PathColor ||
+                gft.Align != gft_b.Align ||
                 gft.AngleStart != gft_b.AngleStart ||
                 gft.AngleSweep != gft_b.AngleSweep ||
                 gft.EndPos != gft_b.EndPos ||
@@ -1315,9 +1318,9 @@ namespace MyGraphics
                     _sfSize.Width = 20;
                 }
             }
-            // With Shift, the first result is discarded and the box is rebuilt from the symmetric
-            // corner points. The minimum size clamps above do not apply in that case.
-            if (key == Keys.ShiftKey)
+            // With Shift on a corner, the first result is discarded and the box is rebuilt from the
+            // symmetric corner points. The minimum size clamps above do not apply in that case.
+            if (key == Keys.ShiftKey && nHitTest >= 1 && nHitTest <= 4)
             {
                 PointF[] pts = new PointF[4];
                 pts[0].X = rfOriginal.Left;
@@ -2256,9 +2259,8 @@ namespace MyGraphics
                 switch (_aAlign)
                 {
                     case PathTextAlign.Middle:
-                        // Middle centres the text on the whole path length, not on the
-                        // StartPos..EndPos span.
-                        start = start + (fPathLength - fTextLength) * 0.5F;
+                        // Middle centres the text on the StartPos..EndPos span.
+                        start = start + (sizeTmp - fTextLength) * 0.5F;
                         break;
                     case PathTextAlign.Right:
                         // Right alignment ends the text half a font height before the end
@@ -3213,10 +3215,10 @@ namespace MyGraphics
                     else if (_nHitIndex == _lsFontSizeHandle.Count - 1)
                     {
                         nIndex = _lsFontSizeHandle.Count - 1;
-                        dAnalyseAngle = CalculateAngle(gp.PathPoints[nIndex - 1], gp.PathPoints[nIndex]);
+                        dAnalyseAngle = CalculateAngle(gp.PathPoints[gp.PointCount - 2], gp.PathPoints[gp.PointCount - 1]);
                         double dMaxShift = Math.Max(Math.Abs(cx * Math.Cos(dAnalyseAngle)), Math.Abs(cy * Math.Sin(dAnalyseAngle)));
                         pf = new PointF(_lsFontSizeHandle[nIndex].X + _lsFontSizeHandle[nIndex].Width / 2, _lsFontSizeHandle[nIndex].Y + _lsFontSizeHandle[nIndex].Height / 2);
-                        dAnalyseAngle = CalculateAngle(pf, gp.PathPoints[nIndex]);
+                        dAnalyseAngle = CalculateAngle(pf, gp.PathPoints[gp.PointCount - 1]);
                         dAnalyseAngleSec = CalculateAngle(pfNew, pf);
                         nIndex = _lsSymbolFontSizes.Count - 1;
                         if (Math.Abs(dAnalyseAngle + dAnalyseAngleSec) == (Math.Abs(dAnalyseAngle) + Math.Abs(dAnalyseAngleSec)))
