@@ -242,6 +242,7 @@ namespace MyGraphics
 			// handle offsets read them.
 			gft._lsSymbolFontSizes.AddRange(this._lsSymbolFontSizes.ToArray());
 			gft._dsPathStyle = this._dsPathStyle;
+			gft._clrPathColor = this._clrPathColor;
 			gft._fPathWidth = this._fPathWidth;
 			gft._sbTextBrush = new SolidBrush(this._clrTextFillColor);
 			gft._pTextOutlinePen = new Pen(this._clrTextFillColor, this._fTextOutLineWidth);
@@ -273,6 +274,7 @@ namespace MyGraphics
 				gft.TextFillColor != gft_b.TextFillColor ||
 				gft.TextOutLineColor != gft_b.TextOutLineColor ||
 				gft.PathColor != gft_b.PathColor ||
+				gft.Align != gft_b.Align ||
 				gft.AngleStart != gft_b.AngleStart ||
 				gft.AngleSweep != gft_b.AngleSweep ||
 				gft.EndPos != gft_b.EndPos ||
@@ -728,6 +730,7 @@ namespace MyGraphics
 					GraphicsPath gp = new GraphicsPath();
 					gp.AddArc(this._rfArcRectangle, this._fAngleStart, this._fAngleSweep);
 					this._mgpFlowPath = new MyGraphicsPath2(gp);
+					this.InitFontSizeScale();
 				}
 			}
 		}
@@ -1198,7 +1201,7 @@ namespace MyGraphics
 			}
 			// With Shift, corner drags are recomputed from the old box, mirrored about its centre.
 			// This replaces the clamped values. Edge codes 5–8 keep their clamped result.
-			if (key == Keys.ShiftKey)
+			if (key == Keys.ShiftKey && nHitTest >= 1 && nHitTest <= 4)
 			{
 				PointF[] ptPoints = new PointF[4];
 				ptPoints[0].X = rfOldRect.Left;
@@ -2052,9 +2055,9 @@ namespace MyGraphics
 				switch (this._aAlign)
 				{
 					case PathTextAlign.Middle:
-						// Shifts the start by half the spare length of the whole path. A 300-unit
-						// path with 100 units of text and StartPos 0 puts the text at 100.
-						fStartPos += (fPathLength - fTextLength) * 0.5f;
+						// Shifts the start by half the spare length of the usable stretch. A 300-unit
+						// stretch with 100 units of text and StartPos 0 puts the text at 100.
+						fStartPos += (fCurLength - fTextLength) * 0.5f;
 						break;
 					case PathTextAlign.Right:
 						// The text ends half a font height before the end position.
@@ -2083,7 +2086,7 @@ namespace MyGraphics
 				PointF pfFirst = this.CalculatePointByDistance(gpPath, fTemp);
 				RectangleF rfBound = this._lsSymbolPathes[i].GetBounds();
 				// 按字符宽度设置宽度
-				rfBound.Width = (float)fcCharacter.GetCharWidth(this._strText[i]);
+				rfBound.Width = (float)fcCharacter.GetCharWidth(this._bTextReverse ? this._strText[nCount - i - 1] : this._strText[i]);
 				float fFontScale = this.CalculateFontScaleByDistance(gpPath, fTemp);
 				if (bDis)
 					fTemp += fDis;
@@ -2977,11 +2980,11 @@ namespace MyGraphics
 					else if (this._nHitIndex == this._lsFontSizeHandle.Count - 1)
 					{
 						nP = this._lsFontSizeHandle.Count - 1;
-						fAngle = CalculateAngle(gpFlow.PathPoints[nP - 1], gpFlow.PathPoints[nP]);
+						fAngle = CalculateAngle(gpFlow.PathPoints[gpFlow.PointCount - 2], gpFlow.PathPoints[gpFlow.PointCount - 1]);
 						double fDis = Math.Max(Math.Abs(cx * Math.Cos(fAngle)), Math.Abs(cy * Math.Sin(fAngle)));
 						rfHandle = this._lsFontSizeHandle[nP];
 						pfPoint = new PointF(rfHandle.X + rfHandle.Width / 2, rfHandle.Y + rfHandle.Height / 2);
-						fAngle = CalculateAngle(pfPoint, gpFlow.PathPoints[nP]);
+						fAngle = CalculateAngle(pfPoint, gpFlow.PathPoints[gpFlow.PointCount - 1]);
 						fAngleNew = CalculateAngle(pfNew, pfPoint);
 						nP = this._lsSymbolFontSizes.Count - 1;
 						if (Math.Abs(fAngle + fAngleNew) == Math.Abs(fAngle) + Math.Abs(fAngleNew))
