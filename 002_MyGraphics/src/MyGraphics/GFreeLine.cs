@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Runtime.Serialization;
 using SPDATA;
 using System.Windows.Forms;
 using PrintSetup;
@@ -106,6 +107,16 @@ namespace MyGraphics
         protected float[] _fCompoundArray_3 = { 0, 0.6f, 0.8f, 1f };
         [NonSerialized]
         protected float[] _fCompoundArray_4 = { 0, 0.15f, 0.35f, 0.65f, 0.85f, 1f };
+
+        [OnDeserialized]
+        private void RestoreCompoundArrays(StreamingContext context)
+        {
+            _fCompoundArray_0 = new float[] { 0, 1 };
+            _fCompoundArray_1 = new float[] { 0, 0.35f, 0.65f, 1f };
+            _fCompoundArray_2 = new float[] { 0, 0.2f, 0.4f, 1f };
+            _fCompoundArray_3 = new float[] { 0, 0.6f, 0.8f, 1f };
+            _fCompoundArray_4 = new float[] { 0, 0.15f, 0.35f, 0.65f, 0.85f, 1f };
+        }
   
         /// <summary>
         /// The path is kept relative to its own origin; _pfLocation is added only at draw time, so
@@ -145,6 +156,7 @@ namespace MyGraphics
             fl.w = w;
             fl._cLineColor = _cLineColor;
             fl._dashStyle = _dashStyle;
+            fl._nCompoundArrayIndex = _nCompoundArrayIndex;
             return fl;
         }
 
@@ -677,10 +689,9 @@ namespace MyGraphics
                     size.Width = cx - size.Width;
                 }
             }
-            // With Shift, the size and location are rebuilt from the symmetric rectangle,
-            // replacing the results above. Edge handles 5 to 8 leave the points at the original
-            // rect, so they reset to the original size.
-            if (key == Keys.ShiftKey)
+            // With Shift on a corner, the size and location are rebuilt from the symmetric
+            // rectangle, replacing the results above. Edge handles 5 to 8 keep their result.
+            if (key == Keys.ShiftKey && nHitTest >= 1 && nHitTest <= 4)
             {
                 PointF[] pts = new PointF[4];
                 pts[0].X = rf.Left;
