@@ -2121,7 +2121,7 @@ namespace MyGraphics
                 #region 画头发...
                 case "头发":
                     f = new Font("SP Face 3", fBorder);
-                    sSize = gb.MeasureString(cTemp.ToString(), f).ToSize();
+                    sSize = gb.MeasureString(cPartData.ToString(), f).ToSize();
                     bmpTmp = new Bitmap(sSize.Width, sSize.Height);
                     g = Graphics.FromImage(bmpTmp);
                     g.Clear(Color.Transparent);
