@@ -879,7 +879,7 @@ namespace MyGraphics
                 // previewed on a head.
                 case "头发":
                     f = new Font("SP Face 3", fRatio);
-                    sz = gb.MeasureString(cBackground.ToString(), f).ToSize();
+                    sz = gb.MeasureString(cPartData.ToString(), f).ToSize();
                     bmpTmp = new Bitmap(Math.Max(sz.Width, 1), sz.Height);
                     gTmp = Graphics.FromImage(bmpTmp);
                     gTmp.Clear(Color.Transparent);
