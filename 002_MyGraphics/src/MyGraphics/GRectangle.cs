@@ -827,7 +827,7 @@ namespace MyGraphics
 
 
 
-            if (key == Keys.ShiftKey)
+            if (key == Keys.ShiftKey && nHitTest >= 1 && nHitTest <= 4)
             {
                 PointF[] aptNew = new PointF[4];
                 aptNew[0].X = rect.Left;
