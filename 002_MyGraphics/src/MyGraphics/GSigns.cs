@@ -258,6 +258,7 @@ namespace MyGraphics
 
 			sign._pfLocation  = _pfLocation;
 			sign._sfSize      = _sfSize;
+			sign._foreColor   = _foreColor;
 
 			sign._pfPathPoints= new PointF[_pfPathPoints.Length];
 
@@ -747,7 +748,7 @@ namespace MyGraphics
 
 			// The Shift branch recomputes location and size from the original box, replacing the
 			// values set above. The minimum of 4 is not applied here.
-			if(key==Keys.ShiftKey)
+			if(key==Keys.ShiftKey && nHitTest>=1 && nHitTest<=4)
 			{
 				PointF[] ppt= new PointF[4];
 				ppt[0].X=rcItem.Left;
