@@ -539,6 +539,9 @@ namespace MyGraphics
                 pt = _ptTopLeft;
                 par = new ParagraphItem(this, pt);
                 _paragraphItems.Add(par);
+                _ciCurrent.ParagraphIndex = 0;
+                _ciCurrent.RowIndex = 0;
+                _ciCurrent.SubIndex = -1;
             }
             else
             {
@@ -574,7 +577,8 @@ namespace MyGraphics
                 if (up.StartParagraphIndex >= 1 || up.EndParagraphIndex >= 1)
                 {
                     _lsSNRange.RemoveAt(i);
-                    CleearSN(up.EndParagraphIndex);
+                    if (up.EndParagraphIndex < _paragraphItems.Count)
+                        CleearSN(up.EndParagraphIndex);
                 }
                 else
                 {
@@ -717,6 +721,7 @@ namespace MyGraphics
                         if (ur.Equals(_lsSNRange[i]))
                         {
                             _lsSNRange.RemoveAt(i);
+                            lstemp.Remove(ur);
                             //更新画面SN
                             CleearSN(ur.EndParagraphIndex);
                         }
@@ -812,7 +817,7 @@ namespace MyGraphics
                             //更新画面SN
                             CleearSN(ur.EndParagraphIndex);
                         }
-                        else lstemp.Add(_lsSNRange[i].Copy());
+                        else if (s == c - 1) lstemp.Add(_lsSNRange[i].Copy());
                     }
                 }
                 _lsSNRange.Clear();
