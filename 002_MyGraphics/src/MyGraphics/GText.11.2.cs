@@ -61,9 +61,9 @@ namespace MyGraphics
                                 if (curcount > 0)
                                 {
                                     // A units 9 with a step of curcount lands on (9 + curcount %
-                                    // 10 + 1) and keeps only the last digit. Example: curcount 3
-                                    // gives 9 + 3 + 1 = 13, written as '3'.
-                                    data = data + curcount % 10 + 1;
+                                    // 10) and keeps only the last digit. Example: curcount 3
+                                    // gives 9 + 3 = 12, written as '2'.
+                                    data = data + curcount % 10;
                                     if (data >= 10)
                                     {
                                         Char.Data = data.ToString()[1];
@@ -85,7 +85,7 @@ namespace MyGraphics
                                     // The carry into the tens place is (curcount + original units
                                     // digit) / 10. Example: curcount 5 and units 7 give 12 / 10 =
                                     // 1. A carry of 10 or more is cut to its leading digit.
-                                    int plusOne = (curcount + Convert.ToInt32(ChangeParagraphIndex_info[ChangeParagraphIndex_info.Count - curParagraphSubI].ToString())) / 10;
+                                    int plusOne = (curcount + Convert.ToInt32(ChangeParagraphIndex_info[ChangeParagraphIndex_info.Count - 1].ToString())) / 10;
                                     if (plusOne >= 10)
                                     {
                                         plusOne = plusOne / 10;
@@ -135,7 +135,7 @@ namespace MyGraphics
                             {
                                 if (curcount > 0)
                                 {
-                                    int plusOne = (curcount + Convert.ToInt32(ChangeParagraphIndex_info[ChangeParagraphIndex_info.Count - curParagraphSubI].ToString())) / 10;
+                                    int plusOne = (curcount + Convert.ToInt32(ChangeParagraphIndex_info[ChangeParagraphIndex_info.Count - 1].ToString())) / 10;
 
                                     if (plusOne >= 10)
                                     {
@@ -197,10 +197,11 @@ namespace MyGraphics
                     }
                     else if (char.IsLetter(Char.Data) && 255 > Char.Data)
                     {
-                        ChangeParagraphIndex_infoL = true;
                         char c = Char.Data;
                         if (curcount > 0)
                             c = (char)(Char.Data + curcount-1);
+                        if ((c >= 'A' && c <= 'Z') || (c >= 'a' && c <= 'z'))
+                            ChangeParagraphIndex_infoL = true;
                         if (c >= 'A' && c <= 'Z')
                         {
                             if (c <= 'Y')
@@ -243,10 +244,10 @@ namespace MyGraphics
                         break;
                     }
                     curParagraphOriSubIndex--;
-                    // Once the range is used up and at least one digit or letter has been stepped,
-                    // the offset resets to the full length and the range is walked again from its
-                    // last character. A range with neither digits nor letters ends instead.
-                    if (curParagraphOriSubIndex > 0 || !ChangeParagraphIndex_infoL)
+                    // Once the range is used up, no step count is set and at least one digit or
+                    // letter has been stepped, the offset resets to the full length and the range
+                    // is walked again from its last character. Otherwise the range ends.
+                    if (curParagraphOriSubIndex > 0 || !ChangeParagraphIndex_infoL || curcount > 0)
                     {
                         if (curParagraphOriSubIndex <= 0)
                         {
