@@ -409,7 +409,7 @@ namespace MyGraphics
                         // The change is tried on a copy first, so an exception thrown by the
                         // bounds checks leaves this text untouched.
                         GText _gtSimulateIt = (GText)Copy();
-                        _gtSimulateIt.SetFontFamily(value, _urInvalidateRange.Sorted());
+                        _gtSimulateIt.SetFontFamily(value, _urSelectedRange.Sorted());
 
                         //检查设置是否越界
                         if (_gtSimulateIt.Height > _sfPageValidSize.Height)
