@@ -223,11 +223,12 @@ namespace MyGraphics
                             // italic.
                             int nFlag = 1;
                             if (FontItalic) nFlag = 2;
-                        // j counts paragraphs of the copy from index 0, one more than the
-                        // difference between the selection's paragraph indexes, and each is
-                        // checked on its first row only.
+                        // j counts paragraphs of the copy from the lower selected paragraph
+                        // index, one more than the difference between the selection's paragraph
+                        // indexes, and each is checked on its first row only.
                         int number = Math.Abs(_urSelectedRange.EndParagraphIndex - _urSelectedRange.StartParagraphIndex);
-                            for (int j = 0; j <= number; j++)
+                        int firstParagraph = Math.Min(_urSelectedRange.StartParagraphIndex, _urSelectedRange.EndParagraphIndex);
+                            for (int j = firstParagraph; j <= firstParagraph + number; j++)
                             {
                                 int n = gtNew.paragraphitem[j]._rowItems[0].ExtentWidth;
                                 int subNumber = Math.Abs(_urSelectedRange.EndSubIndex - _urSelectedRange.StartSubIndex);
