@@ -123,7 +123,7 @@ namespace MyGraphics
                                 // Despite its name, this holds the style column for
                                 // GetCharExternABCWidth: 2 when italic, 1 otherwise.
                                 int FontSize = FontItalic == true ? 2 : 1;
-                                for (int ia = Math.Abs(_urSelectedRange.EndParagraphIndex - _urSelectedRange.StartParagraphIndex), io = 0; io <= ia; io++)
+                                for (int ia = Math.Max(_urSelectedRange.EndParagraphIndex, _urSelectedRange.StartParagraphIndex), io = Math.Min(_urSelectedRange.EndParagraphIndex, _urSelectedRange.StartParagraphIndex); io <= ia; io++)
                                 {
                                     int widthRowItem = gtxTemp.paragraphitem[io]._rowItems[0].ExtentWidth;
                                     int ib = Math.Abs(_urSelectedRange.EndSubIndex - _urSelectedRange.StartSubIndex);
