@@ -367,7 +367,7 @@ namespace MyGraphics
                 {
                     for (int i = ur.StartParagraphIndex; i <= ur.EndParagraphIndex; i++)
                     {
-                        ls.AddRange(_paragraphItems[i].GetFontIndexs(range));
+                        ls.AddRange(_paragraphItems[i].GetFontIndexs(ur));
                     }
                 }
                 return ls;
@@ -388,7 +388,7 @@ namespace MyGraphics
                 {
                     for (int i = ur.StartParagraphIndex; i <= ur.EndParagraphIndex; i++)
                     {
-                        ls.AddRange(_paragraphItems[i].GetFontIndexsDistinct(range));
+                        ls.AddRange(_paragraphItems[i].GetFontIndexsDistinct(ur));
                     }
                     ls.Sort();
                     for (int i = 0; i < ls.Count - 1; )
