@@ -68,6 +68,7 @@ namespace MyGraphics
                             _pnlParent.AutoScrollMinSize = size;
                         }
                         ptPos.Y = (int)(rt.Bottom - _pnlParent.Height + 9f);
+                        ptPos.X = System.Math.Abs(ptPos.X);
 
                         _pnlParent.AutoScrollPosition = ptPos;
 
@@ -404,6 +405,12 @@ namespace MyGraphics
                         tempCharItem.AddRange(_paragraphItems[index.ParagraphIndex].GetRowCharItems(index.RowIndex));
                         tempCharItem.RemoveRange(0, index.SubIndex + 1);
                         tempCharItem.TrimExcess();
+
+                        UpdateRange tailRange = new UpdateRange();
+                        tailRange.StartIndex = index;
+                        tailRange.EndIndex = index;
+                        tailRange.EndSubIndex += tempCharItem.Count;
+                        _paragraphItems[index.ParagraphIndex].DeleteRange(tailRange);
                     }
 
                     RowItem row = null;
@@ -427,7 +434,7 @@ namespace MyGraphics
                             // and the row is empty at this point.
                             int j = i;
 
-                            nR0_Index = str.IndexOf('\r', nR0_Index + 1);
+                            nR0_Index = str.IndexOf('\r', i);
 
                             if (nR0_Index == -1)
                                 nR0_Index = str.Length;
@@ -488,14 +495,10 @@ namespace MyGraphics
                         }
                         else
                         {
-                            // A run is cut at the next '\r', or at the next '\n' only when no '\r'
-                            // follows. The run's control characters are dropped.
-                            int nindex = str.IndexOf('\r', i);
+                            // A run is cut at the next '\r' or '\n', or at the end of the string.
+                            // The run's control characters are dropped.
+                            int nindex = str.IndexOfAny(new char[] { '\r', '\n' }, i);
 
-                            if (nindex == -1)
-                            {
-                                nindex = str.IndexOf('\n', i);
-                            }
                             if (nindex == -1)
                             {
                                 nindex = str.Length;
@@ -644,7 +647,7 @@ namespace MyGraphics
                         else
                         {
                             int j = i;
-                            nR0_Index = str.IndexOf('\r', nR0_Index + 1);
+                            nR0_Index = str.IndexOf('\r', i);
                             if (nR0_Index == -1)
                                 nR0_Index = str.Length;
 
@@ -716,11 +719,7 @@ namespace MyGraphics
                         }
                         else
                         {
-                            int nindex = str.IndexOf('\r', i);
-                            if (nindex == -1)
-                            {
-                                nindex = str.IndexOf('\n', i);
-                            }
+                            int nindex = str.IndexOfAny(new char[] { '\r', '\n' }, i);
                             if (nindex == -1)
                             {
                                 nindex = str.Length;
