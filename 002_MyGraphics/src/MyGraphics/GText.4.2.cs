@@ -364,6 +364,11 @@ namespace MyGraphics
 						//分割出粘帖行的后部分
 						rowSplittedCharItems.RemoveRange(0,index.SubIndex + 1);					
 						rowSplittedCharItems.TrimExcess();						
+						UpdateRange urNextRow = new UpdateRange();
+						urNextRow.StartIndex = index;
+						urNextRow.EndIndex = index;
+						urNextRow.EndSubIndex += rowSplittedCharItems.Count;
+						_paragraphItems[index.ParagraphIndex].DeleteRange(urNextRow);
 					}
 
 					//行间处理
@@ -387,7 +392,7 @@ namespace MyGraphics
 							// Finds the end of this run, which is the next '\r' or the end of the
 							// string. The loop variable is then moved so the next iteration starts
 							// on that '\r'.
-							nIndex = str.IndexOf('\r',nIndex + 1);
+							nIndex = str.IndexOf('\r',i);
 							if(nIndex == -1)
 							{
 								nIndex = str.Length;
@@ -451,11 +456,9 @@ namespace MyGraphics
 						}
 						else
 						{
-							// A run ends at the first '\r' found; '\n' is searched only when no
-							// '\r' follows. For "a\nb\rc", the first run therefore reaches up to
-							// the '\r' and takes "a" and "b" together, skipping the control
-							// character '\n'.
-							nIndex = str.IndexOf('\r',i);
+							// A run ends at the first '\r' or '\n' found, or at the end of the
+							// string.
+							nIndex = str.IndexOfAny(new char[] { '\r', '\n' }, i);
 							if(nIndex == -1)
 							{
 								nIndex = str.IndexOf('\n',i);				
@@ -622,7 +625,7 @@ namespace MyGraphics
 						else//行中添加字符串的处理（粘贴操作）
 						{					
 							int nNewIndex = i;
-							nIndex = str.IndexOf('\r',nIndex + 1);
+							nIndex = str.IndexOf('\r',i);
 							if(nIndex == -1)
 							{
                                 //当前行
@@ -717,7 +720,7 @@ namespace MyGraphics
 						}
 						else
 						{
-							nIndex = str.IndexOf('\r',i);
+							nIndex = str.IndexOfAny(new char[] { '\r', '\n' }, i);
 							if(nIndex == -1)
 							{
 								nIndex = str.IndexOf('\n',i);				
