@@ -610,7 +610,7 @@ namespace MyGraphics
                 regionUpdate.Union(this.GetUpdateRangeRgn(_urSelectedRange));//For Selected part
 
                 _updatingMode = UpdatingMode.Range;
-                _urInvalidateRange = range;
+                _urInvalidateRange = range.Copy();
                 if (iEffectedPragIdx != -1)
                 {
                     // The total offset that remains is applied to the paragraphs after the range's
