@@ -719,7 +719,7 @@ namespace MyGraphics
                 }
                 updateRangeRgn.Union(GetUpdateRangeRgn(_urSelectedRange));
                 _updatingMode = UpdatingMode.Range;
-                _urInvalidateRange = range;
+                _urInvalidateRange = range.Copy();
                 // Paragraphs after the range are shifted by the total change, and the clip is
                 // extended from the range end.
                 if (num != -1)
