@@ -251,7 +251,7 @@ namespace MyGraphics
 						{
 							_paragraphItems[i].X -= nHeightSum;
 						}
-						else if (VerticalType == VerticalTextType.Escapement0_Orientation0)
+						else if (VerticalType == VerticalTextType.Escapement0_Orientation0 || VerticalType == VerticalTextType.Escapement900_0rientation2700)
 						{
 							_paragraphItems[i].Y += nHeightSum;
 						}
@@ -367,7 +367,7 @@ namespace MyGraphics
 						{
 							_paragraphItems[i].X -= nHeightSum;
 						}
-						else if (VerticalType == VerticalTextType.Escapement0_Orientation0)
+						else if (VerticalType == VerticalTextType.Escapement0_Orientation0 || VerticalType == VerticalTextType.Escapement900_0rientation2700)
 						{
 							_paragraphItems[i].Y += nHeightSum;
 						}
