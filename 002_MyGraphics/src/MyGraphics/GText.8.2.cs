@@ -522,9 +522,8 @@ namespace MyGraphics
 		{
 			JobRecord job = new JobRecord();
 			job.JobType = JobRecordTypes.BackSpace;
-			// The character is read at the caret as it stands before the caret moves to the
-			// recorded index.
-			job.Data = GetCharItem(_ciCurrent);
+			// The character is read at the recorded index, which is the one that is deleted.
+			job.Data = GetCharItem(jrRedo.Index);
 
 			Region rgn = new Region(Rectangle.Empty);	//创建空区域
 
@@ -703,7 +702,7 @@ namespace MyGraphics
 				_urInvalidateRange.EndIndex = GetLastCharIndex();
 				rgn.Union(GetUpdateRangeRgn(_urInvalidateRange));    //添加必须通过paint处理的区域
 				ParagraphItem paragraph = this._paragraphItems[this._ciCurrent.ParagraphIndex];
-				paragraph.Paste(lastEndOfRow, paragraph.GetRowCharItems(lastEndOfRow.RowIndex), 0, paragraph.GetRowLength(lastEndOfRow.RowIndex));
+				paragraph.Paste(lastEndOfRow, paragraph.GetRowCharItems(this._ciCurrent.RowIndex), 0, paragraph.GetRowLength(this._ciCurrent.RowIndex));
 				paragraph.RemoveRowItem(this._ciCurrent.RowIndex);
 				paragraph.RealignRows();
 				RealignParagraphs(lastEndOfRow.ParagraphIndex);
