@@ -301,7 +301,7 @@ namespace MyGraphics
 
 			_ciCurrent = jrRedo.Index.Copy();
 			// The character is taken at the recorded index, where it is deleted, not at the caret.
-			jrUndo.Data = GetCharItem(_ciCurrent);
+			jrUndo.Data = GetCharItem(jrRedo.Index);
 			UpdateSN(_ciCurrent, false, true);
 
 			if (_urInvalidateRange.IsEmpty())
@@ -447,7 +447,7 @@ namespace MyGraphics
 	
 				ParagraphItem Paragraph = _paragraphItems[_ciCurrent.ParagraphIndex];
 
-				Paragraph.Paste(ciNext, Paragraph.GetRowCharItems(ciNext.RowIndex), 0, Paragraph.GetRowLength(ciNext.RowIndex));
+				Paragraph.Paste(ciNext, Paragraph.GetRowCharItems(_ciCurrent.RowIndex), 0, Paragraph.GetRowLength(_ciCurrent.RowIndex));
 				Paragraph.RemoveRowItem(_ciCurrent.RowIndex);
 				Paragraph.RealignRows();
                 RealignParagraphs(ciNext.ParagraphIndex);
