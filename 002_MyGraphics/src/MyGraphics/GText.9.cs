@@ -517,7 +517,7 @@ namespace MyGraphics
                         int iY = pi2.Y + pi2.Height;
                         // Later paragraphs are restacked end to end from the merged paragraph's
                         // far edge, since its height changed.
-                        for (int i = _ciCurrent.ParagraphIndex + 1; i < _paragraphItems.Count; i++)
+                        for (int i = _ciCurrent.ParagraphIndex; i < _paragraphItems.Count; i++)
                         {
                             _paragraphItems[i].Y = iY;
                             iY += _paragraphItems[i].Height;
@@ -528,7 +528,7 @@ namespace MyGraphics
                         // For the Escapement2700 types paragraphs advance leftward, so each X is
                         // the previous X minus that paragraph's height.
                         int iX = pi2.X - pi2.Height;
-                        for (int i = _ciCurrent.ParagraphIndex + 1; i < _paragraphItems.Count; i++)
+                        for (int i = _ciCurrent.ParagraphIndex; i < _paragraphItems.Count; i++)
                         {
                             _paragraphItems[i].X = iX;
                             iX -= _paragraphItems[i].Height;
@@ -537,7 +537,7 @@ namespace MyGraphics
                     else if (VerticalType == VerticalTextType.Escapement0_Orientation0 || VerticalType == VerticalTextType.Escapement900_0rientation2700)
                     {
                         int iY = pi2.Y + pi2.Height;
-                        for (int i = _ciCurrent.ParagraphIndex + 1; i < _paragraphItems.Count; i++)
+                        for (int i = _ciCurrent.ParagraphIndex; i < _paragraphItems.Count; i++)
                         {
                             _paragraphItems[i].Y = iY;
                             iY += _paragraphItems[i].Height;
@@ -546,7 +546,7 @@ namespace MyGraphics
                     else
                     {
                         int iX = pi2.X + pi2.Height;
-                        for (int i = _ciCurrent.ParagraphIndex + 1; i < _paragraphItems.Count; i++)
+                        for (int i = _ciCurrent.ParagraphIndex; i < _paragraphItems.Count; i++)
                         {
                             _paragraphItems[i].X = iX;
                             iX += _paragraphItems[i].Height;
@@ -576,7 +576,7 @@ namespace MyGraphics
                     regionInvalidate.Union(GetUpdateRangeRgn(_urInvalidateRange));
 
                     ParagraphItem pi = _paragraphItems[_ciCurrent.ParagraphIndex];
-                    pi.Paste(ciNew, pi.GetRowCharItems(ciNew.RowIndex), 0, pi.GetRowLength(ciNew.RowIndex));
+                    pi.Paste(ciNew, pi.GetRowCharItems(_ciCurrent.RowIndex), 0, pi.GetRowLength(_ciCurrent.RowIndex));
                     pi.RemoveRowItem(_ciCurrent.RowIndex);
                     // Row positions inside the paragraph are recomputed after a row is removed.
                     pi.RealignRows();
@@ -661,7 +661,7 @@ namespace MyGraphics
                     {
                         //update heights of paragraphitems after current
                         int iY = pi2.Y + pi2.Height;
-                        for (int i = _ciCurrent.ParagraphIndex + 1; i < _paragraphItems.Count; i++)
+                        for (int i = _ciCurrent.ParagraphIndex; i < _paragraphItems.Count; i++)
                         {
                             _paragraphItems[i].Y = iY;
                             iY += _paragraphItems[i].Height;
@@ -670,7 +670,7 @@ namespace MyGraphics
                     else if (VerticalType == VerticalTextType.Escapement2700_Orientation2700 || VerticalType == VerticalTextType.Escapement2700_Orientation0)
                     {
                         int iX = pi2.X - pi2.Height;
-                        for (int i = _ciCurrent.ParagraphIndex + 1; i < _paragraphItems.Count; i++)
+                        for (int i = _ciCurrent.ParagraphIndex; i < _paragraphItems.Count; i++)
                         {
                             _paragraphItems[i].X = iX;
                             iX -= _paragraphItems[i].Height;
@@ -679,7 +679,7 @@ namespace MyGraphics
                     else if (VerticalType == VerticalTextType.Escapement0_Orientation0 || VerticalType == VerticalTextType.Escapement900_0rientation2700)
                     {
                         int iY = pi2.Y + pi2.Height;
-                        for (int i = _ciCurrent.ParagraphIndex + 1; i < _paragraphItems.Count; i++)
+                        for (int i = _ciCurrent.ParagraphIndex; i < _paragraphItems.Count; i++)
                         {
                             _paragraphItems[i].Y = iY;
                             iY += _paragraphItems[i].Height;
@@ -688,7 +688,7 @@ namespace MyGraphics
                     else
                     {
                         int iX = pi2.X + pi2.Height;
-                        for (int i = _ciCurrent.ParagraphIndex + 1; i < _paragraphItems.Count; i++)
+                        for (int i = _ciCurrent.ParagraphIndex; i < _paragraphItems.Count; i++)
                         {
                             _paragraphItems[i].X = iX;
                             iX += _paragraphItems[i].Height;
@@ -711,7 +711,7 @@ namespace MyGraphics
                     regionInvalidate.Union(GetUpdateRangeRgn(_urInvalidateRange));
 
                     ParagraphItem pi = _paragraphItems[_ciCurrent.ParagraphIndex];
-                    pi.Paste(ciNew, pi.GetRowCharItems(ciNew.RowIndex), 0, pi.GetRowLength(ciNew.RowIndex));
+                    pi.Paste(ciNew, pi.GetRowCharItems(_ciCurrent.RowIndex), 0, pi.GetRowLength(_ciCurrent.RowIndex));
                     pi.RemoveRowItem(_ciCurrent.RowIndex);
                     pi.RealignRows();
                     _ciCurrent = ciNew;
