@@ -407,7 +407,7 @@ namespace MyGraphics
                         {
                             if ((VerticalType == VerticalTextType.Escapement2700_Orientation2700) || (VerticalType == VerticalTextType.Escapement2700_Orientation0))
                                 _paragraphItems[i].X -= nChangeOffset;
-                            else if (VerticalType == VerticalTextType.Escapement0_Orientation0)
+                            else if ((VerticalType == VerticalTextType.Escapement0_Orientation0) || (VerticalType == VerticalTextType.Escapement900_0rientation2700))
                                 _paragraphItems[i].Y += nChangeOffset;
                             else
                                 _paragraphItems[i].X += nChangeOffset;
@@ -528,7 +528,7 @@ namespace MyGraphics
                         {
                             if ((VerticalType == VerticalTextType.Escapement2700_Orientation2700) || (VerticalType == VerticalTextType.Escapement2700_Orientation0))
                                 _paragraphItems[i].X -= nChangeOffset;
-                            else if (VerticalType == VerticalTextType.Escapement0_Orientation0)
+                            else if ((VerticalType == VerticalTextType.Escapement0_Orientation0) || (VerticalType == VerticalTextType.Escapement900_0rientation2700))
                                 _paragraphItems[i].Y += nChangeOffset;
                             else
                                 _paragraphItems[i].X += nChangeOffset;
