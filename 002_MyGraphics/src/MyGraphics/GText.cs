@@ -502,7 +502,7 @@ namespace MyGraphics
                         // The new font name is first tried on a copy, so the text itself is
                         // untouched if any check below throws.
                         GText gt=(GText)this.Copy();
-                        gt.SetFontFamily(value, _urInvalidateRange.Sorted());
+                        gt.SetFontFamily(value, _urSelectedRange.Sorted());
                         // Only the Chinese and English language values raise here. Any other
                         // language value falls through to the next check.
                         if (gt.Height > _sfPageValidSize.Height)
@@ -617,10 +617,11 @@ namespace MyGraphics
                                 {
                                     temp = 1;
                                 }
-                                // Paragraph indices run from 0 up to the span between the start
-                                // and end paragraphs, inclusive.
+                                // Paragraph indices run from the first selected paragraph up to
+                                // the last, inclusive.
                                 int iparacount = Math.Abs(_urSelectedRange.EndParagraphIndex - _urSelectedRange.StartParagraphIndex);
-                                for (int iparaindex = 0; iparaindex <= iparacount; iparaindex++)
+                                int iparafirst = Math.Min(_urSelectedRange.StartParagraphIndex, _urSelectedRange.EndParagraphIndex);
+                                for (int iparaindex = iparafirst; iparaindex <= iparafirst + iparacount; iparaindex++)
                                 {
                                     int extensionWidth = gt.paragraphitem[iparaindex]._rowItems[0].ExtentWidth;
                                     int iRowcoaunt = Math.Abs(_urSelectedRange.EndSubIndex - _urSelectedRange.StartSubIndex);
@@ -851,7 +852,8 @@ namespace MyGraphics
                                     temp = 1;
                                 }
                                 int iparacount = Math.Abs(_urSelectedRange.EndParagraphIndex - _urSelectedRange.StartParagraphIndex);
-                                for (int iparaindex = 0; iparaindex <= iparacount; iparaindex++)
+                                int iparafirst = Math.Min(_urSelectedRange.StartParagraphIndex, _urSelectedRange.EndParagraphIndex);
+                                for (int iparaindex = iparafirst; iparaindex <= iparafirst + iparacount; iparaindex++)
                                 {
                                     int extensionWidth = gt.paragraphitem[iparaindex]._rowItems[0].ExtentWidth;
                                     int iRowcoaunt = Math.Abs(_urSelectedRange.EndSubIndex - _urSelectedRange.StartSubIndex);
@@ -1044,7 +1046,8 @@ namespace MyGraphics
                                 temp = 2;
                             }
                             int iparacount = Math.Abs(_urSelectedRange.EndParagraphIndex - _urSelectedRange.StartParagraphIndex);
-                            for (int iparaindex = 0; iparaindex <= iparacount; iparaindex++)
+                            int iparafirst = Math.Min(_urSelectedRange.StartParagraphIndex, _urSelectedRange.EndParagraphIndex);
+                            for (int iparaindex = iparafirst; iparaindex <= iparafirst + iparacount; iparaindex++)
                             {
                                 int extensionWidth = gt.paragraphitem[iparaindex]._rowItems[0].ExtentWidth;
                                 int iRowcoaunt = Math.Abs(_urSelectedRange.EndSubIndex - _urSelectedRange.StartSubIndex);
