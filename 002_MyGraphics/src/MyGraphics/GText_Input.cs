@@ -321,7 +321,7 @@ namespace MyGraphics {
                      al.Add(alist[i]);
                      al.Add(alist1[i]);
                   }
-                  str = "string";
+                  str = "";
                } else {
                   // Either clipboard format may be absent, giving null.
                   // Mono gives null for an empty clipboard where Windows gives an empty object.
@@ -440,6 +440,11 @@ namespace MyGraphics {
                   jr.RangeData = GetSelectedCharItems(_urSelectedRange);
                   Region rgn = GetUpdateRangeRgn(_urSelectedRange);
                   DeleteRange(_urSelectedRange);
+                  // Until the paste completes, the delete is kept as its own undo step so the
+                  // selection can be restored if the paste is refused.
+                  jr.JobType = JobRecordTypes.DeleteRange;
+                  jr.Index = _urSelectedRange.Sorted().StartIndex.Copy();
+                  _lsJobRecordUndo.Add(jr);
 
                   _urInvalidateRange = _urSelectedRange.Sorted();
                   _urSelectedRange.Clear();
@@ -482,7 +487,7 @@ namespace MyGraphics {
 
                      g.PasteString(GetFontIndex(ci), ci, str);
                      // This check runs after any selection was already removed from the live text.
-                     // The removed range is held in jr, which is not yet on the undo list.
+                     // The removed range is held in jr, which is on the undo list as a delete.
                      if (g.Width > _sfPageValidSize.Width) {
                         if (RowItem.selectauto[RowItem.currentpage] == 1) {
                            if (_sfPageValidSize.Width > 389f || g.Width > 389) {
@@ -519,7 +524,7 @@ namespace MyGraphics {
                   try {
                      // The live paste registers its font from RecordFont for the current page. The
                      // width check above used the font at the caret. If this paste fails, a
-                     // message is shown and the method returns before the undo record is added and
+                     // message is shown and the method returns before the paste is recorded and
                      // before the callbacks.
                      PasteString(AddFont(RecordFont[RowItem.currentpage]), _ciCurrent, str);
                   } catch (Exception exeption) {
@@ -598,7 +603,10 @@ namespace MyGraphics {
 
                // This is taken after pasting, from the selection's end index.
                jr.IndexAddtional = _urSelectedRange.EndIndex.Copy();
-               _lsJobRecordUndo.Add(jr);
+               jr.JobType = JobRecordTypes.Paste;
+               if (jr.Range == null) {
+                  _lsJobRecordUndo.Add(jr);
+               }
 
                #region 自动收缩
                if (_bAutoTruncation) {
