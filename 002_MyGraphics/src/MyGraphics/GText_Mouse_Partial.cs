@@ -884,7 +884,11 @@ namespace MyGraphics {
                                 // Hit-testing the selection uses the region of the selected
                                 // characters, not their bounding box. A point in a gap between
                                 // rows still counts as a new character selection.
-                                if (!PointInRgn(rgnSelected, new PointF(pt.X, pt.Y), _pnlParent.CreateGraphics())) {
+                                bool bInRgn;
+                                using (Graphics g = _pnlParent.CreateGraphics()) {
+                                    bInRgn = PointInRgn(rgnSelected, new PointF(pt.X, pt.Y), g);
+                                }
+                                if (!bInRgn) {
                                     _pnlParent.Cursor = _crsVertical;
                                     _tjCurrentJob = TextJobModes.SelectingChar;
                                 }
@@ -915,7 +919,11 @@ namespace MyGraphics {
                             }
                             else {
                                 Region rgnSelected = GetCharsRgn(_urSelectedRange);
-                                if (!PointInRgn(rgnSelected, new PointF(pt.X, pt.Y), _pnlParent.CreateGraphics())) {
+                                bool bInRgn;
+                                using (Graphics g = _pnlParent.CreateGraphics()) {
+                                    bInRgn = PointInRgn(rgnSelected, new PointF(pt.X, pt.Y), g);
+                                }
+                                if (!bInRgn) {
                                     _pnlParent.Cursor = Cursors.IBeam;
                                     _tjCurrentJob = TextJobModes.SelectingChar;
                                 }
@@ -943,7 +951,11 @@ namespace MyGraphics {
                             }
                             else {
                                 Region rgnSelected = GetCharsRgn(_urSelectedRange);
-                                if (!PointInRgn(rgnSelected, new PointF(pt.X, pt.Y), _pnlParent.CreateGraphics())) {
+                                bool bInRgn;
+                                using (Graphics g = _pnlParent.CreateGraphics()) {
+                                    bInRgn = PointInRgn(rgnSelected, new PointF(pt.X, pt.Y), g);
+                                }
+                                if (!bInRgn) {
                                     _pnlParent.Cursor = _crsVertical;
                                     _tjCurrentJob = TextJobModes.SelectingChar;
                                 }
@@ -973,7 +985,11 @@ namespace MyGraphics {
                         }
                         else {
                             Region rgnSelected = GetCharsRgn(_urSelectedRange);
-                            if (!PointInRgn(rgnSelected, new PointF(pt.X, pt.Y), _pnlParent.CreateGraphics())) {
+                            bool bInRgn;
+                            using (Graphics g = _pnlParent.CreateGraphics()) {
+                                bInRgn = PointInRgn(rgnSelected, new PointF(pt.X, pt.Y), g);
+                            }
+                            if (!bInRgn) {
                                 _pnlParent.Cursor = Cursors.IBeam;
                                 _tjCurrentJob = TextJobModes.SelectingChar;
                             }
