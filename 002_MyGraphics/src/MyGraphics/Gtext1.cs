@@ -372,8 +372,8 @@ namespace MyGraphics
                     string s = null;
 
                     // Supplied lists are interleaved as font, char, font, char to match the
-                    // clipboard layout decoded below. The placeholder string is non-empty so the
-                    // empty checks further down do not reject the paste.
+                    // clipboard layout decoded below. The placeholder string is empty, so the
+                    // checks further down let the paste go on only when the lists give items.
                     if (alist1 != null && alist != null)
                     {
                         al = new ArrayList();
@@ -382,7 +382,7 @@ namespace MyGraphics
                             al.Add(alist[n]);
                             al.Add(alist1[n]);
                         }
-                        s = "string";
+                        s = "";
                     }
                     else
                     {
@@ -549,6 +549,11 @@ namespace MyGraphics
 
                         Region rgn = GetUpdateRangeRgn(_urSelectedRange);
                         DeleteRange(_urSelectedRange);
+                        // Until the paste completes, the delete is kept as its own undo step so the
+                        // selection can be restored if the paste is refused.
+                        jr.JobType = JobRecordTypes.DeleteRange;
+                        jr.Index = _urSelectedRange.Sorted().StartIndex.Copy();
+                        _lsJobRecordUndo.Add(jr);
                         // The caret goes to the start of the sorted range, and the paste goes
                         // there.
                         _urInvalidateRange = _urSelectedRange.Sorted();
@@ -772,7 +777,11 @@ namespace MyGraphics
                     // IndexAddtional stores the end of the pasted span, after _urSelectedRange was
                     // cleared, next to Index, which stores the start.
                     jr.IndexAddtional = _urSelectedRange.EndIndex.Copy();		//加作用了添加区域后的索引
-                    _lsJobRecordUndo.Add(jr);
+                    jr.JobType = JobRecordTypes.Paste;
+                    if (jr.Range == null)
+                    {
+                        _lsJobRecordUndo.Add(jr);
+                    }
 
                     // Auto truncation runs after the record is stored, so undo of the paste does
                     // not include the truncation.
