@@ -33,7 +33,7 @@ namespace MyGraphics
 		[DllImport("Imm32", CharSet=CharSet.Auto)]
 		public static extern bool ImmSetCompositionFont(uint hZALVERO, IntPtr lplf);
 		[DllImport("Imm32", CharSet=CharSet.Auto)]
-		public static extern bool ImmGetCompositionFont(uint hZALVERO, out IntPtr lplf);
+		public static extern bool ImmGetCompositionFont(uint hZALVERO, IntPtr lplf);
 		[DllImport("Imm32", CharSet=CharSet.Auto)]
 		public static extern bool ImmSetCandidateWindow(uint hZALVERO, ref CANDIDATEFORM lpCandidate);
 		[DllImport("Imm32")]
