@@ -248,8 +248,8 @@ namespace MyGraphics {
             if (nIndex < _rowItems.Count - 1) {
                 item.Location = new Point(_ptTopLeft.X, _rowItems[nIndex].Y);
                 int cy = item.Height;
-                for (int i = nIndex + 1; i < _rowItems.Count; i++) {
-                    // Starts at nIndex + 1, so the row currently at nIndex is not moved here.
+                for (int i = nIndex; i < _rowItems.Count; i++) {
+                    // Starts at nIndex, so the row currently at nIndex moves below the new row.
                     _rowItems[i].Y += cy;
                 }
             }
@@ -759,9 +759,9 @@ namespace MyGraphics {
                             rt.Width += rowItem.Height;
                             rt.Height = Math.Max(rt.Height, rowItem.ExtentWidth);
                             rt.Y = Math.Min(rt.Y, _ptTopLeft.Y + rowItem.ABCWidth.abcA);
-                            // Each pass moves Y up by the full current height.
-                            rt.Y -= rt.Height;
                         }
+                        // Y moves up once by the full height after all rows are measured.
+                        rt.Y -= rt.Height;
                     }
                 }
                 rgn.Union(rt);
@@ -770,7 +770,7 @@ namespace MyGraphics {
         }
 
         /// <summary>
-        /// When the selection covers several rows, the last row is not included by this loop.
+        /// When the selection covers several rows, the last row is included by this loop.
         /// </summary>
         public Region GetCharsRgn(UpdateRange range) {
             lock (this) {
@@ -779,7 +779,7 @@ namespace MyGraphics {
                     return _rowItems[nr.Minimum].GetCharsRgn(range);
                 }
                 Region rgn = new Region(Rectangle.Empty);
-                for (int i = nr.Minimum; i < nr.Maximum; i++) {
+                for (int i = nr.Minimum; i <= nr.Maximum; i++) {
                     // Negative row indexes from the mapped range are skipped.
                     if (i < 0) continue;
                     rgn.Union(_rowItems[i].GetCharsRgn(range));
