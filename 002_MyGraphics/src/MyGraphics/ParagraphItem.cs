@@ -388,14 +388,14 @@ namespace MyGraphics
         public void InsertRowItem(int nIndex, RowItem item)
         {
             // When inserting before any row except the last, the new row takes that row's Y and
-            // the rows after it move down by the new row's height. Otherwise it goes after the
+            // that row and the rows after it move down by the new row's height. Otherwise it goes after the
             // current bottom. Split calls RealignRows afterwards, and that recomputes every
             // position.
             if (nIndex < _rowItems.Count - 1)
             {
                 item.Location = new Point(_ptTopLeft.X, _rowItems[nIndex].Y);
                 int nRowHeight = item.Height;
-                for (int i = nIndex + 1; i < _rowItems.Count; i++)
+                for (int i = nIndex; i < _rowItems.Count; i++)
                 {
                     _rowItems[i].Y += nRowHeight;
                 }
@@ -1083,8 +1083,8 @@ namespace MyGraphics
                             rt.Width += item.Height;
                             rt.Height = Math.Max(rt.Height, item.ExtentWidth);
                             rt.Y = Math.Min(rt.Y, _ptTopLeft.Y + item.ABCWidth.abcA);
-                            rt.Y -= rt.Height;
                         }
+                        rt.Y -= rt.Height;
                     }
                 }
 
@@ -1109,7 +1109,7 @@ namespace MyGraphics
                 {
                     Region rgn = new Region(Rectangle.Empty);
 
-                    for (int i = rnInRange.Minimum; i < rnInRange.Maximum; i++)
+                    for (int i = rnInRange.Minimum; i <= rnInRange.Maximum; i++)
                     {
                         if (i < 0)
                             continue;
