@@ -3159,7 +3159,7 @@ namespace MyGraphics
                     }
                     else if (VerticalText && (VerticalType == VerticalTextType.Escapement0_Orientation0 || VerticalType == VerticalTextType.Escapement900_0rientation2700))
                     {
-                        nSumWidth += fc.GetCharHeight();
+                        nSumWidth = x - _charItems[desIndex + 1 - nCnt].X;
                         for (int i = desIndex + 1; i < _charItems.Count; i++)
                         {
                             _charItems[i].X += nSumWidth;
@@ -4179,13 +4179,13 @@ namespace MyGraphics
                         AddStyles(item.X, fc.GetCharHeight(), tf);
                     else
                         AddStyles(item.X, nCharWidth, tf);
-                    // In SetFontSize only Escapement900_0rientation2700 advances by character
-                    // height. Escapement0_Orientation0 advances by nCharWidth.
+                    // In SetFontSize Escapement0_Orientation0 and Escapement900_0rientation2700
+                    // advance by character height.
                     if (VerticalText && VerticalType == VerticalTextType.Escapement900_Orientation900)
                     {
                         x -= nCharWidth;
                     }
-                    else if (VerticalText && VerticalType == VerticalTextType.Escapement900_0rientation2700)
+                    else if (VerticalText && (VerticalType == VerticalTextType.Escapement0_Orientation0 || VerticalType == VerticalTextType.Escapement900_0rientation2700))
                     {
                         x += fc.GetCharHeight();
                     }
@@ -4230,7 +4230,7 @@ namespace MyGraphics
                     {
                         x -= nCharWidth;
                     }
-                    else if (VerticalText && VerticalType == VerticalTextType.Escapement900_0rientation2700)
+                    else if (VerticalText && (VerticalType == VerticalTextType.Escapement0_Orientation0 || VerticalType == VerticalTextType.Escapement900_0rientation2700))
                     {
                         x += fc.GetCharHeight();
                     }
@@ -4271,7 +4271,7 @@ namespace MyGraphics
                     {
                         x -= nCharWidth;
                     }
-                    else if (VerticalText && VerticalType == VerticalTextType.Escapement900_0rientation2700)
+                    else if (VerticalText && (VerticalType == VerticalTextType.Escapement0_Orientation0 || VerticalType == VerticalTextType.Escapement900_0rientation2700))
                     {
                         x += fc.GetCharHeight();
                     }
@@ -4947,9 +4947,10 @@ namespace MyGraphics
                 TextAPI.ABC abc = new TextAPI.ABC();
                 int nCharWidth = 0;
                 int x = _ptTopLeft.X;
-                // Superscript and subscript start from Y in every vertical type except
-                // Escapement0_Orientation0, and they always advance by nCharWidth.
-                if (VerticalText && VerticalType != VerticalTextType.Escapement0_Orientation0)
+                // Superscript starts from Y in the vertical types that run along Y.
+                // Escapement0_Orientation0 and Escapement900_0rientation2700 advance by
+                // character height.
+                if (VerticalText && VerticalType != VerticalTextType.Escapement0_Orientation0 && VerticalType != VerticalTextType.Escapement900_0rientation2700)
                 {
                     x = _ptTopLeft.Y;
                 }
@@ -4980,7 +4981,11 @@ namespace MyGraphics
                         _nDescent = Math.Max(_nDescent, fc.TEXTMETRIC.tmDescent);
                     }
                     AddStyles(item.X, nCharWidth, tf);
-                    if (VerticalText && VerticalType == VerticalTextType.Escapement900_Orientation900)
+                    if (VerticalText && (VerticalType == VerticalTextType.Escapement0_Orientation0 || VerticalType == VerticalTextType.Escapement900_0rientation2700))
+                    {
+                        x += fc.GetCharHeight();
+                    }
+                    else if (VerticalText && VerticalType == VerticalTextType.Escapement900_Orientation900)
                     {
                         x -= nCharWidth;                      
                     }
@@ -5014,7 +5019,11 @@ namespace MyGraphics
                         _nDescent = Math.Max(_nDescent, fc.TEXTMETRIC.tmDescent);
                     }
                     AddStyles(item.X, nCharWidth, tf);
-                    if (VerticalText && VerticalType == VerticalTextType.Escapement900_Orientation900)
+                    if (VerticalText && (VerticalType == VerticalTextType.Escapement0_Orientation0 || VerticalType == VerticalTextType.Escapement900_0rientation2700))
+                    {
+                        x += fc.GetCharHeight();
+                    }
+                    else if (VerticalText && VerticalType == VerticalTextType.Escapement900_Orientation900)
                     {
                         x -= nCharWidth;
                     }
@@ -5046,7 +5055,11 @@ namespace MyGraphics
                         _nDescent = Math.Max(_nDescent, fc.TEXTMETRIC.tmDescent);
                     }
                     AddStyles(item.X, nCharWidth, tf);
-                    if (VerticalText && VerticalType == VerticalTextType.Escapement900_Orientation900)
+                    if (VerticalText && (VerticalType == VerticalTextType.Escapement0_Orientation0 || VerticalType == VerticalTextType.Escapement900_0rientation2700))
+                    {
+                        x += fc.GetCharHeight();
+                    }
+                    else if (VerticalText && VerticalType == VerticalTextType.Escapement900_Orientation900)
                     {
                         x -= nCharWidth;
                     }
@@ -5700,8 +5713,6 @@ namespace MyGraphics
                     fc.SetFont(tf);
                     TextAPI.ABC abc = fc.GetCharAbcWidths(item.Data);
                     nCharWidth = (int)(abc.abcA + abc.abcB + abc.abcC);
-                    if (i > 0)
-                        x += fc.GetCharHeight();
                     if (!VerticalText)
                     {
                         item.X = _ptTopLeft.X + Width;
@@ -5714,7 +5725,7 @@ namespace MyGraphics
                         }
                         else if (VerticalType == VerticalTextType.Escapement0_Orientation0 || VerticalType == VerticalTextType.Escapement900_0rientation2700)
                         {
-                            item.X = _ptTopLeft.X + Width;
+                            item.X = _ptTopLeft.X + x;
                         }
                         else
                         {
@@ -5742,6 +5753,7 @@ namespace MyGraphics
                         AddStyles(item.X, fc.GetCharHeight(), tf);
                     else
                         AddStyles(item.X, nCharWidth, tf);
+                    x += fc.GetCharHeight();
                     fc = null;
                 }
             }
