@@ -134,6 +134,7 @@ namespace MyGraphics
                     if (destRt.Left == rt.Right)
                     {
                         destRt.X = rt.Left;
+                        destRt.Width += rt.Width;
                         destList[i] = destRt;
                         break;
                     }
@@ -145,7 +146,7 @@ namespace MyGraphics
                     }
                     else if (destRt.Right > rt.Left && destRt.IntersectsWith(rt))
                     {
-                        destRt.Width += rt.Width;
+                        destRt = Rectangle.Union(destRt, rt);
                         destList[i] = destRt;
                         break;
                     }
@@ -358,7 +359,7 @@ namespace MyGraphics
                 destRt = destList[i];
                 if (destRt.Left == rt.Left)
                 {
-                    destRt.X = rt.Right;
+                    destRt.X = rt.Left;
                     destRt.Width -= rt.Width;
                     destList[i] = destRt;
                     break;
@@ -529,8 +530,8 @@ namespace MyGraphics
                         break;
                     else if (destRt.IntersectsWith(rt))
                     {
-                        // With no break here, the loop goes on. Later spans that the new range
-                        // also overlaps are each united with it in turn.
+                        // The span is united with the range and joined to a next span it now
+                        // touches, and the loop then stops.
                         destRt = Rectangle.Union(destRt, rt);
                         if (i < destList.Count - 1)
                         {
@@ -542,6 +543,7 @@ namespace MyGraphics
                             }
                         }
                         destList[i] = destRt;
+                        break;
                     }
                     else if (i == 0 && rt.Right < destRt.Left)
                     {
@@ -751,7 +753,7 @@ namespace MyGraphics
 
         /// <summary>
         /// For a span cut by the clip, the left or right edge is drawn only where the span really
-        /// ends at the clip edge. A frame split across two clip areas therefore shows no edge at
+        /// ends inside the clip. A frame split across two clip areas therefore shows no edge at
         /// the cut. Top and bottom lines are limited to the clip.
         /// </summary>
         public void DrawRim(GDIDraw gd, int top, int height, int nPenWidth, Rectangle rtClip)
@@ -766,12 +768,12 @@ namespace MyGraphics
                 {
                     rt.Y = top;
                     rt.Height = height;
-                    if (rt.Left == rtClip.Left)
+                    if (rt.Left >= rtClip.Left)
                     {
                         gd.DrawLine(rt.Left, rt.Top, rt.Left, rt.Bottom);
                     }
                     gd.DrawLine(Math.Max(rt.Left, rtClip.Left), rt.Top, Math.Min(rt.Right, rtClip.Right), rt.Top);
-                    if (rt.Right == rtClip.Right)
+                    if (rt.Right <= rtClip.Right)
                     {
                         // Drawn one pixel inside Right and starting below the top line, so the
                         // right edge stays within the span and does not redraw the corner.
