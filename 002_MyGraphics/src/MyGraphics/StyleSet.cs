@@ -102,6 +102,7 @@ namespace MyGraphics
                 if (rtPos.Left == rt.Right)
                 {
                     rtPos.X = rt.Left;
+                    rtPos.Width += rt.Width;
                     destList[i] = rtPos;
                     return;
                 }
@@ -113,7 +114,7 @@ namespace MyGraphics
                 }
                 else if (rtPos.Right > rt.Left && rtPos.IntersectsWith(rt))
                 {
-                    rtPos.Width += rt.Width;
+                    rtPos = Rectangle.Union(rtPos, rt);
                     destList[i] = rtPos;
                     return;
                 }
@@ -301,7 +302,7 @@ namespace MyGraphics
                 rtPos = destList[i];
                 if (rtPos.Left == rt.Left)
                 {
-                    rtPos.X = rt.Right;
+                    rtPos.X = rt.Left;
                     rtPos.Width -= rt.Width;
                     destList[i] = rtPos;
                     return;
@@ -455,7 +456,7 @@ namespace MyGraphics
                 }
                 else if (rtPos.IntersectsWith(rt))
                 {
-                    // Does not return, so later spans are still checked against rt.
+                    // Returns only when no later span starts before rt.Right, so such spans are still checked against rt.
                     rtPos = Rectangle.Union(rtPos, rt);
                     if (i < destList.Count - 1)
                     {
@@ -467,6 +468,10 @@ namespace MyGraphics
                         }
                     }
                     destList[i] = rtPos;
+                    if (i == destList.Count - 1 || destList[i + 1].Left >= rt.Right)
+                    {
+                        return;
+                    }
                 }
                 else
                 {
@@ -664,7 +669,7 @@ namespace MyGraphics
         }
         /// <summary>
         /// Draws the four edges one at a time, so a span cut by the clip gets no side edge where it
-        /// is cut. A side edge is drawn only where the span's end lines up with the clip edge.
+        /// is cut. A side edge is drawn only where the span's end lies inside the clip.
         /// </summary>
         public void DrawRim(GDIDraw gd, int top, int height, int nPenWidth, Rectangle rtClip)
         {
@@ -680,12 +685,12 @@ namespace MyGraphics
                     // unchanged.
                     rt.Y = top;
                     rt.Height = height;
-                    if (rt.Left == rtClip.Left)
+                    if (rt.Left >= rtClip.Left)
                     {
                         gd.DrawLine(rt.Left, rt.Top, rt.Left, rt.Bottom);
                     }
                     gd.DrawLine(Math.Max(rt.Left, rtClip.Left), rt.Top, Math.Min(rt.Right, rtClip.Right), rt.Top);
-                    if (rt.Right == rtClip.Right)
+                    if (rt.Right <= rtClip.Right)
                     {
                         // The -1 keeps the right and bottom edges inside the span rather than one
                         // pixel past it.
