@@ -15,9 +15,10 @@ namespace MyGraphics
       // Its Dispose method might take a long time to complete.
       try
       {
-        // Runs on the finalizer thread, and other holders of the Font from BaseFont see it
-        // disposed. Any exception is written to the console so it never escapes the finalizer.
-        _font.Dispose();
+        // Runs on the finalizer thread. A Font handed out or taken in through BaseFont is left
+        // to its other holders. Any exception is written to the console so it never escapes the finalizer.
+        if (!_bShared)
+          _font.Dispose();
       }
       catch (Exception e)
       {
@@ -33,6 +34,11 @@ namespace MyGraphics
     /// 従来のFontクラスのインスタンス
     /// </summary>
     private System.Drawing.Font _font=null;
+    /// <summary>
+    /// BaseFontを通して外部と共有されたかどうか
+    /// </summary>
+    [NonSerialized]
+    private bool _bShared=false;
     /// <summary>
     /// 縦書きかどうか
     /// </summary>
@@ -121,6 +127,7 @@ namespace MyGraphics
     {
       get 
       {
+        this._bShared=true;
         return this._font;
       }
       set 
@@ -130,6 +137,7 @@ namespace MyGraphics
         if (this._font != value)
         {
           this._font=value;
+          this._bShared=true;
         }
       }
     }
@@ -467,9 +475,10 @@ namespace MyGraphics
     public TFont Copy()
     {
        
-      // The new TFont is built from this font's properties, so the charset is reset to 135, not
-      // copied. Private fields are written directly where no setter is used.
+      // The new TFont is built from this font's properties, and its Font is rebuilt so the charset
+      // and vertical flag are copied too. Private fields are written directly where no setter is used.
       TFont t=new TFont(this._font);
+      t._font=new Font(this._font.Name,this._font.Size,this._font.Style,this._font.Unit,this._font.GdiCharSet,this._font.GdiVerticalFont);
       t.FontColor=this._color;
       t.Rim=this._bRim;
       t.Shading=this._bShading;
