@@ -313,9 +313,12 @@ namespace MyGraphics
             /// name, style and script buffers sized by LF_FULLFACESIZE and LF_FACESIZE.
             /// </summary>
             public LOGFONT elfLogFont = new LOGFONT();
-            public byte[] elfFullName = new byte[TextAPI.LF_FULLFACESIZE];
-            public byte[] elfStyle = new byte[TextAPI.LF_FACESIZE];
-            public byte[] elfScript = new byte[TextAPI.LF_FACESIZE];
+            [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.ByValArray, SizeConst = TextAPI.LF_FULLFACESIZE * 2)]
+            public byte[] elfFullName = new byte[TextAPI.LF_FULLFACESIZE * 2];
+            [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.ByValArray, SizeConst = TextAPI.LF_FACESIZE * 2)]
+            public byte[] elfStyle = new byte[TextAPI.LF_FACESIZE * 2];
+            [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.ByValArray, SizeConst = TextAPI.LF_FACESIZE * 2)]
+            public byte[] elfScript = new byte[TextAPI.LF_FACESIZE * 2];
         }
 
         [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential)]
