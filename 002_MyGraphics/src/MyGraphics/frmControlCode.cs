@@ -837,8 +837,8 @@ namespace MyGraphics
 						break;
 				}
 			}
-			// Every case appends at least one character, so Length-1 is never negative here.
-			_tbxDest.Select(_tbxDest.Text.Length-1, 0);
+			// The caret is placed after the last appended character.
+			_tbxDest.Select(_tbxDest.Text.Length, 0);
 		}
 
 		private void frmControlCode_Closing(object sender, System.ComponentModel.CancelEventArgs e)
