@@ -66,6 +66,10 @@ namespace ElnoRa
                     this.Invalidate(_rtButtons[_nSelectedIndex]);
                 }
                 _nSelectedIndex = value;
+                if(_nSelectedIndex >= 0 && _nSelectedIndex <= 40)
+                {
+                    _selectedColor = _colors[_nSelectedIndex];
+                }
                 // Repaints everything, and both events fire even if the index is unchanged.
                 this.Invalidate();
                 if(SelectedColorChanged != null)
@@ -398,8 +402,8 @@ namespace ElnoRa
                     {
                         //新的按钮设为选中状态
                         _nSelectedIndex = i;
-                        // Unlike the SelectedIndex setter, this fires only SelectedColorChanged
-                        // and not SelectedIndexChanged.
+                        // Like the SelectedIndex setter, this fires both SelectedColorChanged
+                        // and SelectedIndexChanged.
                         _selectedColor = _colors[i];
                         this.Invalidate(_rtButtons[_nSelectedIndex]);
 
@@ -407,6 +411,10 @@ namespace ElnoRa
                         if(SelectedColorChanged != null)
                         {
                             SelectedColorChanged(this, new EventArgs());
+                        }
+                        if(SelectedIndexChanged != null)
+                        {
+                            SelectedIndexChanged(this, new EventArgs());
                         }
                     }
                     else
@@ -426,6 +434,10 @@ namespace ElnoRa
                             if(SelectedColorChanged != null)
                             {
                                 SelectedColorChanged(this, new EventArgs());
+                            }
+                            if(SelectedIndexChanged != null)
+                            {
+                                SelectedIndexChanged(this, new EventArgs());
                             }
                         }
                     }
