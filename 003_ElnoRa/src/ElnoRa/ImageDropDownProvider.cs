@@ -239,6 +239,7 @@ namespace ElnoRa
                     pt.Y = _szItemSize.Height * (i % _nItemsCountInGroup) + 5;
 
                     ImageItem item = new ImageItem((Bitmap)_imlImages.Images[i], pt, _szItemSize);
+                    item.ImageAlignment = _aliImageAlignment;
                     _items.Add(item);
                 }
                 #endregion
@@ -254,6 +255,7 @@ namespace ElnoRa
                     pt.Y = _szItemSize.Height * (i / _nItemsCountInGroup) + 5;
 
                     ImageItem item = new ImageItem((Bitmap)_imlImages.Images[i], pt, _szItemSize);
+                    item.ImageAlignment = _aliImageAlignment;
                     _items.Add(item);
                 }
                 #endregion	
