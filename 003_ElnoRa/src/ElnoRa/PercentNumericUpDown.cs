@@ -261,9 +261,9 @@ namespace ElnoRa
             {
                 try
                 {
-                    // Only whole numbers are accepted. Text such as "12.5" or "abc" throws here,
-                    // and so does a number beyond Int32. Any of these shows the warning.
-                    Int32 value = Convert.ToInt32(str);
+                    // Decimal numbers are accepted. Text such as "abc" throws here, and so does a
+                    // number beyond decimal. Any of these shows the warning.
+                    decimal value = Convert.ToDecimal(str);
 
                     if (value < Minimum || value > Maximum)
                         throw new Exception("数值过大或过小！");
