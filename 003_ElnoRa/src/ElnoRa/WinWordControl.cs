@@ -173,6 +173,7 @@ namespace ElnoRa
 			}
 			catch
 			{
+				throw;
 			}
 
 		}
