@@ -313,6 +313,8 @@ namespace TextGrid
 			{
 				c = (Cell)_aCells[i];
 				c.CellSize = size;
+				c.Position = new Point(1 + size.Width * ( i % _nColumnCount),
+					1 + size.Height * ( i / _nColumnCount ));
 			}
 		}
 
@@ -370,6 +372,10 @@ namespace TextGrid
 
 			int nLine = pt.Y / _szCellSize.Height;
 			int nRow = pt.X / _szCellSize.Width;
+			if (nRow >= _nColumnCount)
+			{
+			    return -1;
+			}
 
 
 			int nCell = nLine * _nColumnCount + nRow;
