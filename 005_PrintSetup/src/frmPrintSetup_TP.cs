@@ -403,6 +403,7 @@ namespace PrintSetup
             this.tbxRange.Text = "";
             this.tbxRange.Enabled = false;
             this.rdoAll.Checked = true;
+            this._ptTmp.PrintAll = true;
             this.tbxRange.LostFocus += new EventHandler(this.tbxRange_LostFocus);
             this.tbxRange.Enabled = false;
             this._ptTmp.OneByOne = false;
@@ -1183,6 +1184,7 @@ namespace PrintSetup
                 if (num == -1)
                 {
                     this.SetDevInfoAll(1);
+                    this.EnableAllItems(true);
                 }
                 else if (num == 0)
                 {
@@ -1225,6 +1227,10 @@ namespace PrintSetup
                     {
                         this.SetDevInfoAll(2);
                         this.FormatCurrentJob();
+                        // The timer keeps checking the job and re-enables the controls once the
+                        // printer is idle.
+                        this._nTimerID = 1;
+                        this.tmrMain.Enabled = true;
                     }
                     else
                     {
