@@ -912,6 +912,7 @@ namespace PrintSetup
                 if (nCheckRet == (int)USBFunRet.XPANEL_FUNC_ERROR)
                 {
                     SetDevInfoAll((int)SetPrinterInfo.OPEN_DEV_ERR);
+                    EnableAllItems(true);
                 }
                 else if (nCheckRet == (int)ePrinterStatus.STATUS_BUSY)
                 {
