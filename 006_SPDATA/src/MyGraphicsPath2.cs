@@ -156,15 +156,16 @@ namespace SPDATA
         {
             try
             {
-                FileStream fStream = new FileStream(strFileName, FileMode.OpenOrCreate);
-
-                BinaryFormatter obFormatter = new BinaryFormatter();
-                obFormatter.Binder = new PathDataBinder();
-                _pfOffset = (PointF)obFormatter.Deserialize(fStream);
-                _fillMode = (FillMode)obFormatter.Deserialize(fStream);
-                _pfPathPoints = (PointF[])obFormatter.Deserialize(fStream);
-                _btPathTypes = (byte[])obFormatter.Deserialize(fStream);
-                fStream.Close();
+                using (FileStream fStream = new FileStream(strFileName, FileMode.OpenOrCreate))
+                {
+                    BinaryFormatter obFormatter = new BinaryFormatter();
+                    obFormatter.Binder = new PathDataBinder();
+                    _pfOffset = (PointF)obFormatter.Deserialize(fStream);
+                    _fillMode = (FillMode)obFormatter.Deserialize(fStream);
+                    _pfPathPoints = (PointF[])obFormatter.Deserialize(fStream);
+                    _btPathTypes = (byte[])obFormatter.Deserialize(fStream);
+                    fStream.Close();
+                }
                 _gpGPath = new GraphicsPath(_pfPathPoints, _btPathTypes, _fillMode);
 
             }
