@@ -178,6 +178,9 @@ namespace SP_Editor
 
         private void InsertPage(int index)
         {
+            // The vertical distance between consecutive pages is taken from the first two pages,
+            // so at least two pages must already exist.
+            float offsetY = ((GPageItem)_pageItems[1]).Offset.Y - ((GPageItem)_pageItems[0]).Offset.Y;
             this._nMaxPageCnt++;
 
             #region 插入页前的准备工作
@@ -279,9 +282,6 @@ namespace SP_Editor
 
             #endregion
 
-            // The vertical distance between consecutive pages is taken from the first two pages,
-            // so at least two pages must already exist.
-            float offsetY = ((GPageItem)_pageItems[1]).Offset.Y - ((GPageItem)_pageItems[0]).Offset.Y;
             GPageItem curPageItem = (GPageItem)_pageItems[_nCurrentPage];
             GPageItem moveItem = null;
 
@@ -589,14 +589,14 @@ namespace SP_Editor
                         // Collects the digits of each serial-number range. With two ranges, each
                         // goes into its own slot keyed by the paragraph index, which assumes range
                         // n lies in paragraph n; otherwise all digits are joined in slot 0. Only
-                        // the last text item on the page survives in hanzi.
+                        // the current text is read.
                         GPageItem curPageItem = (GPageItem)_pageItems[_nCurrentPage];
                         int counts = curPageItem.GraphicsItems.Count;
                         string[] hanzi = null;
                         for (int i = 0; i < counts; i++)
                         {
                             GBase zitiItem = (GBase)curPageItem.GraphicsItems[i];
-                            if (zitiItem.ObjectID == ObjectIDs.GText)
+                            if (zitiItem.ObjectID == ObjectIDs.GText && ReferenceEquals(zitiItem, _curGText))
                             {
                                 GText curTextIterw = (GText)zitiItem;
                                 hanzi = new string[curTextIterw._lsSNRange.Count];
@@ -743,7 +743,7 @@ namespace SP_Editor
 
                                                         this._curGText._urSelectedRange.EndParagraphIndex = this._curGText._ciCurrent.ParagraphIndex;
                                                         this._curGText._urSelectedRange.EndRowIndex = this._curGText._ciCurrent.RowIndex;
-                                                        this._curGText._urSelectedRange.EndSubIndex = this._curGText._ciCurrent.SubIndex + 2;
+                                                        this._curGText._urSelectedRange.EndSubIndex = this._curGText._ciCurrent.SubIndex + 1 + System.Math.Abs(_curGText._lsSNRange[i].EndSubIndex - _curGText._lsSNRange[i].StartSubIndex);
                                                         this._curGText._urSelectedRange.StartSubIndex = this._curGText._ciCurrent.SubIndex - 1;
                                                         if (i == hanzi.Length - 1)
                                                         {
