@@ -52,13 +52,11 @@ namespace SP_Editor
                     {
                         GBase g = (GBase)g2.GraphicsItems[i];
 
-                        if (g.ObjectID == ObjectIDs.Text)
+                        if (g.ObjectID == ObjectIDs.Text && ReferenceEquals(g, _curGText))
                         {
                             GText t = (GText)g;
 
-                            // aa gets one slot per numbering range of this text item. It is
-                            // re-created for every text item on the page, so only the last text
-                            // item in GraphicsItems decides what is checked below.
+                            // aa gets one slot per numbering range of the current text.
                             aa = new string[t._lsSNRange.Count];
 
                             foreach (UpdateRange Range in t._lsSNRange)
