@@ -417,6 +417,7 @@ namespace MyGraphics
 			Graphics graphics = Graphics.FromHdc(dc);
 
 			bool bIsVisible = PointInRgn(rgn,point,graphics);
+			graphics.Dispose();
 			WndAPI.ReleaseDC(IntPtr.Zero,dc);
 
 			return bIsVisible;
