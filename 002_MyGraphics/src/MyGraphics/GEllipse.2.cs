@@ -896,8 +896,8 @@ namespace MyGraphics
             // With Shift, the result of the switch above is discarded and recomputed from rcOld,
             // with the opposite corner mirrored. For example, rect (0,0,10,10) with handle 1 and
             // offset (3,2) gives corners (3,2) and (7,8), so the position is (3,2) and the size is
-            // 4 by 6. For handles 5 to 8 no case matches, so the box is set back to rcOld.
-            if (key == Keys.ShiftKey)
+            // 4 by 6. Handles 5 to 8 keep the result of the switch.
+            if (key == Keys.ShiftKey && nHitTest >= 1 && nHitTest <= 4)
             {
                 PointF[] pt = new PointF[4];
                 pt[0].X = rcOld.Left; pt[0].Y = rcOld.Top;
