@@ -902,9 +902,8 @@ namespace MyGraphics
 			
 			// With Shift held the corner result above is replaced: the box is rebuilt from the
 			// original rectangle, with the opposite corner mirrored about the centre, so both
-			// sides move by the delta. Edge handles 5 to 8 give no vertices here and keep the
-			// unmirrored size.
-			if(key == Keys.ShiftKey)
+			// sides move by the delta. Edge handles 5 to 8 keep the unmirrored size.
+			if(key == Keys.ShiftKey && nHitTest >= 1 && nHitTest <= 4)
 			{
 				PointF[] vertex = new PointF[4];		//four points
 				vertex[0].X = rectf.Left;
