@@ -365,6 +365,9 @@ namespace MyGraphics
                 Point pt = _ptTopLeft;
                 ParagraphItem paragraph = new ParagraphItem(this, pt);
                 _paragraphItems.Add(paragraph);
+                _ciCurrent.ParagraphIndex = 0;
+                _ciCurrent.RowIndex = 0;
+                _ciCurrent.SubIndex = -1;
             }
             else
             {
@@ -411,7 +414,8 @@ namespace MyGraphics
                 if (temp.StartParagraphIndex >= 1 || temp.EndParagraphIndex >= 1)
                 {
                     _lsSNRange.RemoveAt(i);
-                    CleearSN(temp.EndParagraphIndex);
+                    if (temp.EndParagraphIndex < _paragraphItems.Count)
+                        CleearSN(temp.EndParagraphIndex);
                 }
                 else
                 {
@@ -685,7 +689,7 @@ namespace MyGraphics
                             _lsSNRange.RemoveAt(i);
                             CleearSN(ur.EndParagraphIndex);
                         }
-                        else
+                        else if (j == count - 1)
                         {
                             tlsSNRange.Add(_lsSNRange[i].Copy());
                         }
@@ -978,11 +982,11 @@ namespace MyGraphics
                             {
                                 if (curcount > 0)
                                 {
-                                    // n1 is (curcount + the original character at this place) /
-                                    // 10, cut to one digit. Only the last digit of the sum is
+                                    // n1 is (curcount + the original units character) / 10, cut
+                                    // to one digit. Only the last digit of the sum is
                                     // written: curcount 25 with '4' here gives n1 2, and the digit
                                     // becomes '6'.
-                                    int n1 = (curcount + Convert.ToInt32(arrayChar[arrayChar.Count - Num].ToString())) / 10;
+                                    int n1 = (curcount + Convert.ToInt32(arrayChar[arrayChar.Count - 1].ToString())) / 10;
                                     if (n1 >= 10)
                                     {
                                         n1 = n1 / 10;
@@ -1049,7 +1053,7 @@ namespace MyGraphics
                             {
                                 if (curcount >0)
                                 {
-                                    iTemp =iTemp+ curcount % 10+1;
+                                    iTemp =iTemp+ curcount % 10;
                                     if (iTemp >= 10)
                                     {
                                         ch.Data = iTemp.ToString()[1];
@@ -1071,7 +1075,7 @@ namespace MyGraphics
                             {
                                 if (curcount > 0)
                                 {
-                                    int n1 = (curcount + Convert.ToInt32(arrayChar[arrayChar.Count - Num].ToString())) / 10;
+                                    int n1 = (curcount + Convert.ToInt32(arrayChar[arrayChar.Count - 1].ToString())) / 10;
                                     if (n1 >= 10)
                                     {
                                         n1 = n1 / 10;
@@ -1097,13 +1101,16 @@ namespace MyGraphics
                     }
                     else if (Char.IsLetter(iCurChar) && (iCurChar < 0xFF))
                     {
-                        bMove = true;
                         char curChar = iCurChar;
                         if (curcount > 0)
                         {
                             // With curcount set, the letter advances by curcount in total, since
                             // one more is added below: 'C' with curcount 3 gives 'F'.
                             curChar = (char)(ch.Data+curcount-1);
+                        }
+                        if ((('A' <= curChar) && (curChar <= 'Z')) || (('a' <= curChar) && (curChar <= 'z')))
+                        {
+                            bMove = true;
                         }
                         if (('A' <= curChar) && (curChar <= 'Z'))
                         {
@@ -1148,10 +1155,10 @@ namespace MyGraphics
                         break;
                     }
                     iLength--;
-                    // After the leftmost place, if a digit or letter was seen, the walk restarts
-                    // from the right. Num keeps counting up, so the rules for Num 1 and 2 do not
-                    // run again.
-                    if (iLength <= 0 && bMove != false)
+                    // After the leftmost place, if a digit or letter was stepped and no curcount
+                    // is set, the walk restarts from the right. Num keeps counting up, so the
+                    // rules for Num 1 and 2 do not run again.
+                    if (iLength <= 0 && bMove != false && curcount <= 0)
                     {
                         iLength = (ur.EndSubIndex - ur.StartSubIndex);
                     }
