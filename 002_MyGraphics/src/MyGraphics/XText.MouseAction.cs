@@ -996,7 +996,12 @@ namespace MyGraphics
                             else
                             {
                                 Region rgnSelected = GetCharsRgn(_urSelectedRange);
-                                if (!PointInRgn(rgnSelected, new PointF(pt.X, pt.Y), _pnlParent.CreateGraphics()))
+                                bool bInRgn;
+                                using (Graphics g = _pnlParent.CreateGraphics())
+                                {
+                                    bInRgn = PointInRgn(rgnSelected, new PointF(pt.X, pt.Y), g);
+                                }
+                                if (!bInRgn)
                                 {
                                     _pnlParent.Cursor = _crsVertical;
                                     _tjCurrentJob = TextJobModes.SelectingChar;
@@ -1029,7 +1034,12 @@ namespace MyGraphics
                             else
                             {
                                 Region rgnSelected = GetCharsRgn(_urSelectedRange);
-                                if (!PointInRgn(rgnSelected, new PointF(pt.X, pt.Y), _pnlParent.CreateGraphics()))
+                                bool bInRgn;
+                                using (Graphics g = _pnlParent.CreateGraphics())
+                                {
+                                    bInRgn = PointInRgn(rgnSelected, new PointF(pt.X, pt.Y), g);
+                                }
+                                if (!bInRgn)
                                 {
                                     _pnlParent.Cursor = Cursors.IBeam;
                                     _tjCurrentJob = TextJobModes.SelectingChar;
@@ -1063,7 +1073,12 @@ namespace MyGraphics
                             else
                             {
                                 Region rgnSelected = GetCharsRgn(_urSelectedRange);
-                                if (!PointInRgn(rgnSelected, new PointF(pt.X, pt.Y), _pnlParent.CreateGraphics()))
+                                bool bInRgn;
+                                using (Graphics g = _pnlParent.CreateGraphics())
+                                {
+                                    bInRgn = PointInRgn(rgnSelected, new PointF(pt.X, pt.Y), g);
+                                }
+                                if (!bInRgn)
                                 {
                                     _pnlParent.Cursor = _crsVertical;
                                     _tjCurrentJob = TextJobModes.SelectingChar;
@@ -1096,7 +1111,12 @@ namespace MyGraphics
                         else
                         {
                             Region rgnSelected = GetCharsRgn(_urSelectedRange);
-                            if (!PointInRgn(rgnSelected, new PointF(pt.X, pt.Y),_pnlParent.CreateGraphics()))
+                            bool bInRgn;
+                            using (Graphics g = _pnlParent.CreateGraphics())
+                            {
+                                bInRgn = PointInRgn(rgnSelected, new PointF(pt.X, pt.Y), g);
+                            }
+                            if (!bInRgn)
                             {
                                 _pnlParent.Cursor = Cursors.IBeam;
                                 _tjCurrentJob = TextJobModes.SelectingChar;
