@@ -843,9 +843,8 @@ namespace MyGraphics
 						break;
 				}
 			}
-			// Moves the caret to the last character with no selection. This runs only after text
-			// was appended, so Length is at least 1 and the index is never negative.
-			_tbxDest.Select(_tbxDest.Text.Length - 1, 0);
+			// Moves the caret after the last appended character, with no selection.
+			_tbxDest.Select(_tbxDest.Text.Length, 0);
 		}
 
 		private void frmControlCode_Closing(object sender, System.ComponentModel.CancelEventArgs e)
