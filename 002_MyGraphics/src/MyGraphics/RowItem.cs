@@ -2342,7 +2342,7 @@ namespace MyGraphics
 						}
 					} else if (VerticalText && (VerticalType == VerticalTextType.Escapement0_Orientation0
                         || VerticalType == VerticalTextType.Escapement900_0rientation2700)) {
-						nMove += fc.GetCharHeight ();
+						nMove = x - _charItems[desIndex + 1 - nCnt].X;
 						for (int i = desIndex + 1; i < _charItems.Count; i++) {
 							_charItems[i].X += nMove;
 						}
@@ -3949,7 +3949,7 @@ namespace MyGraphics
 				ABC abc;
 				int ncx = 0;
 				int x = _ptTopLeft.X;
-				if (VerticalText && VerticalType != VerticalTextType.Escapement0_Orientation0) {
+				if (VerticalText && VerticalType != VerticalTextType.Escapement0_Orientation0 && VerticalType != VerticalTextType.Escapement900_0rientation2700) {
 					x = _ptTopLeft.Y;
 				}
 				int i = 0;
@@ -3977,6 +3977,8 @@ namespace MyGraphics
 					AddStyles (ci.X, ncx, tf);
 					if (VerticalText && VerticalType == VerticalTextType.Escapement0_Orientation0) {
 						x -= ncx;
+					} else if (VerticalText && VerticalType == VerticalTextType.Escapement900_0rientation2700) {
+						x += fc.GetCharHeight ();
 					} else {
 						x += ncx;
 					}
@@ -4005,6 +4007,8 @@ namespace MyGraphics
 					AddStyles (ci.X, ncx, tf);
 					if (VerticalText && VerticalType == VerticalTextType.Escapement0_Orientation0) {
 						x -= ncx;
+					} else if (VerticalText && VerticalType == VerticalTextType.Escapement900_0rientation2700) {
+						x += fc.GetCharHeight ();
 					} else {
 						x += ncx;
 					}
@@ -4030,6 +4034,8 @@ namespace MyGraphics
 					AddStyles (ci.X, ncx, tf);
 					if (VerticalText && VerticalType == VerticalTextType.Escapement0_Orientation0) {
 						x -= ncx;
+					} else if (VerticalText && VerticalType == VerticalTextType.Escapement900_0rientation2700) {
+						x += fc.GetCharHeight ();
 					} else {
 						x += ncx;
 					}
@@ -4612,14 +4618,12 @@ namespace MyGraphics
 					fc.SetFont (tf);
 					ABC abc = fc.GetCharAbcWidths (ci.Data);
 					int ncx = (int)(abc.abcA + (long)abc.abcB + abc.abcC);
-					if (i > 0)
-						nY += fc.GetCharHeight ();
 					if (!VerticalText) {
 						ci.X = _ptTopLeft.X + Width;
 					} else if (VerticalType == VerticalTextType.Escapement2700_Orientation2700 || VerticalType == VerticalTextType.Escapement2700_Orientation0) {
 						ci.X = _ptTopLeft.Y + Width;
 					} else if (VerticalType == VerticalTextType.Escapement0_Orientation0 || VerticalType == VerticalTextType.Escapement900_0rientation2700) {
-						ci.X = _ptTopLeft.X + Width;
+						ci.X = _ptTopLeft.X + nY;
 					} else {
 						ci.X = _ptTopLeft.Y - Width;
 					}
@@ -4644,6 +4648,7 @@ namespace MyGraphics
 					} else {
 						AddStyles (ci.X, ncx, tf);
 					}
+					nY += fc.GetCharHeight ();
 					fc = null;
 				}
 			}
