@@ -50,7 +50,7 @@ namespace SP_Editor {
               ptScrolled.X = (int)((float)ptScrolled.X / _fZoom + 0.5f);
               ptScrolled.Y = (int)((float)ptScrolled.Y / _fZoom + 0.5f);
             }
-            Graphics gViewG = pnlView.CreateGraphics();
+            using (Graphics gViewG = pnlView.CreateGraphics())
             switch (_job) {
               case CurrentJobs.None:
                 _bMouseMove = true;
@@ -369,6 +369,7 @@ namespace SP_Editor {
               Line.DrawPreview(g, _ptPre, ptNow, _fZoom);
             }
             _ptOrg = ptNow;
+            g.Dispose();
           }
           break;
       }
