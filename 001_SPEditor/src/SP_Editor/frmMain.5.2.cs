@@ -803,13 +803,12 @@ namespace SP_Editor
 
             for (int j = 0; j < dr.Cells.Count; j++)
             {
-                // Value.ToString throws on a null cell value, so cells are expected to be
-                // non-null.
-                sArr[j] = dr.Cells[j].Value.ToString();
+                // A null cell value, like DBNull, converts to an empty string.
+                sArr[j] = Convert.ToString(dr.Cells[j].Value);
             }
             for (int j = 0; j < dr.Cells.Count; j++)
             {
-                sArr2[j] = dgvData.Columns[j].Name + "：" + dr.Cells[j].Value.ToString();
+                sArr2[j] = dgvData.Columns[j].Name + "：" + Convert.ToString(dr.Cells[j].Value);
             }
 
             Region rgn = new Region();
