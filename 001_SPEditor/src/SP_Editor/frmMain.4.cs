@@ -369,7 +369,7 @@ namespace SP_Editor
                             _rgn.Union(RectToClient(gItem.GetBound()));
                         }
                     }
-                    pnlView.Invalidate(RegionToClient(_rgn));
+                    pnlView.Invalidate(_rgn);
                     RefreshPreview(_nCurrentPage);
                 }
             }
