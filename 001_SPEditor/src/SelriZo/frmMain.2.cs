@@ -253,7 +253,7 @@ namespace SP_Editor
 
                     // Unlike the horizontal handler, a positive nPos here also scrolls the panel
                     // itself.
-                    this.pnlView.AutoScrollPosition = new System.Drawing.Point(0, startPoint.Y);
+                    this.pnlView.AutoScrollPosition = new System.Drawing.Point(Math.Abs(pnlView.AutoScrollPosition.X), Math.Abs(startPoint.Y));
 
 
                     startPoint.Y = Math.Abs(startPoint.Y);
