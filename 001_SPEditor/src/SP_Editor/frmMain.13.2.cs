@@ -551,6 +551,7 @@ namespace SP_Editor
         {
             // The checks run in order and only the first failure is reported. They run even while
             // _bInitializing is set.
+            int nParsed;
             if (tbfirst.Text.Trim() == "" || tbend.Text.Trim() == "")
             {
                 if (Language == LanguageDef.LAN_CHS)
@@ -562,7 +563,7 @@ namespace SP_Editor
                     MessageBox.Show(this, "Please input Start and End first", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
-            else if (IsFloat(tbfirst.Text.Trim()) == false || IsFloat(tbend.Text.Trim()) == false)
+            else if (IsFloat(tbfirst.Text.Trim()) == false || IsFloat(tbend.Text.Trim()) == false || !int.TryParse(tbfirst.Text.Trim(), out nParsed) || !int.TryParse(tbend.Text.Trim(), out nParsed))
             {
                 if (Language == LanguageDef.LAN_CHS)
                 {
