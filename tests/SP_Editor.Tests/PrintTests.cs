@@ -72,6 +72,28 @@ namespace SP_Editor.Tests
 		}
 
 		[Fact]
+		public void PrintSetupDialogPrintsAllAfterARangePrint()
+		{
+			// Settings kept from a range print; the dialog opens on "all", and OK takes every page.
+			PTDatas pt = new PTDatas();
+			pt.PrintAll = false;
+			using (frmPrintSetup_TP frm = new frmPrintSetup_TP())
+			{
+				frm.Language = LanguageDef.English;
+				frm.DevList = Devices();
+				frm.PageSetup = Setup12mm();
+				frm.PrintSetup = pt;
+				frm.CurrentPage = 0;
+				frm.PageCount = 3;
+				frm.Show();
+				Assert.Empty(FrmMainDriver.Run(() => ((Button)Find(frm, "btnOK")).PerformClick()));
+
+				Assert.Equal(DialogResult.OK, frm.DialogResult);
+				Assert.Equal(new object[] { 0, 1, 2 }, frm.PrintSetup.PageIndexs.ToArray());
+			}
+		}
+
+		[Fact]
 		public void PrintSetupCloneIsIndependent()
 		{
 			PTDatas pt = new PTDatas();
