@@ -66,6 +66,20 @@ namespace SP_Editor.Tests
 		}
 
 		[Fact]
+		public void SymbologyChangeKeepsSerialDataAndCodabarPair()
+		{
+			// A barcode with a serial number, as frmMain inserts it, then switched to Codabar.
+			MyGraphics.BarCode barcode = new MyGraphics.BarCode();
+			barcode.HasSN = true;
+			barcode.StartStopPair = CodabarStartStopPair.BN;
+			barcode.CodeData = "12#001#";
+			barcode.Symbology = BarCodeSymbology.Codabar;
+			Assert.Equal("12#001#", barcode.CodeData);
+			Assert.True(barcode.PrepareDatas());
+			Assert.Equal("B12001B", barcode.DisplayText);
+		}
+
+		[Fact]
 		public void Pdf417RowsGrowToHoldTheData()
 		{
 			PDF417Generator gen = new PDF417Generator();
