@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
@@ -71,6 +72,9 @@ namespace SP_Editor.Tests
 			rect.EndSize(10, 20, 3, Keys.None);
 			Assert.Equal(new SizeF(70, 50), rect.Size);
 			Assert.Equal(new PointF(115, 25), rect.Position);
+			// With Shift held, the bottom edge handle still resizes it.
+			rect.EndSize(0, 10, 7, Keys.ShiftKey);
+			Assert.Equal(new SizeF(70, 60), rect.Size);
 		}
 
 		[Fact]
@@ -82,6 +86,15 @@ namespace SP_Editor.Tests
 			image.Location = new PointF(10, 5);
 			image.Size = new SizeF(30, 20);
 			page.GraphicsItems.Add(image);
+			// A free line in a compound (two-band) line style.
+			GraphicsPath gpFree = new GraphicsPath();
+			gpFree.AddLine(10, 60, 50, 80);
+			GFreeLine free = new GFreeLine(gpFree);
+			LineProperties lp = free.LineProperty;
+			lp._nCompoundArrayIndex = 1;
+			lp._fWidth = 4;
+			free.LineProperty = lp;
+			page.GraphicsItems.Add(free);
 			BarCode barcode = (BarCode)page.GraphicsItems[3];
 			ArrayList pages = new ArrayList();
 			pages.Add(page);
@@ -99,7 +112,7 @@ namespace SP_Editor.Tests
 			GPageItem copy = (GPageItem)loaded[0];
 			copy.OnReload();
 
-			Assert.Equal(5, copy.GraphicsItems.Count);
+			Assert.Equal(6, copy.GraphicsItems.Count);
 			Assert.Equal(new PointF(100, 20), ((GRectangle)copy.GraphicsItems[0]).Position);
 			Assert.Equal(new SizeF(40, 40), ((GEllipse)copy.GraphicsItems[1]).Size);
 			Assert.Equal(new Point(360, 50), ((Line)copy.GraphicsItems[2]).SecondPoint);
@@ -112,6 +125,9 @@ namespace SP_Editor.Tests
 			Assert.Equal(ObjectIDs.Image, imageCopy.ObjectID);
 			Assert.Equal(new Size(3, 2), imageCopy.Image.Size);
 			Assert.Equal(new RectangleF(10, 5, 30, 20), new RectangleF(imageCopy.Location, imageCopy.Size));
+			using (Bitmap bmp = new Bitmap(100, 100))
+			using (Graphics g = Graphics.FromImage(bmp))
+				((GBase)copy.GraphicsItems[5]).Draw(new Rectangle(0, 0, 100, 100), g);
 		}
 	}
 }
