@@ -213,6 +213,57 @@ namespace SP_Editor.Tests
 		}
 
 		[Fact]
+		public void SerialNumberOverALetterOutsideAToZIsLeftAndEnds()
+		{
+			GText gt = Make(300, 1);
+			Type(gt, "N\u00e9");
+			Drag(gt, 1, 2);
+			gt.SetSN();
+			Assert.True(System.Threading.Tasks.Task.Run(() => gt.IncreaseSN()).Wait(5000));
+			Assert.Equal("N\u00e9", Text(gt));
+		}
+
+		[Fact]
+		public void DoubleLineTurnsSingleWithTheCaretOrASerialInTheSecondLine()
+		{
+			GText gt = Make(300, 2);
+			gt.EndEdit();
+			gt.BeginEdit(1, 0);
+			gt.ChangeToSingleLine(new TFont("Arial", 10));
+			Type(gt, "A");
+			Assert.Equal("A", Text(gt));
+
+			gt = Make(300, 2);
+			Type(gt, "AB");
+			gt.EndEdit();
+			gt.BeginEdit(1, 0);
+			Type(gt, "12");
+			gt._urSelectedRange.StartIndex = new CharIndex(1, 0, -1);
+			gt._urSelectedRange.EndIndex = new CharIndex(1, 0, 1);
+			gt.SetSN();
+			Assert.True(gt.HasSN);
+			gt.ChangeToSingleLine(new TFont("Arial", 10));
+			Assert.Equal(1, gt.RowCount);
+			Assert.False(gt.HasSN);
+		}
+
+		[Fact]
+		public void PastedLineBreaksOpenRowsAndParagraphsOnce()
+		{
+			GText gt = Make(300, 1);
+			Type(gt, "AB");
+			gt.OnCmdKeyDown((uint)Keys.Home, 1, 0);
+			gt.OnCmdKeyDown((uint)Keys.Right, 1, 0);
+			gt.PasteString("x\r\ry", false);
+			Assert.Equal("Ax\r\ryB", Text(gt));
+
+			gt = Make(300, 1);
+			gt.PasteString("a\nb\rc", false);
+			Assert.Equal("a", Text(gt));
+			Assert.Equal("b\rc", Text(gt, 1));
+		}
+
+		[Fact]
 		public void TextWiderThanThePageIsTruncated()
 		{
 			GText gt = Make(300, 1);
