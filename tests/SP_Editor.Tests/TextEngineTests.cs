@@ -136,6 +136,27 @@ namespace SP_Editor.Tests
 		}
 
 		[Fact]
+		public void PasteRefusedOverASelectionCanBeUndone()
+		{
+			GText gt = Make(300, 1);
+			Type(gt, "ABCDE");
+			gt.Language = LanguageDef.English;
+			gt.PageValidSize = new SizeF(gt.Width + 1, 60);
+			Drag(gt, 1, 3);
+			ArrayList alChars = new ArrayList();
+			ArrayList alFonts = new ArrayList();
+			foreach (char c in "XXXXXXXX")
+			{
+				alChars.Add(new CharItem(c, 0));
+				alFonts.Add(new TFont("Arial", 10));
+			}
+			Assert.Throws<Exception>(() => gt.OnChar(0x16, alChars, alFonts));
+			Assert.Equal("ADE", Text(gt));
+			Assert.Empty(FrmMainDriver.Run(() => gt.Undo()));
+			Assert.Equal("ABCDE", Text(gt));
+		}
+
+		[Fact]
 		public void TypingOverASelectionAcrossTheTwoLinesJoinsThem()
 		{
 			GText gt = Make(300, 2);
