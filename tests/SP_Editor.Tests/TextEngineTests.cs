@@ -218,6 +218,19 @@ namespace SP_Editor.Tests
 		}
 
 		[Fact]
+		public void RealignedVerticalRowAdvancesByCharacterHeight()
+		{
+			GText gt = Make(300, 1);
+			Type(gt, "ABC");
+			gt.SetDirection(true, VerticalTextType.Escapement900_0rientation2700);
+			int nStep = Row(gt).charItems[1].X - Row(gt).charItems[0].X;
+			gt.paragraphitem[0].RealignAllText();
+			Assert.True(nStep > 0);
+			Assert.Equal(nStep, Row(gt).charItems[1].X - Row(gt).charItems[0].X);
+			Assert.Equal(2 * nStep, Row(gt).charItems[2].X - Row(gt).charItems[0].X);
+		}
+
+		[Fact]
 		public void SerialNumberCountsUpWithCarry()
 		{
 			GText gt = Make(300, 1);
