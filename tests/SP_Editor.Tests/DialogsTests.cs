@@ -239,5 +239,34 @@ namespace SP_Editor.Tests
 				File.Delete(path);
 			}
 		}
+
+		[Fact]
+		public void ExportWritesOneRecordPerSegmentFromItsTextWithContent()
+		{
+			string path = Path.Combine(Path.GetTempPath(), "sp_export_" + Guid.NewGuid().ToString("N") + ".tpf");
+			frmMain main = NewMain();
+			try
+			{
+				// Segment 0 holds two texts "A"; segment 1 an "A" and then an empty text.
+				GText a = NewText(main, "A");
+				Page(main, 0).GraphicsItems.Add(a.Copy());
+				Call(main, "SetCurrentPage", 1);
+				NewText(main, "");
+				Page(main, 1).GraphicsItems.Insert(0, a.Copy());
+
+				Assert.Empty(Run(main, "mniFileExport_Click",
+					f => Ctl<Button>(f, "btnOK").PerformClick(),
+					PickFile(path)));
+
+				byte[] file = File.ReadAllBytes(path);
+				Assert.Equal(2, file[32 + 4]);
+				Assert.Equal(new byte[] { (byte)'A', 0x0A, (byte)'A', 0x0A, 0 }, file.Skip(58).ToArray());
+			}
+			finally
+			{
+				main.Dispose();
+				File.Delete(path);
+			}
+		}
 	}
 }
