@@ -52,6 +52,18 @@ namespace SP_Editor.Tests
 				Assert.Equal("AA", PageText(main, 0));
 				Click(main, "mniEditPaste_Click");
 				Assert.Equal("ABA", PageText(main, 0));
+				// One paste, one undo step.
+				Click(main, "mniEditUndo_Click");
+				Assert.Equal("AA", PageText(main, 0));
+
+				// The text as an object is pasted onto the current segment.
+				Click(main, "mniEditSelectAll_Click");
+				Click(main, "mniEditCopy_Click");
+				Call(main, "SetCurrentPage", 2);
+				Click(main, "mniEditPaste_Click");
+				GText pasted = Page(main, 2).GraphicsItems.OfType<GText>().Single();
+				Assert.Equal("AA", pasted.paragraphitem[0].ToString());
+				Assert.True(Page(main, 2).PageValidRect.Contains(pasted.GetBound()));
 			}
 			finally
 			{
