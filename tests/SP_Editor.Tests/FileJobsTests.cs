@@ -58,6 +58,29 @@ namespace SP_Editor.Tests
 		}
 
 		[Fact]
+		public void SaveOverALongerDocumentLeavesNoOldBytes()
+		{
+			string path = Tmp(".tps");
+			frmMain main = NewMain();
+			try
+			{
+				Type(main, "ABC");
+				Assert.Empty(Run(main, "mniFileSaveAs_Click", PickFile(path)));
+				Click(main, "mniEditUndo_Click");
+				Click(main, "mniEditUndo_Click");
+				Assert.Equal("A", PageText(main, 0));
+				long nLong = new FileInfo(path).Length;
+				Assert.Empty(Run(main, "mniFileSave_Click"));
+				Assert.True(new FileInfo(path).Length < nLong);
+			}
+			finally
+			{
+				main.Dispose();
+				File.Delete(path);
+			}
+		}
+
+		[Fact]
 		public void NewKeepsTheDefaultFace()
 		{
 			frmMain main = NewMain();
