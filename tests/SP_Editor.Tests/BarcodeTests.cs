@@ -80,6 +80,17 @@ namespace SP_Editor.Tests
 		}
 
 		[Fact]
+		public void Pdf417SettingsSurviveAReload()
+		{
+			// An opened document's barcode rebuilds its generator in OnReload.
+			MyGraphics.BarCode barcode = new MyGraphics.BarCode();
+			barcode.Symbology = BarCodeSymbology.PDF417;
+			barcode.Columns = 5;
+			barcode.OnReload();
+			Assert.Equal(5, barcode.Columns);
+		}
+
+		[Fact]
 		public void Pdf417RowsGrowToHoldTheData()
 		{
 			PDF417Generator gen = new PDF417Generator();
