@@ -18,7 +18,7 @@ namespace MyGraphics
 		NarrowVeins,
 		WideVeins,
 		SpecailVeins,
-		// Frame kinds frmMain.4.cs tests for (frames that fit themselves); no frame is made with them.
+		// Frame kinds frmMain.MouseDown.cs tests for (frames that fit themselves); no frame is made with them.
 		AUTOZOOM,
 		AUTOFITCOMPLETE
 	}

@@ -3,7 +3,7 @@ namespace SP_Editor
     partial class frmMain
     {
         /// <summary>
-        /// The designer's fields for the controls that InitializeComponent (frmMain.18.2.cs) creates.
+        /// The designer's fields for the controls that InitializeComponent (frmMain.Designer.cs) creates.
         /// </summary>
         private System.ComponentModel.IContainer components = null;
 
