@@ -365,19 +365,15 @@ namespace SP_Editor
 											if (gtext2.isDline)
 											{
 												gtext2.IsMoveSit = true;
-												int[] doublelineOffsetWidth = gtext2.doublelineOffsetWidth;
-												int num = 0;
 												PointF lineOffset = ppitem.Offset;
 												// Each of the two lines is centred on its own.
 												// Position.X cancels out, leaving offset X +
 												// AppendWidth + (page width - line width) / 2 + 0.5
 												// - line start X. Example: 0 + 0 + (100 - 60) / 2 +
 												// 0.5 - 5 = 15.5, which becomes 15.
-												doublelineOffsetWidth[num] = (int)((float)lineOffset.X + ppitem.AppendWidth + (ppitem.PageSize.Width - (float)gtext2.paragraphitem[0].Width) / 2f + 0.5f - gtext2.Position.X - (gtext2.paragraphitem[0].Location.X - gtext2.Position.X));
-												int[] doublelineOffsetWidth2 = gtext2.doublelineOffsetWidth;
-												int num2 = 1;
+												gtext2.doublelineOffsetWidth[0] = (int)((float)lineOffset.X + ppitem.AppendWidth + (ppitem.PageSize.Width - (float)gtext2.paragraphitem[0].Width) / 2f + 0.5f - gtext2.Position.X - (gtext2.paragraphitem[0].Location.X - gtext2.Position.X));
 												lineOffset = ppitem.Offset;
-												doublelineOffsetWidth2[num2] = (int)((float)lineOffset.X + ppitem.AppendWidth + (ppitem.PageSize.Width - (float)gtext2.paragraphitem[1].Width) / 2f + 0.5f - gtext2.Position.X - (gtext2.paragraphitem[1].Location.X - gtext2.Position.X));
+												gtext2.doublelineOffsetWidth[1] = (int)((float)lineOffset.X + ppitem.AppendWidth + (ppitem.PageSize.Width - (float)gtext2.paragraphitem[1].Width) / 2f + 0.5f - gtext2.Position.X - (gtext2.paragraphitem[1].Location.X - gtext2.Position.X));
 											}
 											PointF offset2 = ppitem.Offset;
 											// Unlike y, this has no + 0.5, so a fractional shift
@@ -482,14 +478,10 @@ namespace SP_Editor
 										if (gtext3.isDline)
 										{
 											gtext3.IsMoveSit = true;
-											int[] doublelineOffsetWidth3 = gtext3.doublelineOffsetWidth;
-											int num3 = 0;
 											PointF lineOffset3 = ppitem2.Offset;
-											doublelineOffsetWidth3[num3] = (int)((float)lineOffset3.X + ppitem2.AppendWidth + (ppitem2.PageSize.Width - (float)gtext3.paragraphitem[0].Width) / 2f + 0.5f - gtext3.Position.X - (gtext3.paragraphitem[0].Location.X - gtext3.Position.X));
-											int[] doublelineOffsetWidth4 = gtext3.doublelineOffsetWidth;
-											int num4 = 1;
+											gtext3.doublelineOffsetWidth[0] = (int)((float)lineOffset3.X + ppitem2.AppendWidth + (ppitem2.PageSize.Width - (float)gtext3.paragraphitem[0].Width) / 2f + 0.5f - gtext3.Position.X - (gtext3.paragraphitem[0].Location.X - gtext3.Position.X));
 											lineOffset3 = ppitem2.Offset;
-											doublelineOffsetWidth4[num4] = (int)((float)lineOffset3.X + ppitem2.AppendWidth + (ppitem2.PageSize.Width - (float)gtext3.paragraphitem[1].Width) / 2f + 0.5f - gtext3.Position.X - (gtext3.paragraphitem[1].Location.X - gtext3.Position.X));
+											gtext3.doublelineOffsetWidth[1] = (int)((float)lineOffset3.X + ppitem2.AppendWidth + (ppitem2.PageSize.Width - (float)gtext3.paragraphitem[1].Width) / 2f + 0.5f - gtext3.Position.X - (gtext3.paragraphitem[1].Location.X - gtext3.Position.X));
 										}
 										PointF offset3 = ppitem2.Offset;
 										int dx3 = (int)((float)offset3.X + ppitem2.AppendWidth + (ppitem2.PageSize.Width - (float)gtext3.Width) / 2f - gtext3.Position.X);
@@ -548,14 +540,10 @@ namespace SP_Editor
 									if (gtext4.isDline)
 									{
 										gtext4.IsMoveSit = true;
-										int[] doublelineOffsetWidth5 = gtext4.doublelineOffsetWidth;
-										int num5 = 0;
 										PointF lineOffset4 = ppitem3.Offset;
-										doublelineOffsetWidth5[num5] = (int)((float)lineOffset4.X + ppitem3.AppendWidth + (ppitem3.PageSize.Width - (float)gtext4.paragraphitem[0].Width) / 2f + 0.5f - gtext4.Position.X - (gtext4.paragraphitem[0].Location.X - gtext4.Position.X));
-										int[] doublelineOffsetWidth6 = gtext4.doublelineOffsetWidth;
-										int num6 = 1;
+										gtext4.doublelineOffsetWidth[0] = (int)((float)lineOffset4.X + ppitem3.AppendWidth + (ppitem3.PageSize.Width - (float)gtext4.paragraphitem[0].Width) / 2f + 0.5f - gtext4.Position.X - (gtext4.paragraphitem[0].Location.X - gtext4.Position.X));
 										lineOffset4 = ppitem3.Offset;
-										doublelineOffsetWidth6[num6] = (int)((float)lineOffset4.X + ppitem3.AppendWidth + (ppitem3.PageSize.Width - (float)gtext4.paragraphitem[1].Width) / 2f + 0.5f - gtext4.Position.X - (gtext4.paragraphitem[1].Location.X - gtext4.Position.X));
+										gtext4.doublelineOffsetWidth[1] = (int)((float)lineOffset4.X + ppitem3.AppendWidth + (ppitem3.PageSize.Width - (float)gtext4.paragraphitem[1].Width) / 2f + 0.5f - gtext4.Position.X - (gtext4.paragraphitem[1].Location.X - gtext4.Position.X));
 									}
 									PointF offset4 = ppitem3.Offset;
 									int dx5 = (int)((float)offset4.X + ppitem3.AppendWidth + (ppitem3.PageSize.Width - (float)gtext4.Width) / 2f - gtext4.Position.X);
