@@ -145,79 +145,79 @@ namespace SP_Editor
 							{
 								GPageItem	curPage=(GPageItem)_pageItems[iHit];
 								ArrayList	objects	= curPage.GraphicsItems;
-								GBase object1=((GBase)_selectedItems[0]).Copy();
-								if (object1.ObjectID==ObjectIDs.Image)
+								GBase movedItem=((GBase)_selectedItems[0]).Copy();
+								if (movedItem.ObjectID==ObjectIDs.Image)
 								{
-									((GImage)object1).Size = new SizeF(((GImage)object1).Size.Width,((GImage)object1).Size.Height);
-									((GImage)object1).Location=curPage.PageValidRect.Location;
-									((GImage)object1).IsSelected=false;
-									((GImage)object1).Zoom(_fZoom);
-									this.pnlView.Invalidate(RegionToClient(((GImage)object1).GetRgn()));
+									((GImage)movedItem).Size = new SizeF(((GImage)movedItem).Size.Width,((GImage)movedItem).Size.Height);
+									((GImage)movedItem).Location=curPage.PageValidRect.Location;
+									((GImage)movedItem).IsSelected=false;
+									((GImage)movedItem).Zoom(_fZoom);
+									this.pnlView.Invalidate(RegionToClient(((GImage)movedItem).GetRgn()));
 								}
-								else if(object1.ObjectID==ObjectIDs.Signs)
+								else if(movedItem.ObjectID==ObjectIDs.Signs)
 								{
-									((GSigns)object1).Size=new SizeF(((GSigns)object1).Size.Width,((GSigns)object1).Size.Height);
-									((GSigns)object1).Location=curPage.PageValidRect.Location;
-									((GSigns)object1).IsSelected=false;
-									((GSigns)object1).Zoom(_fZoom);
-									this.pnlView.Invalidate(RegionToClient(((GSigns)object1).GetRgn()));
+									((GSigns)movedItem).Size=new SizeF(((GSigns)movedItem).Size.Width,((GSigns)movedItem).Size.Height);
+									((GSigns)movedItem).Location=curPage.PageValidRect.Location;
+									((GSigns)movedItem).IsSelected=false;
+									((GSigns)movedItem).Zoom(_fZoom);
+									this.pnlView.Invalidate(RegionToClient(((GSigns)movedItem).GetRgn()));
 								}
 								
-								if( object1.ObjectID == ObjectIDs.Text )
+								if( movedItem.ObjectID == ObjectIDs.Text )
 								{
-									((GText)object1).Parent=pnlView;
+									((GText)movedItem).Parent=pnlView;
 								}
-								else if(object1.ObjectID == ObjectIDs.PageFrame)
+								else if(movedItem.ObjectID == ObjectIDs.PageFrame)
 								{
-									((PageFrame)object1).Position=new PointF(((PageFrame)object1).Position.X,curPage.PageValidRect.Location.Y);
-									((PageFrame)object1).IsSelected=false;
-									((PageFrame)object1).Zoom(_fZoom);
-									this.pnlView.Invalidate(RegionToClient(((PageFrame)object1).GetRgn()));
+									((PageFrame)movedItem).Position=new PointF(((PageFrame)movedItem).Position.X,curPage.PageValidRect.Location.Y);
+									((PageFrame)movedItem).IsSelected=false;
+									((PageFrame)movedItem).Zoom(_fZoom);
+									this.pnlView.Invalidate(RegionToClient(((PageFrame)movedItem).GetRgn()));
 								}
-								else if(object1.ObjectID==ObjectIDs.Barbolas)
+								else if(movedItem.ObjectID==ObjectIDs.Barbolas)
 								{
-									((GBarbolas)object1).Location=curPage.PageValidRect.Location;
-									((GBarbolas)object1).IsSelected=false;
-									((GBarbolas)object1).Zoom(_fZoom);
-									this.pnlView.Invalidate(RegionToClient(((GBarbolas)object1).GetRgn()));
+									((GBarbolas)movedItem).Location=curPage.PageValidRect.Location;
+									((GBarbolas)movedItem).IsSelected=false;
+									((GBarbolas)movedItem).Zoom(_fZoom);
+									this.pnlView.Invalidate(RegionToClient(((GBarbolas)movedItem).GetRgn()));
 								}
-								else if(object1.ObjectID==ObjectIDs.Ellipse)
+								else if(movedItem.ObjectID==ObjectIDs.Ellipse)
 								{
-									((GEllipse)object1).Position=curPage.PageValidRect.Location;
-									((GEllipse)object1).IsSelected=false;
-									((GEllipse)object1).Zoom(_fZoom);
-									this.pnlView.Invalidate(RegionToClient(((GEllipse)object1).GetRgn()));
+									((GEllipse)movedItem).Position=curPage.PageValidRect.Location;
+									((GEllipse)movedItem).IsSelected=false;
+									((GEllipse)movedItem).Zoom(_fZoom);
+									this.pnlView.Invalidate(RegionToClient(((GEllipse)movedItem).GetRgn()));
 								}
-								else if(object1.ObjectID==ObjectIDs.FreeLine)
+								else if(movedItem.ObjectID==ObjectIDs.FreeLine)
 								{
-									((GFreeLine)object1).Location=curPage.PageValidRect.Location;
-									((GFreeLine)object1).IsSelected=false;
-									((GFreeLine)object1).Zoom(_fZoom);
-									this.pnlView.Invalidate(RegionToClient(((GFreeLine)object1).GetRgn()));
+									((GFreeLine)movedItem).Location=curPage.PageValidRect.Location;
+									((GFreeLine)movedItem).IsSelected=false;
+									((GFreeLine)movedItem).Zoom(_fZoom);
+									this.pnlView.Invalidate(RegionToClient(((GFreeLine)movedItem).GetRgn()));
 								}
-								else if(object1.ObjectID==ObjectIDs.Rectangle)
+								else if(movedItem.ObjectID==ObjectIDs.Rectangle)
 								{
-									((GRectangle)object1).Position=curPage.PageValidRect.Location;
-									((GRectangle)object1).IsSelected=false;
-									((GRectangle)object1).Zoom(_fZoom);
-									this.pnlView.Invalidate(RegionToClient(((GRectangle)object1).GetRgn()));
+									((GRectangle)movedItem).Position=curPage.PageValidRect.Location;
+									((GRectangle)movedItem).IsSelected=false;
+									((GRectangle)movedItem).Zoom(_fZoom);
+									this.pnlView.Invalidate(RegionToClient(((GRectangle)movedItem).GetRgn()));
 								}
-								else if(object1.ObjectID==ObjectIDs.Line)
+								else if(movedItem.ObjectID==ObjectIDs.Line)
 								{
-									((Line)object1).FirstPoint = new Point(((Line)object1).FirstPoint.X,(int)(curPage.PageValidRect.Location.Y+(((Line)object1).FirstPoint.Y - ((GPageItem)this._pageItems[_nCurrentPage]).PageValidRect.Location.Y)));
-									((Line)object1).SecondPoint = new Point(((Line)object1).SecondPoint.X,(int)(curPage.PageValidRect.Location.Y+(((Line)object1).SecondPoint.Y - ((GPageItem)this._pageItems[_nCurrentPage]).PageValidRect.Location.Y)));
-									((GBase)object1).IsSelected=false;
-									((GBase)object1).Zoom(_fZoom);
-									this.pnlView.Invalidate(RegionToClient(((GBase)object1).GetRgn()));
+									((Line)movedItem).FirstPoint = new Point(((Line)movedItem).FirstPoint.X,(int)(curPage.PageValidRect.Location.Y+(((Line)movedItem).FirstPoint.Y - ((GPageItem)this._pageItems[_nCurrentPage]).PageValidRect.Location.Y)));
+									((Line)movedItem).SecondPoint = new Point(((Line)movedItem).SecondPoint.X,(int)(curPage.PageValidRect.Location.Y+(((Line)movedItem).SecondPoint.Y - ((GPageItem)this._pageItems[_nCurrentPage]).PageValidRect.Location.Y)));
+									((GBase)movedItem).IsSelected=false;
+									((GBase)movedItem).Zoom(_fZoom);
+									this.pnlView.Invalidate(RegionToClient(((GBase)movedItem).GetRgn()));
 								}
-								else if(object1.ObjectID==ObjectIDs.Polygon)
+								else if(movedItem.ObjectID==ObjectIDs.Polygon)
 								{
-									((GPolygon)object1).Location=curPage.PageValidRect.Location;
-									((GBase)object1).IsSelected=false;
-									((GBase)object1).Zoom(_fZoom);
-									this.pnlView.Invalidate(RegionToClient(((GBase)object1).GetRgn()));
+									((GPolygon)movedItem).Location=curPage.PageValidRect.Location;
+									((GBase)movedItem).IsSelected=false;
+									((GBase)movedItem).Zoom(_fZoom);
+									this.pnlView.Invalidate(RegionToClient(((GBase)movedItem).GetRgn()));
 								}
-								objects.Add(object1);
+								objects.Add(movedItem);
 								_gItems.Remove(this._selectedItems[0]);
 								_gItems.TrimToSize();
 							}
