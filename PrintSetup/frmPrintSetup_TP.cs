@@ -664,9 +664,9 @@ namespace PrintSetup
             }
             // The loop polls up to five more times, 500 ms apart, for about 2.5 s. Work goes on
             // even if the printer is still not Ok, so the checks below read the last reply.
-            int num3 = 0;
+            int nPolls = 0;
             //循环检测当前打印机状态，直到系统报告正常或者超过5次循环
-            while (!this._msState.Ok && (num3 < 5))
+            while (!this._msState.Ok && (nPolls < 5))
             {
                 Application.DoEvents();
                 Thread.Sleep(500);
@@ -674,7 +674,7 @@ namespace PrintSetup
                 {
                     return -1;
                 }
-                num3++;
+                nPolls++;
             }
             // DPI comes from a reply byte given in tenths, and which byte depends on the material.
             // Example: a byte of 80 gives DPI 8.0 and Page_Scale 2.0. Both _ptSetup and _ptTmp
@@ -850,8 +850,8 @@ namespace PrintSetup
             {
                 return -1;
             }
-            int num3 = 0;
-            while (!this._msState.Ok && (num3 < 5))
+            int nPolls = 0;
+            while (!this._msState.Ok && (nPolls < 5))
             {
                 Application.DoEvents();
                 Thread.Sleep(500);
@@ -859,7 +859,7 @@ namespace PrintSetup
                 {
                     return -1;
                 }
-                num3++;
+                nPolls++;
             }
             if (this._pgSetup.MaterialType == MaterialTypes.TP)
             {
