@@ -636,10 +636,10 @@ namespace SP_Editor
                 }
                 else
                 {
-                    // flag becomes true only when at least one text item on the page passed the
+                    // bTextChecked becomes true only when at least one text item on the page passed the
                     // check. With no text items, the button is not toggled and the current checked
                     // state is simply reapplied.
-                    bool flag = false;
+                    bool bTextChecked = false;
 
                     GPageItem g2 = (GPageItem)_pageItems[_nCurrentPage];
                     for (int i = 0; i < g2.GraphicsItems.Count; i++)
@@ -705,9 +705,9 @@ namespace SP_Editor
                                         }
                                     }
                                 }
-                                // flag is set per text item after its check passes. An earlier
+                                // bTextChecked is set per text item after its check passes. An earlier
                                 // return on a numbering character skips the toggle entirely.
-                                flag = true;
+                                bTextChecked = true;
                             }
                             else
                             {
@@ -768,18 +768,18 @@ namespace SP_Editor
                                         }
                                     }
                                 }
-                                flag = true;
+                                bTextChecked = true;
                             }
                         }
                     }
 
-                    if (flag == true)
+                    if (bTextChecked == true)
                     {
                         _curGText.FontSubscript = true;
                         tbTextSup.Checked = !tbTextSup.Checked;
                     }
                     // This always runs, so FontSubscript ends up matching the button even when
-                    // flag stayed false.
+                    // bTextChecked stayed false.
                     _curGText.FontSubscript = tbTextSup.Checked;
                     RealignText();
                     pnlView.Invalidate();
