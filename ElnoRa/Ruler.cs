@@ -444,7 +444,7 @@ namespace ElnoRa
 			IntPtr hpen = WndAPI.CreatePen(WndAPI.PS_DOT, 1, WndAPI.RGB(0, 0, 0)); //创建画笔1像素
 			IntPtr hpenOld = WndAPI.SelectObject(hdc, hpen);
 
-			int nRop = WndAPI.SetROP2(hdc, 10); //设置画图属性指针
+			int nRop = WndAPI.SetROP2(hdc, WndAPI.R2_NOTXORPEN); //设置画图属性指针
 			int nPaintMode = WndAPI.SetBkMode(hdc, WndAPI.TRANSPARENT); //设置背景透明
 
 			// Each mark is a short segment running from the panel edge across the ruler strip

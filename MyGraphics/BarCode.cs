@@ -1320,11 +1320,11 @@ namespace MyGraphics
 			
 			IntPtr hRIntPtrc = g.GetHdc();
 
-			IntPtr hgdiObj = WndAPI.CreatePen(2,1,WndAPI.RGB(0, 0, 0));
+			IntPtr hgdiObj = WndAPI.CreatePen(WndAPI.PS_DOT,1,WndAPI.RGB(0, 0, 0));
 			IntPtr hgdiObj1 = IntPtr.Zero;
 
-			int nmodeOld = WndAPI.SetROP2(hRIntPtrc, 10); // R2_NOTXORPEN
-			int nModeOld1 = WndAPI.SetBkMode(hRIntPtrc,1);
+			int nmodeOld = WndAPI.SetROP2(hRIntPtrc, WndAPI.R2_NOTXORPEN);
+			int nModeOld1 = WndAPI.SetBkMode(hRIntPtrc,WndAPI.TRANSPARENT);
 			hgdiObj1=WndAPI.SelectObject(hRIntPtrc, hgdiObj);
 			
 			WndAPI.MoveToEx(hRIntPtrc, (int)vertexs[0].X, (int)vertexs[0].Y,0);
@@ -1454,13 +1454,13 @@ namespace MyGraphics
 			// While the HDC is held, nothing may be drawn on g through GDI+.
 			IntPtr hRIntPtrc = g.GetHdc();
 
-			IntPtr hgdiObj = WndAPI.CreatePen(2,1,WndAPI.RGB(0, 0, 0));
+			IntPtr hgdiObj = WndAPI.CreatePen(WndAPI.PS_DOT,1,WndAPI.RGB(0, 0, 0));
 			IntPtr hgdiObj1 = IntPtr.Zero;
 
 			// With this raster mode, drawing the same outline twice restores the pixels, so a
 			// second draw erases it.
-			int nmodeOld = WndAPI.SetROP2(hRIntPtrc, 10); // R2_NOTXORPEN
-			int nModeOld1 = WndAPI.SetBkMode(hRIntPtrc,1);
+			int nmodeOld = WndAPI.SetROP2(hRIntPtrc, WndAPI.R2_NOTXORPEN);
+			int nModeOld1 = WndAPI.SetBkMode(hRIntPtrc,WndAPI.TRANSPARENT);
 			hgdiObj1=WndAPI.SelectObject(hRIntPtrc, hgdiObj);
 			
 			WndAPI.MoveToEx(hRIntPtrc, (int)vertexs[0].X, (int)vertexs[0].Y,0);

@@ -104,9 +104,9 @@ namespace MyGraphics
 			pts[3].X = rf.Left;pts[3].Y = rf.Bottom;
 			
 			IntPtr hdc = g.GetHdc();
-			IntPtr pen = WndAPI.CreatePen(2, 1, WndAPI.RGB(0,0,0));
+			IntPtr pen = WndAPI.CreatePen(WndAPI.PS_DOT, 1, WndAPI.RGB(0,0,0));
 			IntPtr oldPen = IntPtr.Zero;
-			int nOldRop = WndAPI.SetROP2(hdc,10);
+			int nOldRop = WndAPI.SetROP2(hdc,WndAPI.R2_NOTXORPEN);
 			int nMode   = WndAPI.SetBkMode(hdc, WndAPI.TRANSPARENT);
 			oldPen = WndAPI.SelectObject(hdc,pen);
 			

@@ -341,7 +341,7 @@ namespace MyGraphics
 
             //设置GDI透明画线
             IntPtr hdc = g.GetHdc();
-            IntPtr hBluePen = WndAPI.CreatePen(2, 1, WndAPI.RGB(0, 0, 0));
+            IntPtr hBluePen = WndAPI.CreatePen(WndAPI.PS_DOT, 1, WndAPI.RGB(0, 0, 0));
             IntPtr oldPen = IntPtr.Zero;
             // R2_NOTXORPEN makes each outline toggle the pixels under it, so drawing the same
             // outline a second time restores the screen. This lets the previous preview be erased
@@ -501,7 +501,7 @@ namespace MyGraphics
             }
             //设置GDI
             IntPtr dc = g.GetHdc();
-            IntPtr hBluePen = WndAPI.CreatePen(2, 1, WndAPI.RGB(0, 0, 0));
+            IntPtr hBluePen = WndAPI.CreatePen(WndAPI.PS_DOT, 1, WndAPI.RGB(0, 0, 0));
             IntPtr oldPen = IntPtr.Zero;
             //设置绘图模式
             int newmode = WndAPI.SetROP2(dc, WndAPI.R2_NOTXORPEN);

@@ -3419,14 +3419,14 @@ namespace MyGraphics
             hdc = g.GetHdc();
 
             // Style 2 is a dotted 1 px black pen.
-            hPen = WndAPI.CreatePen(2, 1, WndAPI.RGB(0, 0, 0));
+            hPen = WndAPI.CreatePen(WndAPI.PS_DOT, 1, WndAPI.RGB(0, 0, 0));
             hOld = IntPtr.Zero;
             // With NOT-XOR, drawing the same outline twice restores the pixels, so an earlier
             // outline can be removed by drawing it again.
-            nOldRop2 = WndAPI.SetROP2(hdc, 10); // R2_NOTXORPEN
+            nOldRop2 = WndAPI.SetROP2(hdc, WndAPI.R2_NOTXORPEN);
             // Keeps the gaps of the dotted pen transparent instead of filling them with the
             // background colour.
-            nOldBkMode = WndAPI.SetBkMode(hdc, 1); // TRANSPARENT
+            nOldBkMode = WndAPI.SetBkMode(hdc, WndAPI.TRANSPARENT);
             hOld = WndAPI.SelectObject(hdc, hPen);
 
             // Coordinates are truncated to int for GDI.
@@ -3596,10 +3596,10 @@ namespace MyGraphics
 
             hdc = g.GetHdc();
 
-            hPen = WndAPI.CreatePen(2, 1, WndAPI.RGB(0, 0, 0));
+            hPen = WndAPI.CreatePen(WndAPI.PS_DOT, 1, WndAPI.RGB(0, 0, 0));
             hOld = IntPtr.Zero;
-            nOldRop2 = WndAPI.SetROP2(hdc, 10); // R2_NOTXORPEN
-            nOldBkMode = WndAPI.SetBkMode(hdc, 1); // TRANSPARENT
+            nOldRop2 = WndAPI.SetROP2(hdc, WndAPI.R2_NOTXORPEN);
+            nOldBkMode = WndAPI.SetBkMode(hdc, WndAPI.TRANSPARENT);
             hOld = WndAPI.SelectObject(hdc, hPen);
 
             WndAPI.MoveToEx(hdc, (int)ptList[0].X, (int)ptList[0].Y, 0);

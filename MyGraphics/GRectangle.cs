@@ -702,11 +702,11 @@ namespace MyGraphics
             // While the HDC is held, the Graphics must not be drawn on. Every GDI setting changed
             // below is restored before ReleaseHdc.
             IntPtr hdc = g.GetHdc();
-            IntPtr hPen = WndAPI.CreatePen(2, 1, WndAPI.RGB(0, 0, 0));
+            IntPtr hPen = WndAPI.CreatePen(WndAPI.PS_DOT, 1, WndAPI.RGB(0, 0, 0));
             IntPtr hPenOld = IntPtr.Zero;
 
-            int iOldROP2 = WndAPI.SetROP2(hdc, 10);
-            int iOldBkMode = WndAPI.SetBkMode(hdc, 1);
+            int iOldROP2 = WndAPI.SetROP2(hdc, WndAPI.R2_NOTXORPEN);
+            int iOldBkMode = WndAPI.SetBkMode(hdc, WndAPI.TRANSPARENT);
             hPenOld = WndAPI.SelectObject(hdc, hPen);
 
             WndAPI.MoveToEx(hdc, (int)aptNew[0].X, (int)aptNew[0].Y, 0);

@@ -54,13 +54,13 @@ namespace MyGraphics
                 point[3].Y = rt.Bottom;
                 //'用来定义反色发放
                 IntPtr iHDC = g.GetHdc();
-                IntPtr iNewPen = WndAPI.CreatePen(2, 1, WndAPI.RGB(0, 0, 0));
+                IntPtr iNewPen = WndAPI.CreatePen(WndAPI.PS_DOT, 1, WndAPI.RGB(0, 0, 0));
                 IntPtr iOldPen = System.IntPtr.Zero;
                 // Mix mode 10 with this dotted black pen inverts the pixels it crosses, so
                 // stroking the same outline twice restores them. Background mode 1 leaves the gaps
                 // in the dots untouched.
-                int iOldRp = WndAPI.SetROP2(iHDC, 10);
-                int iOldBkMode = WndAPI.SetBkMode(iHDC, 1);
+                int iOldRp = WndAPI.SetROP2(iHDC, WndAPI.R2_NOTXORPEN);
+                int iOldBkMode = WndAPI.SetBkMode(iHDC, WndAPI.TRANSPARENT);
 
                 iOldPen = WndAPI.SelectObject(iHDC, iNewPen);
 

@@ -781,7 +781,7 @@ namespace MyGraphics
             // Pen style 2 is a dotted GDI pen. The NOTXOR raster op means that drawing the same
             // outline twice restores the pixels underneath, which is how the previous outline gets
             // erased.
-            IntPtr hPen = WndAPI.CreatePen(2, 1, WndAPI.RGB(0, 0, 0));
+            IntPtr hPen = WndAPI.CreatePen(WndAPI.PS_DOT, 1, WndAPI.RGB(0, 0, 0));
             IntPtr hOldPen = (IntPtr)0;
             int nOldROP = WndAPI.SetROP2(dc, (int)WndAPI.R2_XORPEN.R2_NOTXORPEN);
             int nOldBkMode = WndAPI.SetBkMode(dc, (int)BkMode.Transparent);

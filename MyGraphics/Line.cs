@@ -271,13 +271,13 @@ namespace MyGraphics
 			// ReleaseHdc.
 			hdc=g.GetHdc();
 
-			IntPtr hPen=WndAPI.CreatePen(2,1,WndAPI.RGB(0,0,0));
+			IntPtr hPen=WndAPI.CreatePen(WndAPI.PS_DOT,1,WndAPI.RGB(0,0,0));
 			IntPtr hOldPen=IntPtr.Zero;
 
 			// The previous raster and background modes are saved so they can be restored before
 			// the HDC goes back to the Graphics.
-			int nOldDrawMode=WndAPI.SetROP2(hdc,10);
-			int nOldBkMode=WndAPI.SetBkMode(hdc,1);
+			int nOldDrawMode=WndAPI.SetROP2(hdc,WndAPI.R2_NOTXORPEN);
+			int nOldBkMode=WndAPI.SetBkMode(hdc,WndAPI.TRANSPARENT);
 	
 			hOldPen=WndAPI.SelectObject(hdc,hPen);
 
@@ -613,11 +613,11 @@ namespace MyGraphics
 	
 			hdc=g.GetHdc();
 
-			IntPtr hPen=WndAPI.CreatePen(2,1,WndAPI.RGB(0,0,0));
+			IntPtr hPen=WndAPI.CreatePen(WndAPI.PS_DOT,1,WndAPI.RGB(0,0,0));
 			IntPtr hOldPen=IntPtr.Zero;
 
-			int nOldDrawMode=WndAPI.SetROP2(hdc,10);
-			int nOldBkMode=WndAPI.SetBkMode(hdc,1);
+			int nOldDrawMode=WndAPI.SetROP2(hdc,WndAPI.R2_NOTXORPEN);
+			int nOldBkMode=WndAPI.SetBkMode(hdc,WndAPI.TRANSPARENT);
 	
 			hOldPen=WndAPI.SelectObject(hdc,hPen);
 			WndAPI.MoveToEx(hdc,ptFirst.X,ptFirst.Y,0);
@@ -684,11 +684,11 @@ namespace MyGraphics
 	
 			hdc=g.GetHdc();
 
-			IntPtr hPen=WndAPI.CreatePen(2,1,WndAPI.RGB(0,0,0));
+			IntPtr hPen=WndAPI.CreatePen(WndAPI.PS_DOT,1,WndAPI.RGB(0,0,0));
 			IntPtr hOldPen=IntPtr.Zero;
 
-			int nOldDrawMode=WndAPI.SetROP2(hdc,10);
-			int nOldBkMode=WndAPI.SetBkMode(hdc,1);
+			int nOldDrawMode=WndAPI.SetROP2(hdc,WndAPI.R2_NOTXORPEN);
+			int nOldBkMode=WndAPI.SetBkMode(hdc,WndAPI.TRANSPARENT);
 	
 			hOldPen=WndAPI.SelectObject(hdc,hPen);
 			WndAPI.MoveToEx(hdc,ptFirst.X,ptFirst.Y,0);

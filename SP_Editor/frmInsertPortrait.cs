@@ -162,10 +162,10 @@ namespace SP_Editor
 			IntPtr hNewPen = new IntPtr();
 
 			hdc = g.GetHdc();
-			hNewPen = WndAPI.CreatePen(2, 1, WndAPI.RGB(0, 0, 0));
+			hNewPen = WndAPI.CreatePen(WndAPI.PS_DOT, 1, WndAPI.RGB(0, 0, 0));
 
-			int OldRop2 = WndAPI.SetROP2(hdc, 10);
-			int OldBkMode = WndAPI.SetBkMode(hdc, 1);
+			int OldRop2 = WndAPI.SetROP2(hdc, WndAPI.R2_NOTXORPEN);
+			int OldBkMode = WndAPI.SetBkMode(hdc, WndAPI.TRANSPARENT);
 			hOldPen = WndAPI.SelectObject(hdc, hNewPen);
 			WndAPI.MoveToEx(hdc, rt.Left, rt.Top, 0);
 			WndAPI.LineTo(hdc, rt.Right, rt.Top);
