@@ -135,14 +135,14 @@ namespace SP_Editor
 							PointF point3 = ((GSigns)gbarboals).Location;
 							float x2 = point3.X;
 							PointF point4 = ((GSigns)gbarboals).Location;
-							((GSigns)gbarbolas).Location = new PointF(x2, point4.Y - fred + (float)ppi.PageValidRect.Y);
+							((GSigns)gbarbolas).Location = new PointF(x2, point4.Y - fred + ppi.PageValidRect.Y);
 						}
 						else if (gbase.ObjectID == ObjectIDs.PAGEFRAME)
 						{
 							PageFrame pageFrame = (PageFrame)gbase;
 							SizeF sizef2 = default(SizeF);
 							sizef2.Width = System.Math.Min(pageFrame.Size.Width, ppi.PageValidSize.Width - 1f);
-							float height2 = (float)ppi.PageValidSize.Height;
+							float height2 = ppi.PageValidSize.Height;
 							float y = fbule;
 							PointF position = pageFrame.Position;
 							float value2 = height2 - (y - position.Y - pageFrame.Size.Height);
@@ -153,14 +153,14 @@ namespace SP_Editor
 							PointF position3 = pageFrame.Position;
 							float x3 = position3.X;
 							PointF position4 = pageFrame.Position;
-							pageFrame2.Position = new PointF(x3, position4.Y - fred + (float)ppi.PageValidRect.Y);
+							pageFrame2.Position = new PointF(x3, position4.Y - fred + ppi.PageValidRect.Y);
 						}
 						else if (gbase.ObjectID == ObjectIDs.GIMAGE)
 						{
 							GImage gimage = (GImage)gbase;
 							SizeF sizef3 = default(SizeF);
 							sizef3.Width = System.Math.Min(gimage.Size.Width, ppi.PageValidSize.Width - 1f);
-							float height3 = (float)ppi.PageValidSize.Height;
+							float height3 = ppi.PageValidSize.Height;
 							float y2 = fbule;
 							PointF location2 = gimage.Location;
 							float value3 = height3 - (y2 - location2.Y - (float)gimage.Size.Height);
@@ -171,14 +171,14 @@ namespace SP_Editor
 							PointF location4 = gimage.Location;
 							float x4 = location4.X;
 							PointF location5 = gimage.Location;
-							gimage2.Location = new PointF(x4, location5.Y - fred + (float)ppi.PageValidRect.Y);
+							gimage2.Location = new PointF(x4, location5.Y - fred + ppi.PageValidRect.Y);
 						}
 						else if (gbase.ObjectID == ObjectIDs.SIGN)
 						{
 							GSigns gsigns = (GSigns)gbase;
 							SizeF sizef4 = default(SizeF);
 							sizef4.Width = System.Math.Min(gsigns.Size.Width, ppi.PageValidSize.Width - 1f);
-							float height4 = (float)ppi.PageValidSize.Height;
+							float height4 = ppi.PageValidSize.Height;
 							float y3 = fbule;
 							PointF location6 = gsigns.Location;
 							float value4 = height4 - (y3 - location6.Y - (float)gsigns.Size.Height);
@@ -189,14 +189,14 @@ namespace SP_Editor
 							PointF location8 = gsigns.Location;
 							float x5 = location8.X;
 							PointF location9 = gsigns.Location;
-							gsigns2.Location = new PointF(x5, location9.Y - fred + (float)ppi.PageValidRect.Y);
+							gsigns2.Location = new PointF(x5, location9.Y - fred + ppi.PageValidRect.Y);
 						}
 						else if (gbase.ObjectID == ObjectIDs.ELLIPSE)
 						{
 							GEllipse gellipse = (GEllipse)gbase;
 							SizeF sizef5 = default(SizeF);
-							sizef5.Width = System.Math.Min(gellipse.Size.Width, (float)ppi.PageValidRect.Width - 0.5f);
-							float height5 = (float)ppi.PageValidRect.Height;
+							sizef5.Width = System.Math.Min(gellipse.Size.Width, ppi.PageValidRect.Width - 0.5f);
+							float height5 = ppi.PageValidRect.Height;
 							float y4 = fbule;
 							PointF position5 = gellipse.Position;
 							float value5 = height5 - (y4 - position5.Y - gellipse.Size.Height);
@@ -207,14 +207,14 @@ namespace SP_Editor
 							PointF position7 = gellipse.Position;
 							float x6 = position7.X;
 							PointF position8 = gellipse.Position;
-							gellipse2.Position = new PointF(x6, position8.Y - fred + (float)ppi.PageValidRect.Y);
+							gellipse2.Position = new PointF(x6, position8.Y - fred + ppi.PageValidRect.Y);
 						}
 						else if (gbase.ObjectID == ObjectIDs.FREELINE)
 						{
 							GFreeLine gfreeLine = (GFreeLine)gbase;
 							SizeF sizef6 = default(SizeF);
-							sizef6.Width = System.Math.Min((float)((GBase)gfreeLine).GetBound().Size.Width, (float)ppi.PageValidRect.Width - 0.5f);
-							float height6 = (float)ppi.PageValidRect.Height;
+							sizef6.Width = System.Math.Min((float)((GBase)gfreeLine).GetBound().Size.Width, ppi.PageValidRect.Width - 0.5f);
+							float height6 = ppi.PageValidRect.Height;
 							float y5 = fbule;
 							PointF location10 = gfreeLine.Location;
 							float value6 = height6 - (y5 - location10.Y - (float)((GBase)gfreeLine).GetBound().Size.Height);
@@ -227,14 +227,14 @@ namespace SP_Editor
 							PointF location12 = gfreeLine.Location;
 							float x7 = location12.X;
 							PointF location13 = gfreeLine.Location;
-							gfreeLine2.Location = new PointF(x7, location13.Y - fred + (float)ppi.PageValidRect.Y);
+							gfreeLine2.Location = new PointF(x7, location13.Y - fred + ppi.PageValidRect.Y);
 						}
 						else if (gbase.ObjectID == ObjectIDs.RECTANGLE)
 						{
 							GRectangle grectangle = (GRectangle)gbase;
 							SizeF sizef7 = default(SizeF);
-							sizef7.Width = System.Math.Min(grectangle.Size.Width, (float)ppi.PageValidRect.Width - 0.5f);
-							float height7 = (float)ppi.PageValidRect.Height;
+							sizef7.Width = System.Math.Min(grectangle.Size.Width, ppi.PageValidRect.Width - 0.5f);
+							float height7 = ppi.PageValidRect.Height;
 							float y6 = fbule;
 							PointF position9 = grectangle.Position;
 							float value7 = height7 - (y6 - position9.Y - grectangle.Size.Height);
@@ -245,7 +245,7 @@ namespace SP_Editor
 							PointF position11 = grectangle.Position;
 							float x8 = position11.X;
 							PointF position12 = grectangle.Position;
-							grectangle2.Position = new PointF(x8, position12.Y - fred + (float)ppi.PageValidRect.Y);
+							grectangle2.Position = new PointF(x8, position12.Y - fred + ppi.PageValidRect.Y);
 						}
 						else if (gbase.ObjectID == ObjectIDs.LINE)
 						{
@@ -253,15 +253,15 @@ namespace SP_Editor
 							// The first point keeps its distance from the top and the second keeps
 							// its distance from the bottom, so the line stretches with the area.
 							// The int casts truncate toward zero.
-							line.FirstPoint = new Point(line.FirstPoint.X, (int)((float)line.FirstPoint.Y - fred + (float)ppi.PageValidRect.Y));
-							line.SecondPoint = new Point(line.SecondPoint.X, (int)((float)ppi.PageValidRect.Height - (fbule - (float)line.SecondPoint.Y) + (float)ppi.PageValidRect.Y));
+							line.FirstPoint = new Point(line.FirstPoint.X, (int)((float)line.FirstPoint.Y - fred + ppi.PageValidRect.Y));
+							line.SecondPoint = new Point(line.SecondPoint.X, (int)(ppi.PageValidRect.Height - (fbule - (float)line.SecondPoint.Y) + ppi.PageValidRect.Y));
 						}
 						else if (gbase.ObjectID == ObjectIDs.POLYGON)
 						{
 							GPolygon gpolygon = (GPolygon)gbase;
 							SizeF sizef8 = default(SizeF);
-							sizef8.Width = System.Math.Min((float)((GBase)gpolygon).GetBound().Width, (float)ppi.PageValidRect.Width - 0.5f);
-							float height8 = (float)ppi.PageValidRect.Height;
+							sizef8.Width = System.Math.Min((float)((GBase)gpolygon).GetBound().Width, ppi.PageValidRect.Width - 0.5f);
+							float height8 = ppi.PageValidRect.Height;
 							float y7 = fbule;
 							PointF location14 = ((GFreeLine)gpolygon).Location;
 							float value8 = height8 - (y7 - location14.Y - (float)((GBase)gpolygon).GetBound().Height);
@@ -272,7 +272,7 @@ namespace SP_Editor
 							PointF location16 = ((GFreeLine)gpolygon).Location;
 							float x9 = location16.X;
 							PointF location17 = ((GFreeLine)gpolygon).Location;
-							((GFreeLine)gpolygon2).Location = new PointF(x9, location17.Y - fred + (float)ppi.PageValidRect.Y);
+							((GFreeLine)gpolygon2).Location = new PointF(x9, location17.Y - fred + ppi.PageValidRect.Y);
 						}
 						else if (gbase.ObjectID == ObjectIDs.BARCODE)
 						{
@@ -359,7 +359,7 @@ namespace SP_Editor
 										// non-negative values. Example: offset Y 10, page height
 										// 100, text height 40, position Y 20 gives 10 + 30 - 20 +
 										// 0.5 = 20.5, which becomes 20.
-										int y = (int)((float)ppitem.Offset.Y + (ppitem.PageSize.Height - (float)gtext2.Height) / 2f - gtext2.Position.Y + 0.5f);
+										int y = (int)(ppitem.Offset.Y + (ppitem.PageSize.Height - (float)gtext2.Height) / 2f - gtext2.Position.Y + 0.5f);
 										if (gtext2.textalign == TextAlign.Center)
 										{
 											if (gtext2.isDline)
@@ -371,14 +371,14 @@ namespace SP_Editor
 												// AppendWidth + (page width - line width) / 2 + 0.5
 												// - line start X. Example: 0 + 0 + (100 - 60) / 2 +
 												// 0.5 - 5 = 15.5, which becomes 15.
-												gtext2.doublelineOffsetWidth[0] = (int)((float)lineOffset.X + ppitem.AppendWidth + (ppitem.PageSize.Width - (float)gtext2.paragraphitem[0].Width) / 2f + 0.5f - gtext2.Position.X - (gtext2.paragraphitem[0].Location.X - gtext2.Position.X));
+												gtext2.doublelineOffsetWidth[0] = (int)(lineOffset.X + ppitem.AppendWidth + (ppitem.PageSize.Width - (float)gtext2.paragraphitem[0].Width) / 2f + 0.5f - gtext2.Position.X - (gtext2.paragraphitem[0].Location.X - gtext2.Position.X));
 												lineOffset = ppitem.Offset;
-												gtext2.doublelineOffsetWidth[1] = (int)((float)lineOffset.X + ppitem.AppendWidth + (ppitem.PageSize.Width - (float)gtext2.paragraphitem[1].Width) / 2f + 0.5f - gtext2.Position.X - (gtext2.paragraphitem[1].Location.X - gtext2.Position.X));
+												gtext2.doublelineOffsetWidth[1] = (int)(lineOffset.X + ppitem.AppendWidth + (ppitem.PageSize.Width - (float)gtext2.paragraphitem[1].Width) / 2f + 0.5f - gtext2.Position.X - (gtext2.paragraphitem[1].Location.X - gtext2.Position.X));
 											}
 											PointF offset2 = ppitem.Offset;
 											// Unlike y, this has no + 0.5, so a fractional shift
 											// is truncated rather than rounded.
-											x = (int)((float)offset2.X + ppitem.AppendWidth + (ppitem.PageSize.Width - (float)gtext2.Width) / 2f - gtext2.Position.X);
+											x = (int)(offset2.X + ppitem.AppendWidth + (ppitem.PageSize.Width - (float)gtext2.Width) / 2f - gtext2.Position.X);
 										}
 										else if (gtext2.textalign == TextAlign.Left)
 										{
@@ -404,15 +404,15 @@ namespace SP_Editor
 										if (gtext2.textalign == TextAlign.Center)
 										{
 											PointF offset2 = ppitem.Offset;
-											int dx = (int)((float)offset2.X + ppitem.AppendWidth + (ppitem.PageSize.Width - (float)gtext2.Width) / 2f - gtext2.Position.X);
+											int dx = (int)(offset2.X + ppitem.AppendWidth + (ppitem.PageSize.Width - (float)gtext2.Width) / 2f - gtext2.Position.X);
 											offset2 = ppitem.Offset;
-											((GBase)gtext2).EndDrag(dx, (int)((float)offset2.Y + (ppitem.PageSize.Height - (float)gtext2.Height) / 2f - gtext2.Position.Y + 0.5f));
+											((GBase)gtext2).EndDrag(dx, (int)(offset2.Y + (ppitem.PageSize.Height - (float)gtext2.Height) / 2f - gtext2.Position.Y + 0.5f));
 										}
 										else if (gtext2.textalign == TextAlign.Left)
 										{
 											int dx2 = 0;
 											PointF offset2 = ppitem.Offset;
-											((GBase)gtext2).EndDrag(dx2, (int)((float)offset2.Y + (ppitem.PageSize.Height - (float)gtext2.Height) / 2f - gtext2.Position.Y + 0.5f));
+											((GBase)gtext2).EndDrag(dx2, (int)(offset2.Y + (ppitem.PageSize.Height - (float)gtext2.Height) / 2f - gtext2.Position.Y + 0.5f));
 										}
 									}
 									// Every text on every page writes to the current page's entry,
@@ -479,14 +479,14 @@ namespace SP_Editor
 										{
 											gtext3.IsMoveSit = true;
 											PointF lineOffset3 = ppitem2.Offset;
-											gtext3.doublelineOffsetWidth[0] = (int)((float)lineOffset3.X + ppitem2.AppendWidth + (ppitem2.PageSize.Width - (float)gtext3.paragraphitem[0].Width) / 2f + 0.5f - gtext3.Position.X - (gtext3.paragraphitem[0].Location.X - gtext3.Position.X));
+											gtext3.doublelineOffsetWidth[0] = (int)(lineOffset3.X + ppitem2.AppendWidth + (ppitem2.PageSize.Width - (float)gtext3.paragraphitem[0].Width) / 2f + 0.5f - gtext3.Position.X - (gtext3.paragraphitem[0].Location.X - gtext3.Position.X));
 											lineOffset3 = ppitem2.Offset;
-											gtext3.doublelineOffsetWidth[1] = (int)((float)lineOffset3.X + ppitem2.AppendWidth + (ppitem2.PageSize.Width - (float)gtext3.paragraphitem[1].Width) / 2f + 0.5f - gtext3.Position.X - (gtext3.paragraphitem[1].Location.X - gtext3.Position.X));
+											gtext3.doublelineOffsetWidth[1] = (int)(lineOffset3.X + ppitem2.AppendWidth + (ppitem2.PageSize.Width - (float)gtext3.paragraphitem[1].Width) / 2f + 0.5f - gtext3.Position.X - (gtext3.paragraphitem[1].Location.X - gtext3.Position.X));
 										}
 										PointF offset3 = ppitem2.Offset;
-										int dx3 = (int)((float)offset3.X + ppitem2.AppendWidth + (ppitem2.PageSize.Width - (float)gtext3.Width) / 2f - gtext3.Position.X);
+										int dx3 = (int)(offset3.X + ppitem2.AppendWidth + (ppitem2.PageSize.Width - (float)gtext3.Width) / 2f - gtext3.Position.X);
 										offset3 = ppitem2.Offset;
-										((GBase)gtext3).EndDrag(dx3, (int)((float)offset3.Y + (ppitem2.PageSize.Height - (float)gtext3.Height) / 2f - gtext3.Position.Y + 0.5f));
+										((GBase)gtext3).EndDrag(dx3, (int)(offset3.Y + (ppitem2.PageSize.Height - (float)gtext3.Height) / 2f - gtext3.Position.Y + 0.5f));
 									}
 									else if (gtext3.textalign == TextAlign.Left)
 									{
@@ -497,7 +497,7 @@ namespace SP_Editor
 										}
 										int dx4 = 0;
 										PointF offset3 = ppitem2.Offset;
-										((GBase)gtext3).EndDrag(dx4, (int)((float)offset3.Y + (ppitem2.PageSize.Height - (float)gtext3.Height) / 2f - gtext3.Position.Y + 0.5f));
+										((GBase)gtext3).EndDrag(dx4, (int)(offset3.Y + (ppitem2.PageSize.Height - (float)gtext3.Height) / 2f - gtext3.Position.Y + 0.5f));
 									}
 									reg.Union(((GBase)gtext3).GetRgn());
 									GText.RecordFont[this._nCurrentPage].FontSize = curfont2.FontSize;
@@ -541,14 +541,14 @@ namespace SP_Editor
 									{
 										gtext4.IsMoveSit = true;
 										PointF lineOffset4 = ppitem3.Offset;
-										gtext4.doublelineOffsetWidth[0] = (int)((float)lineOffset4.X + ppitem3.AppendWidth + (ppitem3.PageSize.Width - (float)gtext4.paragraphitem[0].Width) / 2f + 0.5f - gtext4.Position.X - (gtext4.paragraphitem[0].Location.X - gtext4.Position.X));
+										gtext4.doublelineOffsetWidth[0] = (int)(lineOffset4.X + ppitem3.AppendWidth + (ppitem3.PageSize.Width - (float)gtext4.paragraphitem[0].Width) / 2f + 0.5f - gtext4.Position.X - (gtext4.paragraphitem[0].Location.X - gtext4.Position.X));
 										lineOffset4 = ppitem3.Offset;
-										gtext4.doublelineOffsetWidth[1] = (int)((float)lineOffset4.X + ppitem3.AppendWidth + (ppitem3.PageSize.Width - (float)gtext4.paragraphitem[1].Width) / 2f + 0.5f - gtext4.Position.X - (gtext4.paragraphitem[1].Location.X - gtext4.Position.X));
+										gtext4.doublelineOffsetWidth[1] = (int)(lineOffset4.X + ppitem3.AppendWidth + (ppitem3.PageSize.Width - (float)gtext4.paragraphitem[1].Width) / 2f + 0.5f - gtext4.Position.X - (gtext4.paragraphitem[1].Location.X - gtext4.Position.X));
 									}
 									PointF offset4 = ppitem3.Offset;
-									int dx5 = (int)((float)offset4.X + ppitem3.AppendWidth + (ppitem3.PageSize.Width - (float)gtext4.Width) / 2f - gtext4.Position.X);
+									int dx5 = (int)(offset4.X + ppitem3.AppendWidth + (ppitem3.PageSize.Width - (float)gtext4.Width) / 2f - gtext4.Position.X);
 									offset4 = ppitem3.Offset;
-									((GBase)gtext4).EndDrag(dx5, (int)((float)offset4.Y + (ppitem3.PageSize.Height - (float)gtext4.Height) / 2f - gtext4.Position.Y + 0.5f));
+									((GBase)gtext4).EndDrag(dx5, (int)(offset4.Y + (ppitem3.PageSize.Height - (float)gtext4.Height) / 2f - gtext4.Position.Y + 0.5f));
 								}
 								else if (gtext4.textalign == TextAlign.Left)
 								{
@@ -559,7 +559,7 @@ namespace SP_Editor
 									}
 									int dx6 = 0;
 									PointF offset4 = ppitem3.Offset;
-									((GBase)gtext4).EndDrag(dx6, (int)((float)offset4.Y + (ppitem3.PageSize.Height - (float)gtext4.Height) / 2f - gtext4.Position.Y + 0.5f));
+									((GBase)gtext4).EndDrag(dx6, (int)(offset4.Y + (ppitem3.PageSize.Height - (float)gtext4.Height) / 2f - gtext4.Position.Y + 0.5f));
 								}
 								reg.Union(((GBase)gtext4).GetRgn());
 							}
