@@ -235,10 +235,10 @@ namespace SP_Editor
         /// Both values must lie in 0..999, and the start must be strictly below the end. 12 to 300
         /// passes, while 5 to 5 and 300 to 12 fail.
         /// </summary>
-        private bool IsValidRange_0_999(int num1, int num2) 
+        private bool IsValidRange_0_999(int nStart, int nEnd) 
         {
             // 检查两个数字是否都在0到999的范围内
-            return num1 >= 0 && num1 <= 999 && num2 >= 0 && num2 <= 999 && num1 < num2;
+            return nStart >= 0 && nStart <= 999 && nEnd >= 0 && nEnd <= 999 && nStart < nEnd;
         }
         /// <summary>
         /// Only a non-empty run of lowercase ASCII letters matches; the empty string fails.
