@@ -630,12 +630,12 @@ namespace PrintSetup
         /// </summary>
         private int CheckRibbon()
         {
-            int num = 0;
+            int nPolls = 0;
             if (!this.SendCmd(0x19))
             {
                 return -1;
             }
-            while ((num < 10) && (this._btAnswer[6] == 0))
+            while ((nPolls < 10) && (this._btAnswer[6] == 0))
             {
                 Application.DoEvents();
                 Thread.Sleep(100);
@@ -643,9 +643,9 @@ namespace PrintSetup
                 {
                     return -1;
                 }
-                num++;
+                nPolls++;
             }
-            if (num >= 10)
+            if (nPolls >= 10)
             {
                 return -1;
             }
@@ -1127,7 +1127,7 @@ namespace PrintSetup
         /// </summary>
         private void tmrMain_Tick(object sender, EventArgs e)
         {
-            int num;
+            int nResult;
             if ((this._nTimerID == 0) && this._bOK)
             {
                 this._bOK = false;
@@ -1145,15 +1145,15 @@ namespace PrintSetup
             else if ((this._nTimerID == 1) && this._bOK)
             {
                 this._bOK = false;
-                num = this.IsStandBy();
-                if (num == -1)
+                nResult = this.IsStandBy();
+                if (nResult == -1)
                 {
                     this.SetDevInfoAll(1);
                     this.EnableAllItems(true);
                 }
                 else
                 {
-                    if (num == 0)
+                    if (nResult == 0)
                     {
                         this.SetDevInfoAll(2);
                         this.FormatCurrentJob();
@@ -1164,8 +1164,8 @@ namespace PrintSetup
                         return;
                     }
                     this.SetDevInfoAll(3);
-                    num = this.CheckSystemInfo();
-                    if (num == -1)
+                    nResult = this.CheckSystemInfo();
+                    if (nResult == -1)
                     {
                         this.SetDevInfoAll(1);
                         this.EnableAllItems(true);
@@ -1180,13 +1180,13 @@ namespace PrintSetup
             else if ((this._nTimerID == 2) && this._bOK)
             {
                 this._bOK = false;
-                num = this.IsStandBy();
-                if (num == -1)
+                nResult = this.IsStandBy();
+                if (nResult == -1)
                 {
                     this.SetDevInfoAll(1);
                     this.EnableAllItems(true);
                 }
-                else if (num == 0)
+                else if (nResult == 0)
                 {
                     this.FormatCurrentJob();
                 }
@@ -1216,14 +1216,14 @@ namespace PrintSetup
                 }
                 else
                 {
-                    int num = 0;
-                    num = this.IsStandBy();
-                    if (num == -1)
+                    int nResult = 0;
+                    nResult = this.IsStandBy();
+                    if (nResult == -1)
                     {
                         this.SetDevInfoAll(1);
                         this.EnableAllItems(true);
                     }
-                    else if (num == 0)
+                    else if (nResult == 0)
                     {
                         this.SetDevInfoAll(2);
                         this.FormatCurrentJob();
@@ -1235,15 +1235,15 @@ namespace PrintSetup
                     else
                     {
                         this.SetDevInfoAll(3);
-                        num = this.CheckSystemInfo();
-                        if (num == -1)
+                        nResult = this.CheckSystemInfo();
+                        if (nResult == -1)
                         {
                             this.SetDevInfoAll(1);
                             this.EnableAllItems(true);
                         }
                         else
                         {
-                            if (num == 0)
+                            if (nResult == 0)
                             {
                                 this.SetDevInfo_State("...");
                                 this.ShowErrorMsg();
