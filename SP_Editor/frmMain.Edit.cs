@@ -245,7 +245,6 @@ namespace SP_Editor
 					this._selectedItems.Clear();
 					this._selectedItems.TrimToSize();
 					GC.Collect();
-					int num=this._gItems.Count * this._gItems.Count;
 					for(int i=0;i<gList2.Count;i++)
 					{
 						// Pasting a Copy keeps the clipboard list unchanged, so the same content
