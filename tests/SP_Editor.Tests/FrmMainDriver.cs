@@ -64,6 +64,10 @@ namespace SP_Editor.Tests
 
 		public static frmMain NewMain(params string[] args)
 		{
+			// The earlier tests' fonts are finalized here, not on the finalizer thread while this
+			// window draws: libgdiplus freeing a font beside drawing has corrupted its heap.
+			GC.Collect();
+			GC.WaitForPendingFinalizers();
 			frmMain main = new frmMain(args);
 			main.Show();
 			Application.DoEvents();
