@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using System.Runtime.Serialization;
 using SPDATA;
 using System.Windows.Forms;
 using PrintSetup;
@@ -97,26 +96,11 @@ namespace MyGraphics
         /// { 0, 0.35f, 0.65f, 1f } draws two bands with a gap in the middle. Index 0 leaves the pen
         /// as a single solid stroke.
         /// </summary>
-        [NonSerialized]
-        protected float[] _fCompoundArray_0 = { 0, 1 };
-        [NonSerialized]
-        protected float[] _fCompoundArray_1 = { 0, 0.35f, 0.65f, 1f };
-        [NonSerialized]
-        protected float[] _fCompoundArray_2 = { 0, 0.2f, 0.4f, 1f };
-        [NonSerialized]
-        protected float[] _fCompoundArray_3 = { 0, 0.6f, 0.8f, 1f };
-        [NonSerialized]
-        protected float[] _fCompoundArray_4 = { 0, 0.15f, 0.35f, 0.65f, 0.85f, 1f };
-
-        [OnDeserialized]
-        private void RestoreCompoundArrays(StreamingContext context)
-        {
-            _fCompoundArray_0 = new float[] { 0, 1 };
-            _fCompoundArray_1 = new float[] { 0, 0.35f, 0.65f, 1f };
-            _fCompoundArray_2 = new float[] { 0, 0.2f, 0.4f, 1f };
-            _fCompoundArray_3 = new float[] { 0, 0.6f, 0.8f, 1f };
-            _fCompoundArray_4 = new float[] { 0, 0.15f, 0.35f, 0.65f, 0.85f, 1f };
-        }
+        protected static readonly float[] _fCompoundArray_0 = { 0, 1 };
+        protected static readonly float[] _fCompoundArray_1 = { 0, 0.35f, 0.65f, 1f };
+        protected static readonly float[] _fCompoundArray_2 = { 0, 0.2f, 0.4f, 1f };
+        protected static readonly float[] _fCompoundArray_3 = { 0, 0.6f, 0.8f, 1f };
+        protected static readonly float[] _fCompoundArray_4 = { 0, 0.15f, 0.35f, 0.65f, 0.85f, 1f };
   
         /// <summary>
         /// The path is kept relative to its own origin; _pfLocation is added only at draw time, so
