@@ -150,10 +150,7 @@ namespace MyGraphics
                 _hOldFont = WndAPI.SelectObject(_hDC, _hFont);
 
                 //选择字体并重新设置字体颜色
-                if (TextAPI.SetTextColor(_hDC, TextAPI.CreateGDIColor(_font.FontColor.R, _font.FontColor.G, _font.FontColor.B)) == uint.MaxValue)
-                {
-                    throw (new Exception("设置文本颜色失败!"));
-                }
+                ApplyTextColor();
             }
         }
 
@@ -198,10 +195,7 @@ namespace MyGraphics
 
 
                 //选择字体并重新设置字体颜色
-                if (TextAPI.SetTextColor(_hDC, TextAPI.CreateGDIColor(_font.FontColor.R, _font.FontColor.G, _font.FontColor.B)) == uint.MaxValue)
-                {
-                    throw (new Exception("设置文本颜色失败!"));
-                }
+                ApplyTextColor();
             }
         }
 
@@ -216,12 +210,20 @@ namespace MyGraphics
                 }
 
                 _font.FontColor = value;
-                // SetTextColor returns CLR_INVALID (all bits set) on failure, so a failure
-                // surfaces as an exception instead of drawing in the wrong colour.
-                if (TextAPI.SetTextColor(_hDC, TextAPI.CreateGDIColor(_font.FontColor.R, _font.FontColor.G, _font.FontColor.B)) == uint.MaxValue)
-                {
-                    throw (new Exception("设置文本颜色失败!"));
-                }
+                ApplyTextColor();
+            }
+        }
+
+        /// <summary>
+        /// Sets the DC's text colour to the current font's colour. SetTextColor returns
+        /// CLR_INVALID (all bits set) on failure, so a failure surfaces as an exception instead of
+        /// drawing in the wrong colour.
+        /// </summary>
+        private void ApplyTextColor()
+        {
+            if (TextAPI.SetTextColor(_hDC, TextAPI.CreateGDIColor(_font.FontColor.R, _font.FontColor.G, _font.FontColor.B)) == uint.MaxValue)
+            {
+                throw (new Exception("设置文本颜色失败!"));
             }
         }
 
