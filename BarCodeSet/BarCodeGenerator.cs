@@ -19,10 +19,10 @@ namespace BarCodeSet
 
 		protected internal override string FormatText(string text)
 		{
-			// Input of 11 or more characters keeps only its last 11; shorter input is passed on
-			// whole.
+			// Input of 11 or more characters keeps its first 11, the number system digit and the
+			// data, and a typed check digit is recomputed; shorter input is passed on whole.
 			if (text.Length >= 11)
-				return FormatText(text.Substring (text.Length - 11, 11), 12);
+				return FormatText(text.Substring (0, 11), 12);
 			return FormatText(text, 12);
 		}
 

@@ -25,10 +25,10 @@ namespace BarCodeSet
         /// <returns>The formatted code data string.</returns>
         protected internal override string FormatText(string text)
         {
-            // Only the last 11 characters are kept. For example, a 13-character input drops its
-            // first two. Shorter input is passed through unchanged.
+            // Only the first 11 characters are kept: the number system digit and the data. A
+            // typed check digit is dropped and recomputed. Shorter input is passed through unchanged.
             if (text.Length >= 11)
-                return FormatText(text.Substring(text.Length - 11, 11), 12);
+                return FormatText(text.Substring(0, 11), 12);
             else
                 return FormatText(text, 12);
         }

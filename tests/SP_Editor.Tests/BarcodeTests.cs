@@ -26,6 +26,9 @@ namespace SP_Editor.Tests
 			Assert.Equal("4006381333931", new EAN13Generator().MakeDisplayText("4006381333937"));
 			// UPC-A is drawn as the EAN-13 code with a leading 0.
 			Assert.Equal("0036000291452", new UPCAGenerator().MakeDisplayText("03600029145"));
+			// A full UPC-A keeps its number system digit; its check digit is recomputed.
+			Assert.Equal("0036000291452", new UPCAGenerator().MakeDisplayText("036000291452"));
+			Assert.Equal(Modules(new EAN13Generator(), "0036000291452"), Modules(new UPCAGenerator(), "036000291452"));
 		}
 
 		[Fact]
