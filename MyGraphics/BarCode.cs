@@ -876,12 +876,11 @@ namespace MyGraphics
 			{
 				return string.Empty;
 			}
-			// Expects str to hold the serial between two '#' marks. Example: "AB#0419#X" gives
-			// "0419". With fewer than two marks, secondPos is -1, the length is negative and
-			// Substring throws.
+			// The serial is the text between the first two '#' marks. Example: "AB#0419#X" gives
+			// "0419". With fewer than two marks there is no serial and it returns an empty string.
 			int firstPos = str.IndexOf("#") + 1;
 			int secondPos = str.IndexOf("#",firstPos);
-			return str.Substring(firstPos, secondPos-firstPos);
+			return secondPos < 0 ? string.Empty : str.Substring(firstPos, secondPos-firstPos);
 		}
 		/// <summary>
 		/// 获取序列号的起始位置 

@@ -83,6 +83,24 @@ namespace SP_Editor.Tests
 		}
 
 		[Fact]
+		public void SerialStepLeavesDataWithoutTwoMarks()
+		{
+			// A barcode with a serial number whose data was retyped without the '#' marks.
+			MyGraphics.BarCode barcode = new MyGraphics.BarCode();
+			barcode.HasSN = true;
+			barcode.CodeData = "12345";
+			Assert.Equal(String.Empty, barcode.GetSNString());
+			barcode.IncreaseSN();
+			Assert.Equal("12345", barcode.CodeData);
+			barcode.CodeData = "AB#12";
+			barcode.IncreaseSN();
+			Assert.Equal("AB#12", barcode.CodeData);
+			barcode.CodeData = "AB#19#";
+			barcode.IncreaseSN();
+			Assert.Equal("AB#20#", barcode.CodeData);
+		}
+
+		[Fact]
 		public void Pdf417SettingsSurviveAReload()
 		{
 			// An opened document's barcode rebuilds its generator in OnReload.
