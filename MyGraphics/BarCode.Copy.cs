@@ -999,8 +999,8 @@ namespace MyGraphics
 		public string GetSNString( string str )
 		{
 			// The serial number is the text between the first two '#' characters, for example
-			// "AB#0042#" gives "0042". If there is no second '#', IndexOf returns -1 and Substring
-			// throws.
+			// "AB#0042#" gives "0042". If there is no second '#', there is no serial number and
+			// an empty string is returned.
 			if( !_bHasSN )
 			{
 				return String.Empty;
@@ -1011,7 +1011,7 @@ namespace MyGraphics
 				
 				int nEnd = str.IndexOf( "#", nBegin );
 
-				return str.Substring( nBegin , nEnd-nBegin );
+				return nEnd < 0 ? String.Empty : str.Substring( nBegin , nEnd-nBegin );
 			}
 		}
 
