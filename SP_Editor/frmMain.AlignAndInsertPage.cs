@@ -178,9 +178,9 @@ namespace SP_Editor
 
         private void InsertPage(int index)
         {
-            // The vertical distance between consecutive pages is taken from the first two pages,
-            // so at least two pages must already exist.
-            float offsetY = ((GPageItem)_pageItems[1]).Offset.Y - ((GPageItem)_pageItems[0]).Offset.Y;
+            // The vertical distance between consecutive pages is one page height plus the margin,
+            // as the pages are laid out, so a document of one page has it too.
+            float offsetY = _ptMargin.Y + ((GPageItem)_pageItems[0]).Size.Height;
             this._nMaxPageCnt++;
 
             #region 插入页前的准备工作

@@ -173,7 +173,7 @@ namespace SelriZo
         private void InsertPage(int index)
         {
             // 获取页间距
-            float tx = ((GPageItem)_pageItems[1]).Offset.Y - ((GPageItem)_pageItems[0]).Offset.Y;
+            float tx = _ptMargin.Y + ((GPageItem)_pageItems[0]).Size.Height;
             // This is incremented first because every per-page array below is resized to the new
             // count. Each array must hold exactly one entry per page before this call. index
             // should equal _nCurrentPage: the arrays are shifted around index, but the page list
@@ -277,8 +277,8 @@ namespace SelriZo
             InsertRecordFont(index, 0);
             #endregion
 
-            // tx above is the page spacing, taken from the first two pages, so at least two pages
-            // must exist. It is used as the vertical step for every page after the inserted one.
+            // tx above is the page spacing, one page height plus the margin. It is used as the
+            // vertical step for every page after the inserted one.
             GPageItem pageitem = (GPageItem)_pageItems[_nCurrentPage];
             GPageItem tempgp = null;
 

@@ -204,6 +204,17 @@ namespace SP_Editor.Tests
 				Assert.Equal(2, Pages(main).Count);
 				Assert.Equal(2, (int)Get(main, "_nMaxPageCnt"));
 				Assert.Equal("A", PageText(main, 0));
+
+				// A segment goes in before the only one left, which moves one segment down.
+				Call(main, "SetCurrentPage", 1);
+				Click(main, "popTextDelete_Current_Click");
+				Assert.Single(Pages(main));
+				System.Drawing.PointF first = Page(main, 0).Offset;
+				Click(main, "popTextInsert_Click");
+				Assert.Equal(2, Pages(main).Count);
+				Assert.Equal(new[] { "", "A" }, Enumerable.Range(0, 2).Select(i => PageText(main, i)));
+				Assert.Equal(first, Page(main, 0).Offset);
+				Assert.Equal(first.Y + ((System.Drawing.Point)Get(main, "_ptMargin")).Y + Page(main, 0).Size.Height, Page(main, 1).Offset.Y);
 			}
 			finally
 			{
