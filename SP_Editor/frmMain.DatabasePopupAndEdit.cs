@@ -547,11 +547,13 @@ namespace SP_Editor
 				{
 					// 复制一份
 					GBase gbTemp=gb.Copy();
-					// Text copies only get the view as their parent and keep their original
-					// position. Types not listed below are added without any position change.
+					// Text copies get the view as their parent and, like the types below, keep
+					// their offset from the top of the valid area. Types not listed below are added
+					// without any position change.
 					if (gbTemp.ObjectID==ObjectIDs.Text) 
 					{
 						((GText)gbTemp).Parent=this.pnlView;
+						gbTemp.EndDrag(0,(int)(((GPageItem)_pageItems[i]).PageValidRect.Location.Y-((GPageItem)_pageItems[_nCurrentPage]).PageValidRect.Location.Y));
 					}
 					else if (gbTemp.ObjectID==ObjectIDs.Frame) 
 					{

@@ -135,8 +135,11 @@ namespace SP_Editor.Tests
 			try
 			{
 				Call(main, "SetCurrentPage", 7);
+				Type(main, "A");
 				InsertClipArt(main);
 				float[] offset = ClipArtOffsets(main, 7);
+				Func<int, float[]> textOffsets = i => Page(main, i).GraphicsItems.OfType<GText>().Select(gt => gt.Position.Y - Page(main, i).PageValidRect.Y).ToArray();
+				float[] text = textOffsets(7);
 				Click(main, "mniEditSelectAll_Click");
 				Click(main, "mniEditCopyToBack_Click");
 				Assert.Empty(ClipArtOffsets(main, 6));
@@ -147,6 +150,7 @@ namespace SP_Editor.Tests
 				Assert.Equal(offset, ClipArtOffsets(main, 0));
 				Assert.Equal(offset, ClipArtOffsets(main, 7));
 				Assert.Equal(offset.Concat(offset), ClipArtOffsets(main, 9));
+				Assert.Equal(text, textOffsets(0));
 			}
 			finally
 			{
