@@ -374,6 +374,7 @@ namespace SP_Editor
 					if (newItem.ObjectID == MyGraphics.ObjectIDs.Text)
 					{
 						((MyGraphics.GText)newItem).Parent = pnlView;
+						newItem.EndDrag(0, (int)(((MyGraphics.GPageItem)_pageItems[nCount]).PageValidRect.Location.Y - ((MyGraphics.GPageItem)_pageItems[_nCurrentPage]).PageValidRect.Location.Y));
 					}
 					else if (newItem.ObjectID == MyGraphics.ObjectIDs.PageFrame)
 					{

@@ -37,7 +37,11 @@ namespace SP_Editor
 					// Each page gets its own Copy of the item, so moving or zooming one page's
 					// instance leaves the originals and the other pages untouched.
 					GBase newItem=gb.Copy();
-					if(newItem.ObjectID==ObjectIDs.Text) ((GText)newItem).Parent=this.pnlView;
+					if(newItem.ObjectID==ObjectIDs.Text)
+					{
+						((GText)newItem).Parent=this.pnlView;
+						newItem.EndDrag(0,(int)(((GPageItem)this._pageItems[i]).PageValidRect.Location.Y-((GPageItem)this._pageItems[this._nCurrentPage]).PageValidRect.Location.Y));
+					}
 					else if(newItem.ObjectID==ObjectIDs.PageFrame)
 					{
 						PageFrame pFrame=(PageFrame)newItem;
@@ -148,8 +152,8 @@ namespace SP_Editor
 						line.Zoom(this._fZoom);						
 						this.pnlView.Invalidate(this.RegionToClient(line.GetRgn()));						
 					}
-					// Clears selection for every type, including text and any type not handled
-					// above, which are added without being moved.
+					// Clears selection for every type, including any type not handled above, which
+					// is added without being moved.
 					newItem.IsSelected=false;
 					gList.Add(newItem);
 				}

@@ -145,12 +145,14 @@ namespace SP_Editor.Tests
 				Assert.Empty(ClipArtOffsets(main, 6));
 				Assert.Equal(offset, ClipArtOffsets(main, 8));
 				Assert.Equal(offset, ClipArtOffsets(main, 9));
+				Assert.Equal(text, textOffsets(9));
 
 				Click(main, "mniEditCopyToOther_Click");
 				Assert.Equal(offset, ClipArtOffsets(main, 0));
 				Assert.Equal(offset, ClipArtOffsets(main, 7));
 				Assert.Equal(offset.Concat(offset), ClipArtOffsets(main, 9));
 				Assert.Equal(text, textOffsets(0));
+				Assert.Equal(text.Concat(text), textOffsets(9));
 			}
 			finally
 			{
