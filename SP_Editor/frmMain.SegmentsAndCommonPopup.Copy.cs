@@ -373,13 +373,14 @@ namespace SP_Editor
 
             int nDeleteCount = end - start;
 
-            // The count is lowered before the empty check, so deleting every page returns with
-            // _nMaxPageCnt already at 0 or below.
+            // The count is lowered before the empty check; deleting every page puts it back and
+            // returns with nothing deleted.
             _nMaxPageCnt -= nDeleteCount;
 
             int maps = _nMaxPageCnt;
             if (_nMaxPageCnt <= 0)
             {
+                _nMaxPageCnt += nDeleteCount;
                 return;
             }
             #region   delete selectauto

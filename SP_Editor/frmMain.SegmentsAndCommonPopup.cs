@@ -517,8 +517,8 @@ namespace SP_Editor
 		/// </summary>
 		private void DeleteSegement1(int start,int end)
 		{
-			// Like DeleteSegement, end is exclusive. This method has no guard, so the count drops
-			// even if it reaches zero or below.
+			// Like DeleteSegement, end is exclusive. A range that covers every page deletes
+			// nothing, and the count is put back.
 			int defnum = end-start; //源文件中第start列和第end-1列之间的差值
 
 			_nMaxPageCnt -= defnum; //删除后总页数=页面总数-源文件中第start列和第end-1列之间的差值
@@ -683,6 +683,10 @@ namespace SP_Editor
                 point.X = (int)((GPageItem)_pageItems[rank]).Offset.X;
                 point.Y = (int)((GPageItem)_pageItems[rank]).Offset.Y;
                 pnlView.AutoScrollPosition = point;
+			}
+			else
+			{
+				_nMaxPageCnt += defnum;
 			}
 		}
 		private void popTextDelete_Click(object sender, System.EventArgs e)

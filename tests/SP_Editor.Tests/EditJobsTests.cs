@@ -229,6 +229,23 @@ namespace SP_Editor.Tests
 		}
 
 		[Fact]
+		public void DeletingEverySegmentAtOnceLeavesThePageCountAsItWas()
+		{
+			frmMain main = NewMain();
+			try
+			{
+				int count = Pages(main).Count;
+				Call(main, "DeleteSegement1", 0, count);
+				Assert.Equal(count, Pages(main).Count);
+				Assert.Equal(count, (int)Get(main, "_nMaxPageCnt"));
+			}
+			finally
+			{
+				main.Dispose();
+			}
+		}
+
+		[Fact]
 		public void FollowingSegmentsTakeTheFramesAndFontOfTheCurrentOne()
 		{
 			frmMain main = NewMain();
