@@ -69,8 +69,7 @@ namespace SP_Editor
 
 		/// <summary>
 		/// This is the chosen variant's position in the list, not its part code. Each part maps
-		/// positions to codes differently in the loaders. For the head, once the user changes the
-		/// selection, it is the position plus one.
+		/// positions to codes differently in the loaders. For the head, it is the position plus one.
 		/// </summary>
 		public int Index
 		{
@@ -108,6 +107,7 @@ namespace SP_Editor
 			LoadData();
 			LoadData_Single();
 			_bNeedReflect = true;
+			imageListBox1_SelectedIndexChanged(null, null);
 
 			// The designer leaves the box unchecked, so this assignment raises CheckedChanged.
 			// That is what first hands imageList1 to the list box.
