@@ -177,6 +177,19 @@ namespace SelriZo
 
             _szBmp = bmp.Size;
 
+            // GetBytes reads three colour bytes a pixel, so indexed, 32-bit and other images are
+            // saved as 24-bit ones.
+            if (bmp.PixelFormat != PixelFormat.Format24bppRgb)
+            {
+                Bitmap bmp24 = new Bitmap(bmp.Width, bmp.Height, PixelFormat.Format24bppRgb);
+                using (Graphics g = Graphics.FromImage(bmp24))
+                {
+                    g.DrawImage(bmp, 0, 0, bmp.Width, bmp.Height);
+                }
+                bmp.Dispose();
+                bmp = bmp24;
+            }
+
             if (_strImgPath != "" && File.Exists(_strImgPath))
             {
                 File.Delete(_strImgPath);
@@ -204,8 +217,7 @@ namespace SelriZo
             _tagFileHeader = (tagBITMAPFILEHEADER)BytesToStuct(byte1, typeof(tagBITMAPFILEHEADER));
             _tagInfoHeader = (tagBITMAPINFOHEADER)BytesToStuct(byte2, typeof(tagBITMAPINFOHEADER));
 
-            // The stride is only set for 24- and 32-bit source formats. Any other format leaves
-            // _nStride at its earlier value, which is 0 on a new instance.
+            // By now the image is 24-bit, so the first case sets the stride.
             switch (bmp.PixelFormat)
             {
                 case PixelFormat.Format24bppRgb:
@@ -223,8 +235,8 @@ namespace SelriZo
             }
             try
             {
-                // The caller's bitmap is disposed here, so it must not be used after SetImg
-                // returns.
+                // The caller's bitmap, or the 24-bit copy that replaced it, is disposed here, so
+                // the caller's must not be used after SetImg returns.
                 bmp.Dispose();
             }
             catch

@@ -212,6 +212,37 @@ namespace SP_Editor.Tests
 		}
 
 		[Fact]
+		public void ImgConverterReadsIndexedAnd32BitBitmapsAsDots()
+		{
+			// White 10x4 pictures whose bottom row, the first one stored, starts with three black
+			// pixels: one 1-bit, one 32-bit.
+			Bitmap mono = new Bitmap(10, 4, System.Drawing.Imaging.PixelFormat.Format1bppIndexed);
+			System.Drawing.Imaging.BitmapData bd = mono.LockBits(new Rectangle(0, 0, 10, 4), System.Drawing.Imaging.ImageLockMode.WriteOnly, mono.PixelFormat);
+			for (int i = 0; i < bd.Stride * 4; i++)
+				System.Runtime.InteropServices.Marshal.WriteByte(bd.Scan0, i, i == bd.Stride * 3 ? (byte)0x1F : (byte)0xFF);
+			mono.UnlockBits(bd);
+			Bitmap argb = new Bitmap(10, 4);
+			using (Graphics g = Graphics.FromImage(argb))
+			{
+				g.Clear(Color.White);
+				g.FillRectangle(Brushes.Black, 0, 3, 3, 1);
+			}
+			foreach (Bitmap bmp in new[] { mono, argb })
+			{
+				SelriZo.ImgConverter ic = new SelriZo.ImgConverter();
+				try
+				{
+					ic.SetImg(bmp);
+					Assert.Equal(new byte[] { 7, 0, 0, 0, 0, 0 }, ic.GetBytes(128, 0, 3));
+				}
+				finally
+				{
+					ic.Dispose();
+				}
+			}
+		}
+
+		[Fact]
 		public void CoverOpenStopsPrintingWithItsMessage()
 		{
 			string dir = OutDir();
