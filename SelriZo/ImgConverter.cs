@@ -287,10 +287,10 @@ namespace SelriZo
         /// <returns></returns>
         public byte[] GetBytes(int threshold, int nIndex, int nCnt)
         {
-            // This caps the count at Height - nIndex - 1 rows. For example, height 100, start 90
-            // and 20 rows asked for give 9 rows. A start at or past the last row gives zero or a
+            // This caps the count at the Height - nIndex rows left. For example, height 100, start
+            // 90 and 20 rows asked for give 10 rows. A start at or past the height gives zero or a
             // negative count, and a negative count makes the array allocation throw.
-            nCnt = Math.Min(_szBmp.Height - nIndex - 1, nCnt);
+            nCnt = Math.Min(_szBmp.Height - nIndex, nCnt);
             // Each output row is rounded up to whole bytes. For example, width 10 gives 2 bytes
             // per row.
             int nByteWidth = (_szBmp.Width + 7) / 8;
@@ -338,7 +338,7 @@ namespace SelriZo
 
         public byte[] GetBytes(Color clr, int nIndex, int nCnt)
         {
-            nCnt = Math.Min(_szBmp.Height - nIndex - 1, nCnt);
+            nCnt = Math.Min(_szBmp.Height - nIndex, nCnt);
             int nByteWidth = (_szBmp.Width + 7) / 8;
             byte[] byteRetn = new byte[nByteWidth * nCnt];
 

@@ -234,6 +234,8 @@ namespace SP_Editor.Tests
 				{
 					ic.SetImg(bmp);
 					Assert.Equal(new byte[] { 7, 0, 0, 0, 0, 0 }, ic.GetBytes(128, 0, 3));
+					// All four rows, the top one included.
+					Assert.Equal(8, ic.GetBytes(128, 0, 4).Length);
 				}
 				finally
 				{
