@@ -1,8 +1,10 @@
 using System;
+using System.Collections;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using ElnoRa;
 using MyGraphics;
@@ -49,6 +51,33 @@ namespace SP_Editor.Tests
 				// The open document is not opened a second time: a message says so.
 				Assert.StartsWith("Exclamation:", Assert.Single(Run(main, "mniFileOpen_Click", PickFile(path))));
 				Assert.Equal("A1", PageText(main, 0));
+			}
+			finally
+			{
+				main.Dispose();
+				File.Delete(path);
+			}
+		}
+
+		[Fact]
+		public void OpenReadsNoTypeADocumentDoesNotHold()
+		{
+			string path = Tmp(".tps");
+			using (FileStream fs = File.Create(path))
+			{
+				// a right header, then a list holding a framework type no document holds
+				BinaryFormatter bf = new BinaryFormatter();
+				bf.Serialize(fs, typeof(frmMain).GetField("FILE_GUID", BF).GetValue(null));
+				bf.Serialize(fs, typeof(frmMain).GetField("FILE_VERSION_NUMBER", BF).GetValue(null));
+				bf.Serialize(fs, new ArrayList { new DirectoryInfo(Path.GetTempPath()) });
+			}
+			frmMain main = NewMain();
+			try
+			{
+				// the refusal is a message box, and the open document is left as it was
+				Assert.Single(Run(main, "mniFileOpen_Click", PickFile(path)));
+				Assert.All(Pages(main).Cast<object>(), p => Assert.IsType<GPageItem>(p));
+				Assert.Equal((int)Get(main, "_nMaxPageCnt"), Pages(main).Count);
 			}
 			finally
 			{

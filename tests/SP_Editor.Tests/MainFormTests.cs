@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using MyGraphics;
@@ -149,6 +150,9 @@ namespace SP_Editor.Tests
 			Assert.Equal(typeof(List<PageSetupInfo>), binder.BindToType("mscorlib",
 				"System.Collections.Generic.List`1[[PageSetup.PageSetupInfo, PageSetup, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null]]"));
 			Assert.Equal(typeof(string), binder.BindToType(typeof(string).Assembly.FullName, "System.String"));
+			// a type no document holds, alone or as a generic argument, is not bound
+			Assert.Throws<SerializationException>(() => binder.BindToType(typeof(DirectoryInfo).Assembly.FullName, "System.IO.DirectoryInfo"));
+			Assert.Throws<SerializationException>(() => binder.BindToType("mscorlib", "System.Collections.Generic.List`1[[System.IO.DirectoryInfo, mscorlib]]"));
 		}
 
 		[Fact]
