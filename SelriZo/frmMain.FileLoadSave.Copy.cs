@@ -279,6 +279,7 @@ namespace SelriZo
                 }
 
                 BinaryFormatter binFormat = new BinaryFormatter();
+                binFormat.Binder = new SP_Editor.LegacyTpsBinder();
 
                 object objGUID = binFormat.Deserialize(fsNew);
 
