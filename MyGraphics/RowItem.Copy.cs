@@ -4001,9 +4001,6 @@ namespace MyGraphics
                 {
                     item = _charItems[i];
                     tf = GetFont(item.FontIndex);
-                    // The family name is set on the font object from the table, so every character
-                    // that shares this index changes too, including those outside the range.
-                    tf.FamilyName = familyName;
                     fc.SetFont(tf);
                     abc = fc.GetCharAbcWidths(item.Data);
                     nCharWidth = (int)(abc.abcA + abc.abcB + abc.abcC);
@@ -4090,7 +4087,6 @@ namespace MyGraphics
                     item = _charItems[i];
                     item.X = x;
                     tf = GetFont(item.FontIndex);
-                    tf.FamilyName = familyName;
                     fc.SetFont(tf);
                     abc = fc.GetCharAbcWidths(item.Data);
                     nCharWidth = (int)(abc.abcA + abc.abcB + abc.abcC);

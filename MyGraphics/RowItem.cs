@@ -3085,7 +3085,6 @@ namespace MyGraphics
 				for (i = 0; i < nrChar.Minimum; i++) {
 					ci = _charItems[i];
 					tf = GetFont (ci.FontIndex);
-					tf.FamilyName = familyName;
 					fc.SetFont (tf);
 					abc = fc.GetCharAbcWidths (ci.Data);
 					ncx = (int)(abc.abcA + (long)abc.abcB + abc.abcC);
@@ -3162,7 +3161,6 @@ namespace MyGraphics
 					ci = _charItems[i];
 					ci.X = x;
 					tf = GetFont (ci.FontIndex);
-					tf.FamilyName = familyName;
 					fc.SetFont (tf);
 					abc = fc.GetCharAbcWidths (ci.Data);
 					ncx = (int)(abc.abcA + (long)abc.abcB + abc.abcC);

@@ -196,6 +196,19 @@ namespace SP_Editor.Tests
 		}
 
 		[Fact]
+		public void FontFamilyOfAPartialSelectionLeavesTheOtherCharacters()
+		{
+			GText gt = Make(300, 1);
+			Type(gt, "WBW");
+			int nStep = Row(gt).charItems[1].X - Row(gt).charItems[0].X;
+
+			Drag(gt, 1, 2);
+			gt.FamilyName = "DejaVu Sans Mono";
+			Assert.Equal(nStep, Row(gt).charItems[1].X - Row(gt).charItems[0].X);
+			Assert.Equal(Row(gt).charItems[2].X + Row(gt).GetCharWidth(2), Row(gt).X + Row(gt).Width);
+		}
+
+		[Fact]
 		public void VerticalDirectionTurnsTheRow()
 		{
 			// The direction dialog loads its pictures from its resources.
