@@ -137,15 +137,16 @@ namespace MyGraphics
 			{
 				// Anything that is not an UpdateRange gives null here, the Sort call then throws,
 				// and the catch turns that into false. The argument is put in order in place
-				// before its fields are compared.
+				// and its fields are compared with an ordered copy of this range.
 				UpdateRange ur = obj as UpdateRange;
 				ur.Sort();
-				if(ur.StartParagraphIndex == StartParagraphIndex
-					&& ur.StartRowIndex == StartRowIndex
-					&& ur.StartSubIndex == StartSubIndex
-					&& ur.EndParagraphIndex == EndParagraphIndex
-					&& ur.EndRowIndex == EndRowIndex
-					&& ur.EndSubIndex == EndSubIndex)
+				UpdateRange r = Sorted();
+				if(ur.StartParagraphIndex == r.StartParagraphIndex
+					&& ur.StartRowIndex == r.StartRowIndex
+					&& ur.StartSubIndex == r.StartSubIndex
+					&& ur.EndParagraphIndex == r.EndParagraphIndex
+					&& ur.EndRowIndex == r.EndRowIndex
+					&& ur.EndSubIndex == r.EndSubIndex)
 				{
 					return true;
 				}

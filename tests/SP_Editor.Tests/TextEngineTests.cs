@@ -209,6 +209,15 @@ namespace SP_Editor.Tests
 		}
 
 		[Fact]
+		public void ReversedRangeEqualsItsCopyAndItsOrderedForm()
+		{
+			UpdateRange ur = new UpdateRange(new CharIndex(0, 0, 2), new CharIndex(0, 0, 0));
+			Assert.True(ur.Equals(ur.Copy()));
+			Assert.True(ur.Equals(ur.Sorted()));
+			Assert.True(ur.Sorted().Equals(ur));
+		}
+
+		[Fact]
 		public void VerticalDirectionTurnsTheRow()
 		{
 			// The direction dialog loads its pictures from its resources.
