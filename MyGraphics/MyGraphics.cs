@@ -358,7 +358,8 @@ namespace MyGraphics
 
 		public void Union(CharIndex index)
 		{
-			if(IsEmpty())
+			// Only a fresh or cleared range takes the position as both ends.
+			if(IsEmpty() && _ciStartIndex == new CharIndex(0, 0, -1))
 			{
 				StartIndex = index;
 				EndIndex = index;
