@@ -70,7 +70,7 @@ namespace MyGraphics
         [System.Runtime.InteropServices.DllImport("GDI32.dll", CharSet = System.Runtime.InteropServices.CharSet.Auto)]
         public static extern uint SetTextColor(IntPtr hdc, uint crColor);
         [System.Runtime.InteropServices.DllImport("gdi32.dll", CharSet = System.Runtime.InteropServices.CharSet.Auto)]
-        public static extern IntPtr SelectObject(IntPtr hdc, ref LOGFONT hgdiobj);
+        public static extern IntPtr SelectObject(IntPtr hdc, IntPtr hgdiobj);
         /// <summary>
         /// cbString is a count of characters, not bytes, because the wide TextOut is the one
         /// called.
