@@ -555,8 +555,8 @@ namespace MyGraphics
         }
 
         /// <summary>
-        /// This variant rejects the text only when both the width and the height exceed the valid
-        /// page size, unlike the two-argument overload.
+        /// Like the two-argument overload, this variant rejects the text when either its width or
+        /// its height exceeds the valid page size.
         /// </summary>
         public void SetFont(TFont font, bool bAutoTruncation, int index)
         {
@@ -572,7 +572,7 @@ namespace MyGraphics
                 // a width value to RowItem.adddelegate.
                 if (RowItem.selectauto[index] == 1)
                 {
-                    if ((item.Width > _sfPageValidSize.Width) && (item.Height > _sfPageValidSize.Height))
+                    if ((item.Width > _sfPageValidSize.Width) || (item.Height > _sfPageValidSize.Height))
                     {
                         if ((item.Width < 389) && (_sfPageValidSize.Width <= 389))
                         {
@@ -609,7 +609,7 @@ namespace MyGraphics
                 }
                 else
                 {
-                    if ((item.Width > _sfPageValidSize.Width) && (item.Height > _sfPageValidSize.Height))
+                    if ((item.Width > _sfPageValidSize.Width) || (item.Height > _sfPageValidSize.Height))
                     {
                         if (_ldLanguage == LanguageDef.Chinese)
                         {

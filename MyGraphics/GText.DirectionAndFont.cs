@@ -463,11 +463,11 @@ namespace MyGraphics
                 GText gtemp = (GText)this.Copy();
                 gtemp.SetFont(font);
                 this.FindRim(gtemp);
-                // In this overload, an oversize copy is rejected only when it exceeds the page in
-                // both width and height.
+                // As in the overload above, the copy is rejected when either its width or its
+                // height exceeds the valid page size.
                 if (RowItem.selectauto[index] == 1)
                 {
-                    if (gtemp.Width > _sfPageValidSize.Width && gtemp.Height > _sfPageValidSize.Height)
+                    if (gtemp.Width > _sfPageValidSize.Width || gtemp.Height > _sfPageValidSize.Height)
                     {
                         if (gtemp.Width < 389 && _sfPageValidSize.Width <= 389)
                         {
@@ -498,7 +498,7 @@ namespace MyGraphics
                 }
                 else
                 {
-                    if (gtemp.Width > _sfPageValidSize.Width && gtemp.Height > _sfPageValidSize.Height)
+                    if (gtemp.Width > _sfPageValidSize.Width || gtemp.Height > _sfPageValidSize.Height)
                     {
                         if (_ldLanguage == LanguageDef.zhCN)
                             throw new Exception("字体设置过大！");

@@ -279,6 +279,34 @@ namespace SP_Editor.Tests
 		}
 
 		[Fact]
+		public void CommonPopupRefusesAFontThatMakesTheTextWiderThanThePage()
+		{
+			frmMain main = NewMain();
+			try
+			{
+				// Every page's font at No. 4, 11 points, so the text is typed at that size.
+				Ctl<ComboBox>(main, "cb_font").SelectedIndex = 0;
+				ToolStripComboBox size = Ctl<ToolStripComboBox>(main, "tsbTextFontSizeCmb");
+				Call(size.ComboBox, "OnClick", EventArgs.Empty);
+				size.SelectedIndex = 3;
+				GText gt = NewText(main, "ABCDEF");
+				Assert.Equal("ABCDEF", PageText(main, 0));
+
+				// No. 1, 22 points, makes the row wider than the page; it stays lower than the page.
+				size.SelectedIndex = 0;
+				Click(main, "tsbToolsSelect_Click");
+				RightClick(main, gt);
+				Assert.Single(Run(() => Press(main, "popComFontCurrent")));
+				Assert.Equal(11f, CharFont(gt, 0).FontSize);
+				Assert.True(gt.Width <= gt.PageValidSize.Width);
+			}
+			finally
+			{
+				main.Dispose();
+			}
+		}
+
+		[Fact]
 		public void FormattingIsKeptThroughSaveAndOpen()
 		{
 			string path = Path.Combine(Path.GetTempPath(), "sp_text_" + Guid.NewGuid().ToString("N") + ".tps");
