@@ -1006,7 +1006,7 @@ namespace MyGraphics
                                     ch.Data = iTemp.ToString()[0];
                                 }
                             }
-                            else if (Num == 3)
+                            else if (Num == 3 || curcount <= 0)
                             {
 
                                 if (curcount > 0)
@@ -1071,7 +1071,7 @@ namespace MyGraphics
                                 }
 
                             }
-                            else if (Num == 2)
+                            else if (Num == 2 || curcount <= 0)
                             {
                                 if (curcount > 0)
                                 {

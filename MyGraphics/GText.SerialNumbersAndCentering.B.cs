@@ -78,7 +78,7 @@ namespace MyGraphics
                                     Char.Data = '0';
                                 }
                             }
-                            else if (curParagraphSubI == 2)
+                            else if (curParagraphSubI == 2 || curcount <= 0)
                             {
                                 if (curcount > 0)
                                 {
@@ -156,7 +156,7 @@ namespace MyGraphics
                                     Char.Data = data.ToString()[0];
                                 }
                             }
-                            else if (curParagraphSubI == 3)
+                            else if (curParagraphSubI == 3 || curcount <= 0)
                             {
                                 if (curcount > 0)
                                 {

@@ -266,6 +266,14 @@ namespace SP_Editor.Tests
 			Assert.Equal("N20", Text(gt));
 			gt.IncreaseSN();
 			Assert.Equal("N21", Text(gt));
+
+			// Carries through the hundreds place and on into the thousands.
+			gt = Make(300, 1);
+			Type(gt, "N1999");
+			Drag(gt, 1, 5);
+			gt.SetSN();
+			gt.IncreaseSN();
+			Assert.Equal("N2000", Text(gt));
 		}
 
 		[Fact]
