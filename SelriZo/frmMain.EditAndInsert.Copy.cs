@@ -23,6 +23,7 @@ namespace SelriZo
                 return;
             }
             _bWorkComplete = false;
+            bool textPasted = false;
             if(_curGText!=null)
             {
                 try
@@ -31,6 +32,7 @@ namespace SelriZo
                     // before the clipboard graphics are handled.
                     _curGText.OnChar((uint)0x16, RepeatCount: 1, ScanCode: 0, KeyState: null, tempData: null);
                     RealignText();
+                    textPasted = true;
                 }
                 catch (Exception ex)
                 {
@@ -260,14 +262,18 @@ namespace SelriZo
             catch
             {
                 // Coming here, for example when a clipboard entry is not a GBase, the guard is
-                // released first and character 0x16 is passed to the text being edited again.
+                // released first and character 0x16 is passed to the text being edited, unless
+                // it was already pasted above.
                 _bWorkComplete = true;
                 if (_curGText != null)
                 {
                     try
                     {
-                        _curGText.OnChar((uint)0x16, RepeatCount: 1, ScanCode: 0, KeyState: null, tempData: null);
-                        RealignText();
+                        if (!textPasted)
+                        {
+                            _curGText.OnChar((uint)0x16, RepeatCount: 1, ScanCode: 0, KeyState: null, tempData: null);
+                            RealignText();
+                        }
                     }
                     catch (Exception)
                     {
