@@ -806,9 +806,7 @@ namespace SP_Editor
                                 this._curGText.doublelineOffsetWidth[0] = 0;
                                 this._curGText.doublelineOffsetWidth[1] = 0;
                             }
-                            // In this scope, left alignment passes 0, so the text is not moved
-                            // sideways. The other scopes move it to the left edge instead.
-                            L = 0;
+                            L = (int)(_gp1.Offset.X + _gp1.AppendWidth + 3 - this._curGText.Position.X);
                         }
                         this._curGText.EndDrag(L, T);
                     }

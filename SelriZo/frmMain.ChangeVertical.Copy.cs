@@ -845,10 +845,7 @@ namespace SelriZo
                             _curGText.doublelineOffsetWidth[0] = 0;
                             _curGText.doublelineOffsetWidth[1] = 0;
                         }
-                        // In this mode left-aligned text gets no horizontal move, only the
-                        // vertical centring. The other two modes place it 3 units right of the
-                        // page offset.
-                        tmpX = 0;
+                        tmpX = (int)(pageitem.Offset.X + pageitem.AppendWidth + 3f - _curGText.Position.X);
                     }
                     _curGText.EndDrag(tmpX, tmpY);
                 }

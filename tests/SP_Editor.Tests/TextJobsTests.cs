@@ -242,6 +242,28 @@ namespace SP_Editor.Tests
 		}
 
 		[Fact]
+		public void VerticalButtonPutsLeftAlignedTextAtTheLeftMarginForTheFollowingPages()
+		{
+			frmMain main = NewMain();
+			try
+			{
+				GText gt = NewText(main, "AB");
+				Click(main, "tsbTextLeft_Click");
+				// From this page on: the text moves to 3 past the page's left edge, as it does
+				// for this page alone and for all pages.
+				Ctl<ComboBox>(main, "cb_font").SelectedIndex = 2;
+				Press(main, "tsbTextVertical");
+				Assert.True(gt.VerticalText);
+				GPageItem page = Page(main, 0);
+				Assert.Equal((int)(page.Offset.X + page.AppendWidth + 3), gt.Position.X);
+			}
+			finally
+			{
+				main.Dispose();
+			}
+		}
+
+		[Fact]
 		public void CommonPopupAppliesSpacingDirectionAndFontToTheFollowingPages()
 		{
 			frmMain main = NewMain();
