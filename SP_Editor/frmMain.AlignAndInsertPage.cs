@@ -587,9 +587,8 @@ namespace SP_Editor
                     {
                         #region 计数
                         // Collects the digits of each serial-number range. With two ranges, each
-                        // goes into its own slot keyed by the paragraph index, which assumes range
-                        // n lies in paragraph n; otherwise all digits are joined in slot 0. Only
-                        // the current text is read.
+                        // goes into its own slot, in range order; otherwise all digits are joined
+                        // in slot 0. Only the current text is read.
                         GPageItem curPageItem = (GPageItem)_pageItems[_nCurrentPage];
                         int counts = curPageItem.GraphicsItems.Count;
                         string[] hanzi = null;
@@ -600,8 +599,10 @@ namespace SP_Editor
                             {
                                 GText curTextIterw = (GText)zitiItem;
                                 hanzi = new string[curTextIterw._lsSNRange.Count];
+                                int nRange = -1;
                                 foreach (UpdateRange curUpdateRange in curTextIterw._lsSNRange)
                                 {
+                                    nRange++;
                                     CharItem[] getRowCharItems = curTextIterw.paragraphitem[curUpdateRange.EndParagraphIndex].GetRowCharItems(curUpdateRange.EndRowIndex);
                                     if (getRowCharItems.Length >= (curUpdateRange.EndSubIndex + 1))
                                     {
@@ -609,7 +610,7 @@ namespace SP_Editor
                                         {
                                             //找到起始够号
                                             if (hanzi.Length == 2)
-                                                hanzi[curUpdateRange.EndParagraphIndex] += getRowCharItems[n].Data.ToString();
+                                                hanzi[nRange] += getRowCharItems[n].Data.ToString();
                                             else
                                                 hanzi[0] += getRowCharItems[n].Data.ToString();
                                         }

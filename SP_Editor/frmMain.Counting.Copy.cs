@@ -337,8 +337,10 @@ namespace SP_Editor
 
                         // Only the numbering ranges of the current text are read.
                         tmp2 = new string[text._lsSNRange.Count];
+                        int nRange = -1;
                         foreach (UpdateRange b in text._lsSNRange)
                         {
+                            nRange++;
                             CharItem[] charitems1 = text.paragraphitem[b.EndParagraphIndex].GetRowCharItems(b.EndRowIndex);
                             // A range whose row is shorter than EndSubIndex + 1 is skipped, and
                             // its slot stays null.
@@ -349,14 +351,14 @@ namespace SP_Editor
                                 // only the character at End is read.
                                 for (jj = Math.Min(b.StartSubIndex + 1, b.EndSubIndex); jj <= b.EndSubIndex; jj++)
                                 {
-                                    // With exactly two ranges, each number goes to the slot of its
-                                    // paragraph, so the ranges must lie in paragraphs 0 and 1. Any
-                                    // other count concatenates every range into slot 0.
+                                    // With exactly two ranges, each number goes to its own slot, in
+                                    // range order. Any other count concatenates every range into
+                                    // slot 0.
                                     if (tmp2.Length == 2)
                                     {
                                         // A null slot concatenates as an empty string, so the
                                         // first character starts the number.
-                                        tmp2[b.EndParagraphIndex] += charitems1[jj].Data.ToString();
+                                        tmp2[nRange] += charitems1[jj].Data.ToString();
                                     }
                                     else
                                     {

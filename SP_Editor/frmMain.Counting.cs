@@ -331,8 +331,10 @@ namespace SP_Editor
                     GText gt = (GText)g;
                     // One slot per sequence range. Only the current text on the page is read.
                     str = new string[gt._lsSNRange.Count];
+                    int nRange = -1;
                     foreach (UpdateRange ur in gt._lsSNRange)
                     {
+                        nRange++;
                         CharItem[] items = gt.paragraphitem[ur.EndParagraphIndex].GetRowCharItems(ur.EndRowIndex);
 
                         // A range whose end lies past the characters of its row is skipped, and
@@ -346,10 +348,10 @@ namespace SP_Editor
                         // it.
                         for (int j = Math.Min(ur.StartSubIndex + 1, ur.EndSubIndex); j <= ur.EndSubIndex; j++)
                         {
-                            // With two ranges, each range goes to the slot of its paragraph. Any
-                            // other count is joined into str[0].
+                            // With two ranges, each range goes to its own slot, in range order.
+                            // Any other count is joined into str[0].
                             if (str.Length == 2)
-                                str[ur.EndParagraphIndex] += items[j].Data.ToString();
+                                str[nRange] += items[j].Data.ToString();
                             else
                                 str[0] += items[j].Data.ToString();
                         }

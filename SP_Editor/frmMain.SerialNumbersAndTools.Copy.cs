@@ -457,8 +457,10 @@ namespace SP_Editor
                     value = new string[gText._lsSNRange.Count];
                     if (gText._lsSNRange.Count > 0)
                     {
+                        int nRange = -1;
                         foreach (UpdateRange r in gText._lsSNRange)
                         {                            
+                            nRange++;
                             // A range with EndSubIndex -1 ends the whole handler here, before any
                             // check or dialog runs.
                             if (r.EndSubIndex == -1)
@@ -473,12 +475,11 @@ namespace SP_Editor
                                 {
                                     values[j].hassn = true;
                                     // When there are exactly two ranges, each range's digits go
-                                    // into the slot named by its end paragraph index. Otherwise
-                                    // every range is joined into slot 0, so the text is checked as
-                                    // one string.
+                                    // into its own slot, in range order. Otherwise every range is
+                                    // joined into slot 0, so the text is checked as one string.
                                     if (value.Length == (2))
                                     {
-                                        value[r.EndParagraphIndex] += (values[j].Data.ToString());
+                                        value[nRange] += (values[j].Data.ToString());
                                     }
                                     else
                                     {

@@ -514,8 +514,10 @@ namespace SP_Editor //编辑模块
 
                     if (gtext._lsSNRange.Count > 0)
                     {
+                        int nRange = -1;
                         foreach (MyGraphics.UpdateRange item in gtext._lsSNRange)
                         {
+                            nRange++;
                             // An EndSubIndex of -1 means the range has no end character, and the
                             // whole method stops without opening the dialog.
                             if (item.EndSubIndex == -1)
@@ -534,11 +536,11 @@ namespace SP_Editor //编辑模块
                                 for (int i = Math.Min(item.StartSubIndex + 1, item.EndSubIndex); i <= item.EndSubIndex; i++)
                                 {
                                     items[i].hassn = true;
-                                    // With exactly two ranges, each paragraph's text goes into its
-                                    // own slot. This assumes the paragraph indexes are 0 and 1.
-                                    // Any other count joins everything into slot 0.
+                                    // With exactly two ranges, each range's text goes into its own
+                                    // slot, in range order. Any other count joins everything into
+                                    // slot 0.
                                     if (s.Length==2)
-                                        s[item.EndParagraphIndex] += items[i].Data.ToString();
+                                        s[nRange] += items[i].Data.ToString();
                                     else
                                         s[0] += items[i].Data.ToString();
                                 }

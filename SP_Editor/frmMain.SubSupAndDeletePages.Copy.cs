@@ -55,8 +55,10 @@ namespace SP_Editor
                         // last text item on the page reach the checks below. It holds one slot per
                         // sequence-number range.
                         letterstr = new string[text._lsSNRange.Count];
+                        int nRange = -1;
                         foreach (UpdateRange range in text._lsSNRange)
                         {
+                            nRange++;
                             CharItem[] cis = text.paragraphitem[range.EndParagraphIndex].GetRowCharItems(range.EndRowIndex);
                             // A range whose end lies past the row's last character is skipped, and
                             // its slot stays null.
@@ -68,11 +70,10 @@ namespace SP_Editor
                                 // end 4 read 3 and 4, while start 4 and end 4 read 4 alone.
                                 for (int j = Math.Min(range.StartSubIndex + 1, range.EndSubIndex); j <= range.EndSubIndex; j++)
                                 {
-                                    // With exactly two ranges, each range's letters go into the
-                                    // slot named by its end paragraph index, which must therefore
-                                    // be 0 or 1. With any other count, all letters are appended
-                                    // into slot 0.
-                                    if (letterstr.Length == 2) letterstr[range.EndParagraphIndex] += cis[j].Data.ToString();
+                                    // With exactly two ranges, each range's letters go into its
+                                    // own slot, in range order. With any other count, all letters
+                                    // are appended into slot 0.
+                                    if (letterstr.Length == 2) letterstr[nRange] += cis[j].Data.ToString();
                                     else letterstr[0] += cis[j].Data.ToString();
 
                                 }

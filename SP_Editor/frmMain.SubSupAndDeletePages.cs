@@ -59,8 +59,10 @@ namespace SP_Editor
                             // aa gets one slot per numbering range of the current text.
                             aa = new string[t._lsSNRange.Count];
 
+                            int nRange = -1;
                             foreach (UpdateRange Range in t._lsSNRange)
                             {
+                                nRange++;
                                 // Only the row named by EndRowIndex is read, so numbering is taken
                                 // from that one row of the paragraph.
                                 CharItem[] items1 = t.paragraphitem[Range.EndParagraphIndex].GetRowCharItems(Range.EndRowIndex);
@@ -78,12 +80,11 @@ namespace SP_Editor
                                 // still read.
                                 for (int j = Math.Min(Range.StartSubIndex + 1, Range.EndSubIndex); j <= Range.EndSubIndex; j++)
                                 {
-                                    // With exactly two ranges, each paragraph's letters go into
-                                    // the slot named by its paragraph index (0 or 1). With any
-                                    // other count, all letters are joined into slot 0, and the
-                                    // other slots stay null, so the letter check below fails on
-                                    // them.
-                                    if (aa.Length == 2) aa[Range.EndParagraphIndex] += items1[j].Data.ToString();
+                                    // With exactly two ranges, each range's letters go into its
+                                    // own slot, in range order. With any other count, all letters
+                                    // are joined into slot 0, and the other slots stay null, so the
+                                    // letter check below fails on them.
+                                    if (aa.Length == 2) aa[nRange] += items1[j].Data.ToString();
                                     else aa[0] += items1[j].Data.ToString();
                                 }
 
@@ -161,7 +162,7 @@ namespace SP_Editor
 
                         // The count is the distance in the drop-down from the found letter to the
                         // chosen one, inclusive. For example, with SelectedIndex 5 and a found
-                        // index of 2, the count is 5 - 2 + 1 = 4. With two paragraphs, the larger
+                        // index of 2, the count is 5 - 2 + 1 = 4. With two ranges, the larger
                         // found index (the earlier letter) is used, which gives the smaller count.
                         if (nup1.Length == 2)
                             GText.nupcountvalue[_nCurrentPage] = cb_letter.SelectedIndex - Math.Max(nup1[0], nup1[1]) + 1;

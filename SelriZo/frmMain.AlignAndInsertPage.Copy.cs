@@ -592,11 +592,13 @@ namespace SelriZo
                                 GText gt = (GText)ixb;
                                 // str is rebuilt for each text, so only the last gText on the page
                                 // supplies the serial strings. With two ranges, each string is
-                                // stored at its paragraph index, which assumes the ranges lie in
-                                // paragraphs 0 and 1. Otherwise all digits are joined into str[0].
+                                // stored in its own slot, in range order. Otherwise all digits are
+                                // joined into str[0].
                                 str = new string[gt._lsSNRange.Count];
+                                int nRange = -1;
                                 foreach (UpdateRange iu in gt._lsSNRange)
                                 {
+                                    nRange++;
                                     int n = iu.EndParagraphIndex;
                                     CharItem[] gd = gt.paragraphitem[n].GetRowCharItems(iu.EndRowIndex);
                                     if (gd.Length >= iu.EndSubIndex + 1)
@@ -608,7 +610,7 @@ namespace SelriZo
                                         {
                                             if (str.Length == 2)
                                             {
-                                                str[iu.EndParagraphIndex] += gd[index3].Data.ToString();
+                                                str[nRange] += gd[index3].Data.ToString();
                                             }
                                             else
                                             {

@@ -72,6 +72,51 @@ namespace SP_Editor.Tests
 			}
 		}
 
+		// A two-line text with a serial number in each line, the second line's range stored first.
+		static GText TwoLineSerials(frmMain main)
+		{
+			GText gt = NewText(main, "A7");
+			Click(main, "tsbToolsDLText_Click");
+			Type(main, "\rB12");
+			UpdateRange r = new UpdateRange();
+			r.StartParagraphIndex = r.EndParagraphIndex = 1;
+			r.StartSubIndex = 0;
+			r.EndSubIndex = 2;
+			gt._lsSNRange.Add(r);
+			SerialOnSecondChar(gt);
+			return gt;
+		}
+
+		[Fact]
+		public void ZeroPaddingGoesToEachSerialOfATwoLineText()
+		{
+			frmMain main = NewMain();
+			try
+			{
+				// Padded when the number style is chosen, each number to the end value's digits.
+				TwoLineSerials(main);
+				NumericUpDown end = Ctl<NumericUpDown>(main, "NupCount_Value");
+				ComboBox numtype = Ctl<ComboBox>(main, "cb_numtype");
+				end.Value = 100;
+				numtype.SelectedIndex = 1;
+				Assert.Equal("A007\nB012", PageText(main, 0));
+
+				// Padded before the preview, when the end value changed after the style.
+				Call(main, "SetCurrentPage", 1);
+				TwoLineSerials(main);
+				end.Value = 0;
+				numtype.SelectedIndex = 1;
+				end.Value = 100;
+				Assert.Empty(Run(main, "mniFilePreview_Click", f => f.Close()));
+				Assert.Equal("A007\nB012", PageText(main, 1));
+				Assert.Equal(89, GText.nupcountvalue[1]);
+			}
+			finally
+			{
+				main.Dispose();
+			}
+		}
+
 		[Fact]
 		public void EndLetterCountsFromTheSerialLetterAndMustFollowIt()
 		{
@@ -90,6 +135,30 @@ namespace SP_Editor.Tests
 				Assert.Equal(0, letter.SelectedIndex);
 				Assert.Empty(gt._lsSNRange);
 				Assert.Equal(0, GText.nupcountvalue[0]);
+			}
+			finally
+			{
+				main.Dispose();
+			}
+		}
+
+		[Fact]
+		public void EndLetterFollowsEachOfTwoSerialLettersInALine()
+		{
+			frmMain main = NewMain();
+			try
+			{
+				GText gt = NewText(main, "ABC");
+				SerialOnSecondChar(gt);
+				UpdateRange r = new UpdateRange();
+				r.StartSubIndex = 1;
+				r.EndSubIndex = 2;
+				gt._lsSNRange.Add(r);
+				Ctl<RadioButton>(main, "rb_letter").Checked = true;
+				// B and C are each a serial letter; F follows both and counts 4 from C.
+				Assert.Empty(Run(() => Ctl<ComboBox>(main, "cb_letter").SelectedIndex = 5));
+				Assert.Equal(4, GText.nupcountvalue[0]);
+				Assert.Equal(2, gt._lsSNRange.Count);
 			}
 			finally
 			{
