@@ -1496,6 +1496,10 @@ namespace MyGraphics
                     return;
                 }
                 NumericRange nr = GetCharsInRange(range);
+                if (nr.Minimum > nr.Maximum)
+                {
+                    return;
+                }
                 DeleteChar(nr.Minimum, nr.Count);
             }
         }
@@ -3243,7 +3247,9 @@ namespace MyGraphics
         /// <summary>
         /// This turns a paragraph and row selection into an inclusive character range in this row.
         /// Start indexes refer to the character before the range, so +1 is added. The result is
-        /// clamped to 0..Length-1 and sorted.
+        /// clamped to 0..Length-1 and sorted. A row that the selection only passes, starting after
+        /// its last character or ending before its first, gives Minimum one above Maximum: no
+        /// characters.
         /// </summary>
         private NumericRange GetCharsInRange(UpdateRange range)
         {
@@ -3264,11 +3270,19 @@ namespace MyGraphics
                     }
                     else if (nRowIndex == rangeEdit.StartRowIndex && nRowIndex < rangeEdit.EndRowIndex)
                     {
+                        if (rangeEdit.StartSubIndex == Length - 1)
+                        {
+                            return new NumericRange(Length - 1, Length);
+                        }
                         nr.Minimum = Math.Min(rangeEdit.StartSubIndex + 1, Length - 1);
                         nr.Maximum = Length - 1;
                     }
                     else if (nRowIndex > rangeEdit.StartRowIndex && nRowIndex == rangeEdit.EndRowIndex)
                     {
+                        if (rangeEdit.EndSubIndex == -1)
+                        {
+                            return new NumericRange(-1, 0);
+                        }
                         nr.Minimum = 0;
                         nr.Maximum = rangeEdit.EndSubIndex;
                     }
@@ -3282,6 +3296,10 @@ namespace MyGraphics
                 {
                     if (nRowIndex == rangeEdit.StartRowIndex)
                     {
+                        if (rangeEdit.StartSubIndex == Length - 1)
+                        {
+                            return new NumericRange(Length - 1, Length);
+                        }
                         nr.Minimum = Math.Min(rangeEdit.StartSubIndex + 1, Length - 1);
                         nr.Maximum = Length - 1;
                     }
@@ -3295,6 +3313,10 @@ namespace MyGraphics
                 {
                     if (nRowIndex == rangeEdit.EndRowIndex)
                     {
+                        if (rangeEdit.EndSubIndex == -1)
+                        {
+                            return new NumericRange(-1, 0);
+                        }
                         nr.Minimum = 0;
                         nr.Maximum = rangeEdit.EndSubIndex;
                     }
@@ -3418,6 +3440,10 @@ namespace MyGraphics
                     return new Region(Rectangle.Empty);
                 }
                 NumericRange nr = GetCharsInRange(range);
+                if (nr.Minimum > nr.Maximum)
+                {
+                    return new Region(Rectangle.Empty);
+                }
                 Rectangle rect = new Rectangle();
                 if (!VerticalText)
                 {

@@ -1245,6 +1245,8 @@ namespace MyGraphics
 					return;
 				}
 				NumericRange nr = GetCharsInRange (range);
+				if (nr.Minimum > nr.Maximum)
+					return;
 				DeleteChar (nr.Minimum, nr.Count);
 			}
 		}
@@ -2420,7 +2422,8 @@ namespace MyGraphics
 		/// the character before the first selected one, hence the +1; the end is inclusive.
 		/// Example: start 1 and end 3 in this row give 2..3. Rows strictly inside the selection
 		/// give 0..Length-1. Results are clamped to the row, so callers test for an empty row
-		/// first.
+		/// first. A row that the selection only passes, starting after its last character or
+		/// ending before its first, gives Minimum one above Maximum: no characters.
 		/// </summary>
 		private NumericRange GetCharsInRange (UpdateRange range)
 		{
@@ -2438,10 +2441,14 @@ namespace MyGraphics
 						nr.Maximum = range1.EndSubIndex;
 					} else if (nRow == range1.StartRowIndex
 					           && nRow < range1.EndRowIndex) {
+						if (range1.StartSubIndex == Length - 1)
+							return new NumericRange (Length - 1, Length);
 						nr.Minimum = Math.Min (range1.StartSubIndex + 1, Length - 1);
 						nr.Maximum = Length - 1;
 					} else if (nRow > range1.StartRowIndex
 					           && nRow == range1.EndRowIndex) { 
+						if (range1.EndSubIndex == -1)
+							return new NumericRange (-1, 0);
 						nr.Minimum = 0;
 						nr.Maximum = range1.EndSubIndex;
 					} else {
@@ -2451,6 +2458,8 @@ namespace MyGraphics
 				} else if (nPara == range1.StartParagraphIndex
 				           && nPara < range1.EndParagraphIndex) {
 					if (nRow == range1.StartRowIndex) {
+						if (range1.StartSubIndex == Length - 1)
+							return new NumericRange (Length - 1, Length);
 						nr.Minimum = Math.Min (range1.StartSubIndex + 1, Length - 1);
 						nr.Maximum = Length - 1;
 					} else {
@@ -2460,6 +2469,8 @@ namespace MyGraphics
 				} else if (nPara > range1.StartParagraphIndex
 				           && nPara == range1.EndParagraphIndex) {
 					if (nRow == range1.EndRowIndex) {
+						if (range1.EndSubIndex == -1)
+							return new NumericRange (-1, 0);
 						nr.Minimum = 0;
 						nr.Maximum = range1.EndSubIndex;
 					} else {
@@ -2548,6 +2559,8 @@ namespace MyGraphics
 				if (_charItems.Count == 0)
 					return new Region (Rectangle.Empty);
 				NumericRange nr = GetCharsInRange (range);
+				if (nr.Minimum > nr.Maximum)
+					return new Region (Rectangle.Empty);
 				Rectangle rt;
 				if (!VerticalText) {
 					rt = new Rectangle (_charItems[nr.Minimum].X, _ptTopLeft.Y, 0, Height);

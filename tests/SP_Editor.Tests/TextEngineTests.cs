@@ -174,6 +174,21 @@ namespace SP_Editor.Tests
 			gt.Undo();
 			Assert.Equal("AB", Text(gt));
 			Assert.Equal("CD", Text(gt, 1));
+
+			// From the end of the first line: only the line break and "C" are replaced.
+			gt._urSelectedRange.StartIndex = new CharIndex(0, 0, 1);
+			gt._urSelectedRange.EndIndex = new CharIndex(1, 0, 0);
+			Type(gt, "x");
+			Assert.Equal("ABxD", Text(gt));
+			gt.Undo();
+			// To the start of the second line: "B" and the line break, and undo puts back no more.
+			gt._urSelectedRange.StartIndex = new CharIndex(0, 0, 0);
+			gt._urSelectedRange.EndIndex = new CharIndex(1, 0, -1);
+			Type(gt, "x");
+			Assert.Equal("AxCD", Text(gt));
+			gt.Undo();
+			Assert.Equal("AB", Text(gt));
+			Assert.Equal("CD", Text(gt, 1));
 		}
 
 		[Fact]
