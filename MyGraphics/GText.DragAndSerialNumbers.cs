@@ -1105,8 +1105,14 @@ namespace MyGraphics
                         if (curcount > 0)
                         {
                             // With curcount set, the letter advances by curcount in total, since
-                            // one more is added below: 'C' with curcount 3 gives 'F'.
+                            // one more is added below, and A to Z wraps within its case: 'C' with
+                            // curcount 3 gives 'F', 'Y' gives 'B'.
+                            char chFirst = Char.IsUpper(ch.Data) ? 'A' : 'a';
                             curChar = (char)(ch.Data+curcount-1);
+                            if (ch.Data - chFirst < 26)
+                            {
+                                curChar = (char)(chFirst + (curChar - chFirst) % 26);
+                            }
                         }
                         if ((('A' <= curChar) && (curChar <= 'Z')) || (('a' <= curChar) && (curChar <= 'z')))
                         {

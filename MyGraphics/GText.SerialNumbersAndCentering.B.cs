@@ -198,8 +198,13 @@ namespace MyGraphics
                     else if (char.IsLetter(Char.Data) && 255 > Char.Data)
                     {
                         char c = Char.Data;
+                        // With curcount set, A to Z wraps within its case: 'Y' with curcount 3
+                        // gives 'B'.
+                        char cFirst = char.IsUpper(Char.Data) ? 'A' : 'a';
                         if (curcount > 0)
                             c = (char)(Char.Data + curcount-1);
+                        if (curcount > 0 && Char.Data - cFirst < 26)
+                            c = (char)(cFirst + (c - cFirst) % 26);
                         if ((c >= 'A' && c <= 'Z') || (c >= 'a' && c <= 'z'))
                             ChangeParagraphIndex_infoL = true;
                         if (c >= 'A' && c <= 'Z')

@@ -289,6 +289,16 @@ namespace SP_Editor.Tests
 			gt.SetSN();
 			gt.IncreaseSN();
 			Assert.Equal("N2000", Text(gt));
+
+			// A letter stepped by three past 'Z' wraps round to 'B'.
+			gt = Make(300, 1);
+			Type(gt, "NY");
+			Drag(gt, 1, 2);
+			gt.SetSN();
+			GText.curcount = 3;
+			try { gt.IncreaseSN(); }
+			finally { GText.curcount = 0; }
+			Assert.Equal("NB", Text(gt));
 		}
 
 		[Fact]
