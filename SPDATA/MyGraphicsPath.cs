@@ -109,6 +109,7 @@ namespace SPDATA
             catch (Exception e)
             {
                 System.Console.WriteLine(e.Message);
+                throw;
             }
         }
         /// <summary>

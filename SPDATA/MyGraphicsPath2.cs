@@ -146,6 +146,7 @@ namespace SPDATA
             catch (Exception e)
             {
                 System.Console.WriteLine(e.Message);
+                throw;
             }
         }
         /// <summary>

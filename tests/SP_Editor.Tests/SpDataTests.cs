@@ -28,6 +28,11 @@ namespace SP_Editor.Tests
 				// The v2 format starts with the offset, which MyGraphicsPath does not expect.
 				using (FileStream s = File.OpenRead(f2))
 					Assert.Equal(0, new MyGraphicsPath(s).GPath.PointCount);
+
+				// A save that fails reaches the caller.
+				string strMissing = Path.Combine(f1 + ".dir", "shape.dat");
+				Assert.ThrowsAny<IOException>(() => new MyGraphicsPath(gp).Serialize(strMissing));
+				Assert.ThrowsAny<IOException>(() => new MyGraphicsPath2(gp).Serialize(strMissing));
 			}
 			finally { File.Delete(f1); File.Delete(f2); }
 		}
