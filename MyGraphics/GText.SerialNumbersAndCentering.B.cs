@@ -202,9 +202,11 @@ namespace MyGraphics
                         // gives 'B'.
                         char cFirst = char.IsUpper(Char.Data) ? 'A' : 'a';
                         if (curcount > 0)
+                        {
                             c = (char)(Char.Data + curcount-1);
-                        if (curcount > 0 && Char.Data - cFirst < 26)
-                            c = (char)(cFirst + (c - cFirst) % 26);
+                            if (Char.Data - cFirst < 26)
+                                c = (char)(cFirst + (c - cFirst) % 26);
+                        }
                         if ((c >= 'A' && c <= 'Z') || (c >= 'a' && c <= 'z'))
                             ChangeParagraphIndex_infoL = true;
                         if (c >= 'A' && c <= 'Z')
